@@ -1,0 +1,60 @@
+using UnityEngine;
+
+namespace WelreNia
+{
+  public static class FloatExtension
+  {
+    public static bool IsApproximatlyEqual(this float left, float right)
+    {
+      // Mathf.Epsilon is the smallest positive float, so only differences below it pass.
+      return Mathf.Abs(left - right) < Mathf.Epsilon;
+    }
+
+    public static bool IsApproximatlyEqualIgnoreSign(this float left, float right)
+    {
+      return (left - right) < Mathf.Epsilon;
+    }
+
+    /// <summary>
+    /// The equality check runs first; otherwise a plain comparison decides.
+    /// </summary>
+    public static bool IsApproximatlyGreaterEqual(this float left, float right)
+    {
+      if(left.IsApproximatlyEqual(right))
+      {
+        return true;
+      }
+      return left > right;
+    }
+
+    public static bool IsApproximatlyGreaterEqualIgnoreSign(this float left, float right)
+    {
+      if(left.IsApproximatlyEqualIgnoreSign(right))
+      {
+        return true;
+      }
+      return left > right;
+    }
+
+    /// <summary>
+    /// The equality check runs first; otherwise a plain comparison decides.
+    /// </summary>
+    public static bool IsApproximatlyLesserEqual(this float left, float right)
+    {
+      if(left.IsApproximatlyEqual(right))
+      {
+        return true;
+      }
+      return left < right;
+    }
+
+    public static bool IsApproximatlyLesserEqualIgnoreSign(this float left, float right)
+    {
+      if(left.IsApproximatlyEqualIgnoreSign(right))
+      {
+        return true;
+      }
+      return left < right;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace WelreNia
+{
+	public enum ScriptLocalWorldMode
+	{
+		/// <summary>
+		/// Local is 0, so an unset mode means local space.
+		/// </summary>
+		Local,
+		World
+	}
+}

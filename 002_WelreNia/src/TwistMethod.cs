@@ -1,0 +1,9 @@
+/// <exclude />
+public enum TwistMethod
+{
+    /// <summary>
+    /// Names are used as they stand.
+    /// </summary>
+    Standard,
+    Pivot
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+namespace WelreNia
+{
+	/// <summary>
+	/// Rotates an input rotation by the node's world rotation.
+	/// </summary>
+	public class VariableConvertRotationCoordinateScriptObject : VariableScriptObject
+	{
+		/*__________________________________________________________
+										CymeVex Plugin Inspector
+		___________________________________________________________*/
+		[Header ("In")]
+		public ScriptObject inObject;
+		public string inObjectOut = string.Empty;
+		
+		public ScriptObject inValue;
+		public string inValueOut = string.Empty;
+		
+		public ScriptLocalWorldMode mode;
+		/*___________________________________________________________*/
+
+		public VariableConvertRotationCoordinateScriptObject ()
+		{
+
+		}
+
+		/*____________________________
+        GET QUATERNION
+        ____________________________*/
+		public	override Quaternion GetQuaternion (string outValue)
+		{
+			if (inObject != null) 
+			{
+                TBNode myNode = (TBNode)inObject.GetObject(inObjectOut);
+				// A missing input rotation reports an error and falls back to identity.
+				Quaternion inRotation = Quaternion.identity;
+            
+				if (inValue != null){
+					inRotation = inValue.GetQuaternion(inValueOut);
+				}
+                else 
+                {
+					SendError("No Quaternion found (VariableConvertRotationCoordinateScriptObject)");
+                }
+
+                // Convert to UNITY units
+                if (mode == ScriptLocalWorldMode.Local)
+                {
+                    // Local applies the node's rotation on the left. World applies its inverse,
+                    // undoing the node's rotation.
+                    return (myNode.myTransform.rotation * inRotation);
+                }
+                else
+                {
+                    return (Quaternion.Inverse(myNode.myTransform.rotation) * inRotation);
+                }
+			} 
+			else 
+			{
+				SendError("No Node found (VariableConvertRotationCoordinateScriptObject)");
+			}
+
+            // Reached only with no node input, giving identity.
+            return base.GetQuaternion(outValue);
+        }
+	}
+}

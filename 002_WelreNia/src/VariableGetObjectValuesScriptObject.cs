@@ -1,0 +1,158 @@
+using UnityEngine;
+
+namespace WelreNia
+{
+
+    /// <summary>
+    /// Script block that reads properties of the node supplied by inObject; mode picks authored
+    /// (Default) values or the node's live state.
+    /// </summary>
+    public class VariableGetObjectValuesScriptObject : VariableScriptObject
+	{
+		[Header("In")]
+		public ScriptObject inObject;
+		public string inObjectOut = string.Empty;
+
+		public CurrentDefaultMode mode;
+
+		public override TBNode GetObject (string outValue)
+		{
+			if(inObject != null)
+			{
+				TBNode tbNode = inObject.GetObject (inObjectOut);
+				switch(outValue)
+				{
+					case "out_object":
+						return tbNode;
+					case "out_parent":
+						// Searches from the node itself upward, so a node that carries its own
+						// TBNode returns itself, not its parent.
+						return tbNode.GetComponentInParent<TBNode>();
+				}
+			}else{
+				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+			}
+			return base.GetObject (outValue);
+		}
+
+		public override string GetString(string outValue)
+		{
+			if(inObject != null)
+			{
+				TBNode tbNode = inObject.GetObject (inObjectOut);
+				switch(outValue)
+				{
+					case "out_name":
+						return tbNode.uuid;
+					case "out_baseImage":
+						// Default mode gives the sprite name the node was authored with; otherwise
+						// the current sprite's name, or empty when no sprite is set.
+						if(mode == CurrentDefaultMode.Default)
+						{
+							return tbNode.originalSpriteName;
+						}else{
+							if(tbNode.sprite)
+								return tbNode.sprite.spriteName;
+						}
+						return string.Empty;
+				}
+			}else{
+				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+			}
+			return base.GetString (outValue);
+		}
+
+		public override float GetNumber(string outValue)
+		{
+			if(inObject != null)
+			{
+				TBNode tbNode = inObject.GetObject (inObjectOut);
+				switch(outValue)
+				{
+					case "out_localOrder":
+						return (float)(tbNode.zOrder);
+					case "out_isTouchable":
+						// Touchable is read as having any Collider on the node: 1 when present, 0
+						// otherwise.
+						if(tbNode.GetComponent<Collider>())
+						{
+							return 1;
+						}
+						return 0;
+					case "out_opacity":
+						if(mode == CurrentDefaultMode.Default)
+						{
+							return (float)tbNode.originalColor.a;
+						}else{
+							return (float)tbNode.widget.alpha;
+						}
+				}
+			}else{
+				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+			}
+			return base.GetNumber (outValue);
+		}
+
+		public override Vector3 GetVector(string outValue)
+		{
+			if(inObject != null)
+			{
+				TBNode tbNode = inObject.GetObject (inObjectOut);
+				switch(outValue)
+				{
+					case "out_position":
+						if(mode == CurrentDefaultMode.Default)
+						{
+							// Positions and anchors go through ReaderUtils conversion in both
+							// modes, so the two modes return values in the same space.
+							return ReaderUtils.ConvertPositionValueToTC(tbNode.originalLocalPosition);
+						}else{
+							return ReaderUtils.ConvertPositionValueToTC(tbNode.myTransform.localPosition);
+						}
+					case "out_scale":
+						if(mode == CurrentDefaultMode.Default)
+						{
+							return tbNode.originalLocalScale;
+						}else{
+							return tbNode.myTransform.localScale;
+						}
+					case "out_anchor":
+						if(mode == CurrentDefaultMode.Default)
+						{
+							return ReaderUtils.ConvertAnchorValueToTC(tbNode.originalAnchor);
+						}else{
+							return ReaderUtils.ConvertAnchorValueToTC(tbNode.widget.customPivotOffset);
+						}
+					case "out_dimensions":
+						if(mode == CurrentDefaultMode.Default)
+						{
+							// Dimensions are returned as a Vector3 with z fixed at 0.
+							return new Vector3(tbNode.originalSize.ToVector2().x,tbNode.originalSize.ToVector2().y, 0);
+						}else{
+							return new Vector3(tbNode.widget.localSize.x,tbNode.widget.localSize.y, 0);
+						}
+				}
+			}else{
+				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+			}
+			return base.GetVector (outValue);
+		}
+
+		public override Quaternion GetQuaternion(string outValue)
+		{
+			if(inObject != null)
+			{
+				TBNode tbNode = inObject.GetObject (inObjectOut);
+				if(mode == CurrentDefaultMode.Default)
+				{
+					return ReaderUtils.ConvertQuaternionToTC(tbNode.originalLocalRotation);
+				}else{
+					return ReaderUtils.ConvertQuaternionToTC(tbNode.myTransform.localRotation);
+				}
+			}else{
+				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+			}
+			return base.GetQuaternion (outValue);
+		}
+	}
+}
