@@ -190,7 +190,7 @@ namespace WelreNia
             factory.atlasPrefab = atlasPrefab;
         }
 
-        public UIAtlas GetAtlas(string atlasName, string processType, bool is3DScene, UIAtlas atlas = null)
+        public UIAtlas GetAtlas(string atlasName, string processType, bool is3DScene = false, UIAtlas atlas = null)
         {
             // The quality suffix is recalculated on every call, so it follows the current HD
             // setting.

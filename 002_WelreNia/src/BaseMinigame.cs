@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using MinigameData;
+using static WelreNia.MinigameData;
 
 namespace WelreNia
 {

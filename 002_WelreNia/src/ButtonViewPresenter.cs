@@ -97,7 +97,7 @@ namespace WelreNia
 			}
 		}
 
-		public void Clickable(bool immediately)
+		public void Clickable(bool immediately = false)
 		{
 			if (buttonCollider == null)
 			{
@@ -118,7 +118,7 @@ namespace WelreNia
 		/// <summary>
 		/// Disabling the collider blocks input. The Disabled state sets the look.
 		/// </summary>
-		public void UnClickable(bool immediately)
+		public void UnClickable(bool immediately = false)
 		{
 			if (buttonCollider == null)
 			{

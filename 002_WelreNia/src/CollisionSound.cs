@@ -4,12 +4,12 @@ namespace WelreNia
 {
     public class CollisionSound : MonoBehaviour
     {
-        public AudioSourceController collistorsaNo;
+        public AudioSourceController collisionAudio;
 
         void OnCollisionEnter(Collision collision)
         {
             // Plays on every new contact, including several within one physics step.
-            collistorsaNo.Play(false);
+            collisionAudio.Play(false);
         }
     }
 }

@@ -173,5 +173,25 @@ namespace WelreNia
       
       return null;
     }
+
+    public static void SetLocalPositionX(this Transform t, float x) { Vector3 v = t.localPosition; v.x = x; t.localPosition = v; }
+    public static void SetLocalPositionY(this Transform t, float y) { Vector3 v = t.localPosition; v.y = y; t.localPosition = v; }
+    public static void SetLocalPositionZ(this Transform t, float z) { Vector3 v = t.localPosition; v.z = z; t.localPosition = v; }
+    public static void SetLocalScaleX(this Transform t, float x) { Vector3 v = t.localScale; v.x = x; t.localScale = v; }
+    public static void SetLocalScaleY(this Transform t, float y) { Vector3 v = t.localScale; v.y = y; t.localScale = v; }
+    public static void SetLocalEulerX(this Transform t, float x) { Vector3 v = t.localEulerAngles; v.x = x; t.localEulerAngles = v; }
+    public static void SetLocalEulerY(this Transform t, float y) { Vector3 v = t.localEulerAngles; v.y = y; t.localEulerAngles = v; }
+    public static void SetLocalEulerZ(this Transform t, float z) { Vector3 v = t.localEulerAngles; v.z = z; t.localEulerAngles = v; }
+    public static void SetEulerZ(this Transform t, float z) { Vector3 v = t.eulerAngles; v.z = z; t.eulerAngles = v; }
+
+    /// <summary>
+    /// Local identity values: zero position, no rotation, unit scale.
+    /// </summary>
+    public static void ResetLocalValues(this Transform t)
+    {
+      t.localPosition = Vector3.zero;
+      t.localRotation = Quaternion.identity;
+      t.localScale = Vector3.one;
+    }
   }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WelreNia.API;
-using Localization = WelreNia.Localization;
+using static global::Localization;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Object = UnityEngine.Object;
 

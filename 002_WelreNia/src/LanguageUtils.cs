@@ -14,7 +14,7 @@ namespace WelreNia
 		/// Matching is exact and case-sensitive. The spaced names that ValidateLanguageKey accepts,
 		/// such as "Brazilian Portuguese", fall through to "NotAvailable" here, and so does null.
 		/// </summary>
-		public static string ConvertToShortLocaString(string longLoca)
+		public static string ConvertToShortLocaString(this string longLoca)
 		{
 			switch(longLoca)
 			{

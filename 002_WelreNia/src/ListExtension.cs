@@ -32,6 +32,20 @@ namespace WelreNia
       }
     }
 
+    /// <summary>
+    /// True with next = current + 1 while that index is in the list; at the end false with next = current.
+    /// </summary>
+    public static bool NextElement<T>(this List<T> list, int current, out int next)
+    {
+      if (current + 1 < list.Count)
+      {
+        next = current + 1;
+        return true;
+      }
+      next = current;
+      return false;
+    }
+
     public static class ThreadSafeRandom
     {
       [ThreadStatic] 

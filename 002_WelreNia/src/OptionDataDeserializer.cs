@@ -541,7 +541,7 @@ namespace WelreNia
                             break;
                         case "secondGameType":
                             {
-                                for (int i = 0; i < 2 - projectData.games.Count; i++)
+                                while (projectData.games.Count < 2)
                                 {
                                     projectData.games.Add(new GameData());
                                 }
@@ -566,7 +566,7 @@ namespace WelreNia
                             break;
                         case "thirdGameType":
                             {
-                                for (int i = 0; i < 3 - projectData.games.Count; i++)
+                                while (projectData.games.Count < 3)
                                 {
                                     projectData.games.Add(new GameData());
                                 }

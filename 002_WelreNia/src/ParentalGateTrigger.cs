@@ -6,7 +6,7 @@ namespace WelreNia
 	{
 		public ParentalGateModel parentalGateModel;
 		
-		private TigerForge.Parameter parameter;
+		private WelreNia.Parameter parameter;
 		
 		public UnityEngine.GameObject ifCommands;
 		public UnityEngine.GameObject elseCommands;

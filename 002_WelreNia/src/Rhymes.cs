@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using MinigameData;
+using static WelreNia.MinigameData;
 
 namespace WelreNia
 {

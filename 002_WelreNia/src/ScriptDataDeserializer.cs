@@ -711,7 +711,6 @@ namespace WelreNia
                         // stays "scriptObject" and currentProperty stays "in_tag" while the array
                         // is read.
                         case "in_tag": {
-                            currentObject.in_tag.Add(stringValue);
                             break;
                         }
 

@@ -14,6 +14,8 @@ namespace WelreNia
     int currentCommand = -1;
     Parameter parameter;
 
+    public SerialCommandExecutor() { }
+
     public SerialCommandExecutor(Command[] commands)
     {
       commandsToExecute = commands;

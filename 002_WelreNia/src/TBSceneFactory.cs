@@ -1601,6 +1601,7 @@ namespace WelreNia
         }
     }
 
+#if STALE_TBSCENEFACTORY_CHUNKS
     /// <summary>
     /// Holds a built object together with the touch data that becomes its hotspot after the
     /// hierarchy is finished.
@@ -1624,4 +1625,5 @@ namespace WelreNia
         public GameObject selfObject;
         public SceneData.Script scriptData;
     }
+#endif
 }

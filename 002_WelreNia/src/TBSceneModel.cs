@@ -135,7 +135,7 @@ namespace WelreNia
         /// <summary>
         /// Asking for the page already shown reloads it instead of running a transition.
         /// </summary>
-        public void LoadSpecificScene(int sceneNumber, bool animated, TransitionVariable transition = null)
+        public void LoadSpecificScene(int sceneNumber, bool animated = true, TransitionVariable transition = null)
         {
             if (CurrentSceneNumber() == sceneNumber)
             {

@@ -42,7 +42,7 @@ namespace WelreNia
 			if (uiCamera == null) uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 			
 			mRoot = gameObject.GetComponentInParent(typeof(UIRoot)) as UIRoot;
-			if (repositionCycle == RepositionCycle.BeforeCameraOnly)
+			if (repositionCycle == RepositionCycle.OnStartOnly)
 				RePosition();
 			
 			mStarted = true;

@@ -13,7 +13,7 @@ namespace WelreNia
 		private bool mStarted = false;
 		private bool mHighlighted = false;
 		
-		private void OnStart()
+		private void Start()
 		{
 			mStarted = true;
 		}

@@ -30,7 +30,7 @@ namespace WelreNia
             {
                 float outAngle = inObject.GetNumber(inObjectOut);
 
-                if (mode == AngleConversionMode.From_Degrees_To_Radians)
+                if (mode == AngleConversionMode.DegreeToRadians)
                 {
                     // Example: 180 degrees gives about 3.1416 radians. Any other mode converts
                     // radians to degrees.

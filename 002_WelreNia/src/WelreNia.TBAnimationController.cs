@@ -732,7 +732,7 @@ namespace WelreNia
 						{
 							currentTime = -cumulatedTime + currentRepetion * repetitionTime;
 							
-							if (pingpong || playMode != AnimationPlayDirectionMode.Forward)
+							if (pingpong || playMode != AnimationPlayDirectionMode.Once)
 							{
 								currentTime += repetitionTime;
 							}

@@ -1,0 +1,164 @@
+// Stand-in for UnityEngine (engine not shipped): coroutines and yield instructions, resumed by EngineLoop.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		float m_Until = -1f;
+		public float waitTime { get; set; }
+		public WaitForSecondsRealtime(float time) { waitTime = time; }
+
+		public override bool keepWaiting
+		{
+			get
+			{
+				if (m_Until < 0f) m_Until = Time.realtimeSinceStartup + waitTime;
+				if (Time.realtimeSinceStartup < m_Until) return true;
+				m_Until = -1f;
+				return false;
+			}
+		}
+	}
+
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> m_Predicate;
+		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return !m_Predicate(); } }
+	}
+
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> m_Predicate;
+		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return m_Predicate(); } }
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		Action<AsyncOperation> m_Completed;
+		public bool isDone { get; internal set; } = true;
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; } = true;
+
+		public event Action<AsyncOperation> completed
+		{
+			add { if (isDone) value?.Invoke(this); else m_Completed += value; }
+			remove { m_Completed -= value; }
+		}
+
+		internal void EngineComplete()
+		{
+			isDone = true;
+			m_Completed?.Invoke(this);
+			m_Completed = null;
+		}
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Other, Done }
+
+		internal readonly MonoBehaviour m_Owner;
+		internal readonly IEnumerator m_Root;
+		internal readonly string m_MethodName;
+		internal Wait m_Wait;
+		internal int m_Frame, m_FixedStep;
+		internal double m_Until;
+		internal AsyncOperation m_Async;
+		readonly List<Coroutine> m_Waiters = new List<Coroutine>();
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			m_Owner = owner;
+			m_Root = routine;
+			m_MethodName = methodName;
+			EngineLoop.s_Coroutines.Add(this);
+		}
+
+		internal bool Done { get { return m_Wait == Wait.Done; } }
+
+		// Runs the routine up to its next yield and records what it waits for.
+		internal void Step()
+		{
+			if (Done) return;
+			bool more;
+			try { more = m_Root.MoveNext(); }
+			catch (Exception e) { Debug.LogException(e); more = false; }
+			if (Done) return;
+			if (!more) { Finish(true); return; }
+			object y = m_Root.Current;
+			m_Frame = Time.frameCount;
+			m_Wait = Wait.Frame;
+			m_Async = null;
+			switch (y)
+			{
+				case WaitForSeconds ws: m_Wait = Wait.Seconds; m_Until = Time.s_Time + ws.m_Seconds; break;
+				case WaitForEndOfFrame _: m_Wait = Wait.EndOfFrame; break;
+				case WaitForFixedUpdate _: m_Wait = Wait.Fixed; m_FixedStep = EngineLoop.s_FixedStep; break;
+				case AsyncOperation op: m_Wait = Wait.Other; m_Async = op; break;
+				case Coroutine other:
+					if (!other.Done) { m_Wait = Wait.Other; other.m_Waiters.Add(this); }
+					break;
+				case IEnumerator nested:
+					m_Wait = Wait.Other;
+					var child = new Coroutine(m_Owner, nested, null);
+					m_Owner.m_Coroutines.Add(child);
+					child.m_Waiters.Add(this);
+					child.Step();
+					break;
+			}
+		}
+
+		// Whether the routine is due to resume in the given phase of the current frame.
+		internal bool Due(Wait phase)
+		{
+			switch (m_Wait)
+			{
+				case Wait.Frame: return phase == Wait.Frame && Time.frameCount > m_Frame;
+				case Wait.Seconds: return phase == Wait.Frame && Time.frameCount > m_Frame && Time.s_Time >= m_Until - 1e-5;
+				case Wait.EndOfFrame: return phase == Wait.EndOfFrame;
+				case Wait.Fixed: return phase == Wait.Fixed && EngineLoop.s_FixedStep > m_FixedStep;
+				case Wait.Other: return phase == Wait.Frame && m_Async != null && m_Async.isDone && Time.frameCount > m_Frame;
+				default: return false;
+			}
+		}
+
+		internal void Stop() { Finish(false); }
+
+		void Finish(bool completed)
+		{
+			if (Done) return;
+			m_Wait = Wait.Done;
+			m_Owner.m_Coroutines.Remove(this);
+			EngineLoop.s_Coroutines.Remove(this);
+			if (!completed) return;
+			foreach (Coroutine w in m_Waiters) if (!w.Done) { w.m_Wait = Wait.Frame; w.Step(); }
+			m_Waiters.Clear();
+		}
+	}
+}
