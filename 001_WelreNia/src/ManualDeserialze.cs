@@ -38,6 +38,7 @@ public class ManualDeserialze : MonoBehaviour {
 		if (doit)
 		{
 			doit = false;
+			Singleton<AssetLoader>.Instance.LoadText(pathToFile, content => OnFinishAssetLoad(content, fileName), OnErrorAssetLoad);
 		}
 	}
 	
@@ -76,13 +77,12 @@ public class ManualDeserialze : MonoBehaviour {
 					}
 					if (valueType == JsonToken.Float && lastTokenId == "gravityForce")
 					{
-						// The reader yields doubles for floats and longs for integers, so the
-						// value is unboxed to that type before narrowing.
-						gravityForce = (float) (double) jsonReader.Value;
+						// The reader yields floats for floats and ints for integers.
+						gravityForce = (float) jsonReader.Value;
 					}
 					if (valueType == JsonToken.Integer && lastTokenId == "something")
 					{
-						something = (int) (long) jsonReader.Value;
+						something = (int) jsonReader.Value;
 					}
 					
 				}

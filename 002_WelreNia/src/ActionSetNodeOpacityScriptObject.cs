@@ -54,6 +54,7 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode node = inObject.GetObject(inObjectOut);
+				previousNode = node;
 
 				if(inValue != null)
 				{

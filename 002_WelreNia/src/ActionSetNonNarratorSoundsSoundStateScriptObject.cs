@@ -48,6 +48,7 @@ namespace WelreNia
 					soundModel.ToggleBackgroundSound();
 				}
 			}
+			ExecuteGenericOutAction();
 		}
 	}
 }

@@ -254,7 +254,8 @@ namespace WelreNia
                     }
                     // This reads nextTransition or previousTransition even when the null checks
                     // above skipped Setup, and needs currentTBScene to be set.
-                    this.sceneChangeModel.SetupSceneChange(pageForwarded, pageForwarded ? this.currentTBScene.nextTransition.animMode : this.currentTBScene.previousTransition.animMode);
+                    TransitionVariable usedTransition = pageForwarded ? this.currentTBScene.nextTransition : this.currentTBScene.previousTransition;
+                    this.sceneChangeModel.SetupSceneChange(pageForwarded, usedTransition != null ? usedTransition.animMode : LoadPageAnimationMode.None);
                 }
                 else
                 {
@@ -361,6 +362,7 @@ namespace WelreNia
         private void CanLoadingBegin()
         {
             Debug.Log("Scene Loading can begin");
+            this.sceneChangePreparer.OnSceneIsReadyForChange -= this.CanLoadingBegin;
             // The load may have been finished or reset between PrepareScene and this callback;
             // then the fade is not started.
             if(!this.isLoadingScene)

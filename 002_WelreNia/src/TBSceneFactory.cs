@@ -1040,7 +1040,7 @@ namespace WelreNia
             tBScene.AddNode(childData.name, scratchNode);
 
             GameObject scratchableRootObject = scratchObject.AddChild(this.scratchPanel, childData.name + "[Scratchable]", true);
-            UniformScalePanelWrapper scaleWrapper = scratchableRootObject.GetComponentInChildren<UniformScalePanelWrapper>();
+            UniformScalePanelWrapper scaleWrapper = scratchableRootObject.GetComponentInChildren<UniformScalePanelWrapper>(true);
             scaleWrapper.Panel.gameObject.name = childData.name + "Panel";
             TCSceneUIPanel scratchPanel = (TCSceneUIPanel)scaleWrapper.Panel;
             scratchPanel.depth = 3;

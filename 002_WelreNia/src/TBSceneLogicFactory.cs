@@ -172,6 +172,7 @@ namespace WelreNia
 			if (touchInfo.mode == 8)
 			{
 				secondaryTrigger = CreateOnceConditionTrigger(triggerGObj);
+				onceAnimBool = secondaryTrigger.GetComponentInChildren<BoolVariable>();
 			}
 			//Animations
 			if (secondaryTrigger == null)
@@ -204,6 +205,7 @@ namespace WelreNia
 			if (touchInfo.soundMode == 4)
 			{
 				secondaryTrigger = CreateOnceConditionTrigger(triggerGObj);
+				onceAudioBool = secondaryTrigger.GetComponentInChildren<BoolVariable>();
 			}
 			//Sounds
 			if (secondaryTrigger == null)

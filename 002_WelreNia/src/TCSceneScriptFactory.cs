@@ -1141,7 +1141,7 @@ namespace WelreNia
 						setActionAnimFrame.inAnimation = this.scriptObjectByUUID [inString [0]];
 						setActionAnimFrame.inAnimationOut = inString [1];
 					}
-					if (objectData.in_frame != null) {
+					if (objectData.in_value != null) {
 						inString = objectData.in_value.Split ('.');
 						setActionAnimFrame.inValue = this.scriptObjectByUUID [inString [0]];
 						setActionAnimFrame.inValueOut = inString [1];

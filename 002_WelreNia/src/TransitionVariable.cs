@@ -8,10 +8,10 @@ namespace WelreNia
     public class TransitionVariable : TBBase
 	{
 		public float time = 0;
-		public string sound { get; set; }
+		public string sound;
 		public LoadPageAnimationMode animMode = LoadPageAnimationMode.PageFlip;
 		public AnimDirection direction = AnimDirection.Bottom;
-		public bool useRandomPitch { get; set; }
+		public bool useRandomPitch;
 		public Color pageBackground = Color.white;
 
 		public PageFlipSetup pageFlipSetup;

@@ -109,7 +109,7 @@ namespace WelreNia
 			screenPosition = screen;
 			Camera cam = eventCamera != null ? eventCamera : NGUITools.FindCameraForLayer(gameObject.layer);
 			if (cam == null) return;
-			Vector3 world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
+			Vector3 world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, cam.WorldToScreenPoint(transform.position).z));
 			localPosition = transform.InverseTransformPoint(world);
 		}
 

@@ -26,7 +26,7 @@ namespace WelreNia.Tests
 			Assert.Equal("Deutsch", project.languages["German"].name);
 			Assert.Equal("Bewerten", project.languages["German"].rating.title);
 			Assert.Equal(3, project.languages["English"].rating.minSessionCount);
-			Assert.Equal("shot2.png", project.languages["English"].screenshots["Scene002"]);
+			Assert.Equal("shot2.png", project.languages["English"].screenshots["1"]);
 			// secondGameType comes before firstGameType in the file.
 			Assert.Equal(new[] { GameType.Memory, GameType.Puzzle, GameType.Doodle }, project.games.Select(g => g.gameType).ToArray());
 			Assert.Equal("6", project.games[1].puzzleEasy);
@@ -76,11 +76,11 @@ namespace WelreNia.Tests
 			ScriptData script = new ScriptDataDeserializer().Deserialize(Book("scripts/hello.json"));
 
 			Assert.Equal(TigerScriptObjectType.EVENT_Scene_Start_ID, script.tigerEvent.type);
-			Assert.Equal("log1", script.tigerEvent.outAction);
-			ScriptData.TigerObject log = script.objects.Single(o => o.uuid == script.tigerEvent.outAction);
+			Assert.Equal("log1", script.tigerEvent.outAction_default);
+			ScriptData.TigerObject log = script.objects.Single(o => o.uuid == script.tigerEvent.outAction_default);
 			Assert.Equal(TigerScriptObjectType.ACTION_Debug_Log_String_ID, log.type);
 			Assert.Equal(new[] { "animal", "bird" }, log.in_tag.ToArray());
-			ScriptData.TigerObject text = script.objects.Single(o => o.uuid == log.in_value);
+			ScriptData.TigerObject text = script.objects.Single(o => o.uuid + ".value" == log.in_value);
 			Assert.Equal("Hello from the page script", text.conf_value);
 		}
 

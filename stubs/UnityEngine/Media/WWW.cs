@@ -44,7 +44,9 @@ namespace UnityEngine
 			return p;
 		}
 
-		public override bool keepWaiting { get { return false; } }
+		// The data is there at once; a coroutine that yields it still resumes in a later frame.
+		readonly int m_Frame = Time.frameCount;
+		public override bool keepWaiting { get { return Time.frameCount == m_Frame; } }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public string url { get { return m_Url; } }

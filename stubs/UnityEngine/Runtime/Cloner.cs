@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		static GameObject CreateShells(GameObject src, Transform parent, Dictionary<object, object> map)
 		{
-			var go = new GameObject(src.m_Name) { layer = src.layer, tag = src.tag, isStatic = src.isStatic, hideFlags = src.hideFlags };
+			var go = new GameObject(src.m_Name) { layer = src.layer, tag = src.tag };
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			Transform st = src.transform, t = go.transform;
 			map[src] = go;
@@ -41,7 +41,6 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.m_Destroyed) continue;
 				Component nc = go.CreateComponent(c.GetType());
-				nc.hideFlags = c.hideFlags;
 				if (c is Behaviour b) ((Behaviour)nc).m_Enabled = b.m_Enabled;
 				map[c] = nc;
 			}
@@ -79,7 +78,7 @@ namespace UnityEngine
 				bool all = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!all && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !IsSerializable(f.FieldType))) continue;
 					list.Add(new KeyValuePair<FieldInfo, bool>(f, all));
 				}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (engine not shipped): Component, Behaviour and MonoBehaviour (coroutines, Invoke).
+// Stand-in for UnityEngine (engine not shipped): Component, Behaviour and MonoBehaviour (coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,27 +24,13 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
-		public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return m_GameObject.GetComponentInChildren(t, includeInactive); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return m_GameObject.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_GameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> results) { m_GameObject.GetComponentsInChildren(results); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_GameObject.GetComponentsInChildren(includeInactive, results); }
-		public Component GetComponentInParent(Type t) { return m_GameObject.FindInParent(t, false); }
-		public Component GetComponentInParent(Type t, bool includeInactive) { return m_GameObject.FindInParent(t, includeInactive); }
 		public T GetComponentInParent<T>() { return (T)(object)m_GameObject.FindInParent(typeof(T), false); }
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)m_GameObject.FindInParent(typeof(T), includeInactive); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return m_GameObject.GetComponentsInParent(t, includeInactive); }
-		public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -67,10 +53,9 @@ namespace UnityEngine
 			if (m_Destroyed) return;
 			EngineLoop.Disable(this, false);
 			if (m_Awoken) EngineLoop.SendLifecycle(this, "OnDestroy");
-			if (this is MonoBehaviour mb) mb.StopAll(true);
+			if (this is MonoBehaviour mb) mb.StopAllCoroutines();
 			m_Destroyed = true;
 			if (detach) m_GameObject.m_Components.Remove(this);
-			EngineOnDestroyed();
 		}
 	}
 
@@ -99,11 +84,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
-		internal readonly List<EngineLoop.InvokeEntry> m_Invokes = new List<EngineLoop.InvokeEntry>();
-
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -161,25 +141,9 @@ namespace UnityEngine
 			foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
 		}
 
-		public void StopAllCoroutines() { StopAll(false); }
-
-		internal void StopAll(bool andInvokes)
+		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in m_Coroutines.ToArray()) co.Stop();
-			if (andInvokes) m_Invokes.Clear();
 		}
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			m_Invokes.Add(new EngineLoop.InvokeEntry { method = methodName, due = Time.s_Time + time, rate = repeatRate });
-			EngineLoop.NoteInvoker(this);
-		}
-
-		public void CancelInvoke() { m_Invokes.Clear(); }
-		public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(e => e.method == methodName); }
-		public bool IsInvoking() { return m_Invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return m_Invokes.Exists(e => e.method == methodName); }
 	}
 }

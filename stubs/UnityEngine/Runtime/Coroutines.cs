@@ -59,24 +59,9 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		Action<AsyncOperation> m_Completed;
-		public bool isDone { get; internal set; } = true;
+		public bool isDone { get { return true; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
-
-		public event Action<AsyncOperation> completed
-		{
-			add { if (isDone) value?.Invoke(this); else m_Completed += value; }
-			remove { m_Completed -= value; }
-		}
-
-		internal void EngineComplete()
-		{
-			isDone = true;
-			m_Completed?.Invoke(this);
-			m_Completed = null;
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -157,7 +142,8 @@ namespace UnityEngine
 			m_Owner.m_Coroutines.Remove(this);
 			EngineLoop.s_Coroutines.Remove(this);
 			if (!completed) return;
-			foreach (Coroutine w in m_Waiters) if (!w.Done) { w.m_Wait = Wait.Frame; w.Step(); }
+			// A waiter resumes at once only in a later frame than its yield; otherwise next frame.
+			foreach (Coroutine w in m_Waiters) if (!w.Done) { w.m_Wait = Wait.Frame; if (Time.frameCount > w.m_Frame) w.Step(); }
 			m_Waiters.Clear();
 		}
 	}

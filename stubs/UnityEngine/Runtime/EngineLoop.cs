@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (engine not shipped): the player loop (lifecycle calls, frames, coroutines, Invoke, deferred Destroy), driven by the start.
+// Stand-in for UnityEngine (engine not shipped): the player loop (lifecycle calls, frames, coroutines, deferred Destroy), driven by the start.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,13 +11,6 @@ namespace UnityEngine
 		public static int FrameRate = 30;
 		public static bool HasQuit;
 
-		internal sealed class InvokeEntry
-		{
-			public string method;
-			public double due;
-			public float rate;
-		}
-
 		sealed class TypeInfo
 		{
 			public MethodInfo Update, LateUpdate, FixedUpdate;
@@ -28,7 +21,6 @@ namespace UnityEngine
 		static readonly List<Component> s_Updatables = new List<Component>();
 		static readonly HashSet<Component> s_InUpdatables = new HashSet<Component>();
 		static readonly List<Component> s_StartQueue = new List<Component>();
-		static readonly List<MonoBehaviour> s_Invokers = new List<MonoBehaviour>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, double>> s_TimedDestroys = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<Type, TypeInfo> s_Types = new Dictionary<Type, TypeInfo>();
@@ -49,7 +41,7 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.s_UnscaledDeltaTime = dt;
 			Time.s_UnscaledTime += dt;
-			Time.s_DeltaTime = Math.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
+			Time.s_DeltaTime = dt * Time.timeScale;
 			Time.s_Time += Time.s_DeltaTime;
 			Input.EngineBeginFrame();
 
@@ -71,7 +63,7 @@ namespace UnityEngine
 				try
 				{
 					RunPhase(t => t.FixedUpdate);
-					Physics2D.EngineFixedStep(Time.fixedDeltaTime);
+					Guard(() => Physics2D.EngineFixedStep(Time.fixedDeltaTime));
 					s_FixedStep++;
 					RunCoroutines(Coroutine.Wait.Fixed);
 				}
@@ -79,15 +71,20 @@ namespace UnityEngine
 			}
 
 			RunPhase(t => t.Update);
-			RunInvokes();
 			RunCoroutines(Coroutine.Wait.Frame);
 			RunPhase(t => t.LateUpdate);
-			AudioSource.EngineStep(Time.deltaTime);
-			Microphone.EngineStep(Time.deltaTime);
+			Guard(() => AudioSource.EngineStep(Time.deltaTime));
+			Guard(() => Microphone.EngineStep(Time.deltaTime));
 			RunCoroutines(Coroutine.Wait.EndOfFrame);
 			RunDestroys();
 			s_InFrame = false;
 			if (s_QuitRequested) Quit();
+		}
+
+		static void Guard(Action step)
+		{
+			try { step(); }
+			catch (Exception e) { Debug.LogException(e); }
 		}
 
 		public static void SendApplicationPause(bool paused)
@@ -115,7 +112,7 @@ namespace UnityEngine
 				if (go.m_Destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.m_Components.ToArray())
 				{
-					if (c.m_Destroyed || !c.m_Awoken) continue;
+					if (!(c is MonoBehaviour) || c.m_Destroyed || !c.m_Awoken) continue;
 					MethodInfo m = FindMessage(c.GetType(), message, value);
 					if (m != null) Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
 				}
@@ -138,28 +135,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
 				if (!co.Done && co.Due(phase)) co.Step();
-		}
-
-		internal static void NoteInvoker(MonoBehaviour mb)
-		{
-			if (!s_Invokers.Contains(mb)) s_Invokers.Add(mb);
-		}
-
-		static void RunInvokes()
-		{
-			foreach (MonoBehaviour mb in s_Invokers.ToArray())
-			{
-				foreach (InvokeEntry e in mb.m_Invokes.ToArray())
-				{
-					if (mb.m_Destroyed || !mb.m_Invokes.Contains(e) || e.due > Time.s_Time + 1e-5) continue;
-					if (e.rate < 0f) mb.m_Invokes.Remove(e);
-					else e.due += Math.Max(e.rate, 1e-4f);
-					MethodInfo m = Parameterless(mb.GetType(), e.method);
-					if (m == null) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + e.method + " couldn't be called.");
-					else Call(mb, m, null);
-				}
-				if (mb.m_Destroyed || mb.m_Invokes.Count == 0) s_Invokers.Remove(mb);
-			}
 		}
 
 		internal static void ScheduleDestroy(Object obj, float t)
@@ -218,7 +193,7 @@ namespace UnityEngine
 				c.m_EnabledNotified = false;
 				SendLifecycle(c, "OnDisable");
 			}
-			if (deactivating && c is MonoBehaviour mb) mb.StopAll(false);
+			if (deactivating && c is MonoBehaviour mb) mb.StopAllCoroutines();
 		}
 
 		internal static void SendLifecycle(Component c, string message)
@@ -277,7 +252,7 @@ namespace UnityEngine
 			return value != null ? one ?? none : none ?? one;
 		}
 
-		internal static MethodInfo Parameterless(Type t, string name)
+		static MethodInfo Parameterless(Type t, string name)
 		{
 			MethodInfo m = FindMessage(t, name, null);
 			return m != null && m.GetParameters().Length == 0 ? m : null;

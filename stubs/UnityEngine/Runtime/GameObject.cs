@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_All = new List<GameObject>();
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
-		internal bool m_DontDestroyOnLoad;
 		Transform m_Transform;
 		string m_Tag = "Untagged";
 
@@ -28,15 +27,9 @@ namespace UnityEngine
 			s_All.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 
 		public string tag
 		{
@@ -110,14 +103,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
+		Component[] GetComponents(Type type)
 		{
 			var list = new List<Component>();
 			Collect(type, list, false, false);
@@ -126,15 +112,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
-		}
-
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
+		Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return null;
 			return FindInChildren(type, includeInactive);
@@ -157,9 +135,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			var list = new List<Component>();
 			if (includeInactive || activeInHierarchy) Collect(type, list, true, includeInactive);
@@ -168,25 +144,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return Cast<T>(GetComponentsInChildren(typeof(T), false)); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.activeInHierarchy) t.m_GameObject.Collect(type, list, false, false);
-			return list.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>() { return Cast<T>(GetComponentsInParent(typeof(T), false)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
 
 		public Component GetComponentInParent(Type type) { return FindInParent(type, false); }
 		public Component GetComponentInParent(Type type, bool includeInactive) { return FindInParent(type, includeInactive); }
@@ -279,37 +236,6 @@ namespace UnityEngine
 
 		static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
 
-		public static GameObject Find(string name)
-		{
-			if (string.IsNullOrEmpty(name)) return null;
-			bool rooted = name[0] == '/';
-			string path = rooted ? name.Substring(1) : name;
-			int slash = path.IndexOf('/');
-			string first = slash < 0 ? path : path.Substring(0, slash);
-			foreach (GameObject go in s_All.ToArray())
-			{
-				if (go.m_Destroyed || go.m_Name != first || !go.activeInHierarchy) continue;
-				if (rooted && go.m_Transform.m_Parent != null) continue;
-				if (slash < 0) return go;
-				Transform t = go.m_Transform.Find(path.Substring(slash + 1));
-				if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return s_All.FindAll(g => !g.m_Destroyed && g.m_Tag == tag && g.activeInHierarchy).ToArray();
-		}
-
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			var go = new GameObject(type.ToString());
@@ -358,7 +284,6 @@ namespace UnityEngine
 			for (int i = m_Components.Count - 1; i >= 0; i--) m_Components[i].DestroyNow(false);
 			m_Destroyed = true;
 			s_All.Remove(this);
-			EngineOnDestroyed();
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
@@ -33,23 +32,11 @@ namespace UnityEngine
 		static int s_LastTapCount;
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
-		public static bool mousePresent { get { return false; } }
 		public static Vector3 acceleration { get; private set; } = new Vector3(0f, 0f, -1f);
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static Vector2 mouseScrollDelta { get { return s_Scroll; } }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static bool anyKey { get { return s_KeysNow.Count > 0 || s_Mouse; } }
-		public static bool anyKeyDown
-		{
-			get
-			{
-				foreach (KeyCode k in s_KeysNow) if (!s_KeysPrev.Contains(k)) return true;
-				return s_MouseDown;
-			}
-		}
 
 		public static Touch GetTouch(int index)
 		{
@@ -75,8 +62,6 @@ namespace UnityEngine
 				default: return 0f;
 			}
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static float Key(KeyCode a, KeyCode b) { return s_KeysNow.Contains(a) || s_KeysNow.Contains(b) ? 1f : 0f; }
 
@@ -110,7 +95,7 @@ namespace UnityEngine
 				if (cur != null && prev == null)
 				{
 					t.phase = TouchPhase.Began;
-					t.position = t.rawPosition = cur.Value;
+					t.position = cur.Value;
 					if (i == 0)
 					{
 						s_LastTapCount = now - s_LastTapTime < 0.5f && (cur.Value - s_LastTapPos).magnitude < 50f ? s_LastTapCount + 1 : 1;
@@ -121,7 +106,7 @@ namespace UnityEngine
 				}
 				else if (cur != null)
 				{
-					t.position = t.rawPosition = cur.Value;
+					t.position = cur.Value;
 					t.deltaPosition = cur.Value - prev.Value;
 					t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
 					if (t.phase == TouchPhase.Moved) { t.deltaTime = now - s_LastChange[i]; s_LastChange[i] = now; }
@@ -129,7 +114,7 @@ namespace UnityEngine
 				else
 				{
 					t.phase = TouchPhase.Ended;
-					t.position = t.rawPosition = prev.Value;
+					t.position = prev.Value;
 				}
 				t.tapCount = i == 0 ? s_LastTapCount : 1;
 				list.Add(t);

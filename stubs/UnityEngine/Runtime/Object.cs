@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class UnityException : Exception
 	{
 		public UnityException() { }
@@ -28,8 +25,6 @@ namespace UnityEngine
 			get { return this is Component c && c.m_GameObject != null ? c.m_GameObject.m_Name : m_Name; }
 			set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.m_Name = value; else m_Name = value ?? ""; }
 		}
-
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return m_Id; }
 
@@ -56,9 +51,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-		// Called once when the object is destroyed (stand-ins of other engine classes may release state here).
-		internal virtual void EngineOnDestroyed() { }
-
 		// Copy of a non-GameObject, non-Component object for Instantiate; stand-ins may override for deep state.
 		internal virtual Object EngineClone()
 		{
@@ -75,9 +67,7 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNull(obj)) return;
 			if (obj is GameObject go) go.DestroyNow();
@@ -87,17 +77,11 @@ namespace UnityEngine
 				c.DestroyNow(true);
 			}
 			else
-			{
 				obj.m_Destroyed = true;
-				obj.EngineOnDestroyed();
-			}
 		}
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
-		}
+		// The stand-in has one scene that is never unloaded, so every object already survives.
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original)
 		{

@@ -16,24 +16,22 @@ namespace UnityEngine
 
 		internal Transform() { }
 
-		public bool hasChanged { get; set; } = true;
-
 		public Vector3 localPosition
 		{
 			get { return m_LocalPosition; }
-			set { m_LocalPosition = value; hasChanged = true; }
+			set { m_LocalPosition = value; }
 		}
 
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; hasChanged = true; }
+			set { m_LocalRotation = value; }
 		}
 
 		public Vector3 localScale
 		{
 			get { return m_LocalScale; }
-			set { m_LocalScale = value; hasChanged = true; }
+			set { m_LocalScale = value; }
 		}
 
 		public Vector3 localEulerAngles
@@ -113,32 +111,20 @@ namespace UnityEngine
 			return m_Parent == null ? p : m_Parent.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
 			return DivScale(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition));
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
-		public Vector3 TransformVector(Vector3 v)
+		Vector3 TransformVector(Vector3 v)
 		{
 			v = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
 			return m_Parent == null ? v : m_Parent.TransformVector(v);
 		}
 
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			if (m_Parent != null) v = m_Parent.InverseTransformVector(v);
-			return DivScale(Quaternion.Inverse(m_LocalRotation) * v);
-		}
-
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
 
 		Vector3 DivScale(Vector3 v)
 		{
@@ -147,8 +133,6 @@ namespace UnityEngine
 				m_LocalScale.z == 0f ? 0f : v.z / m_LocalScale.z);
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -192,7 +176,6 @@ namespace UnityEngine
 					localScale = new Vector3(ps.x == 0f ? scale.x : scale.x / ps.x, ps.y == 0f ? scale.y : scale.y / ps.y, ps.z == 0f ? scale.z : scale.z / ps.z);
 				}
 			}
-			hasChanged = true;
 		}
 
 		public Transform Find(string n)

@@ -24,8 +24,9 @@ namespace UnityEngine
 			string trace = exception.StackTrace;
 			if (!string.IsNullOrEmpty(trace))
 			{
-				int nl = trace.IndexOf('\n');
-				line += " (" + (nl >= 0 ? trace.Substring(0, nl) : trace).Trim() + ")";
+				// The whole trace follows on its own lines, as the engine's log shows it.
+				foreach (string frame in trace.Split('\n'))
+					if (!frame.Contains(" System.Reflection.") && !frame.Contains(" InvokeStub_")) line += "\n" + frame.TrimEnd();
 			}
 			Write("Exception", line);
 		}

@@ -1,0 +1,292 @@
+using UnityEngine;
+using TBNativeMenu;
+
+namespace WelreNia.Start
+{
+	public static partial class ReaderScene
+	{
+		const int UILayer = 5;
+		static UIRoot uiRoot;
+		static Camera uiCamera;
+
+		// The reader's scene: MireVio with its models, coordinators, factories, cameras and screens.
+		static void BuildReader()
+		{
+			uiRoot = Add<UIRoot>(scene, "UI Root");
+			uiRoot.scalingStyle = UIRoot.Scaling.Constrained;
+			uiRoot.manualWidth = 2048;
+			uiRoot.manualHeight = 1536;
+			uiRoot.gameObject.AddComponent<UIPanel>();
+			uiCamera = Add<Camera>(uiRoot.gameObject, "Camera");
+			uiCamera.orthographic = true;
+			uiCamera.orthographicSize = 1f;
+			uiCamera.nearClipPlane = -10f;
+			uiCamera.gameObject.AddComponent<UICamera>();
+			GameObject ui = uiRoot.gameObject;
+
+			Reader = Add<MireVio>(scene, "MireVio");
+			GameObject models = Child(scene, "Models");
+			foreach (System.Type model in new[] { typeof(BookModel), typeof(ARModel), typeof(TBSceneModel), typeof(NavbarModel), typeof(LanguageModel),
+				typeof(SoundModel), typeof(HintModel), typeof(GlobalUIModel), typeof(ParentalGateModel), typeof(RateAppModel), typeof(TextbladeModel),
+				typeof(SpeechModel), typeof(AudioRecorderModel), typeof(SceneChangeModel), typeof(GamesModel), typeof(PopupMessageModel), typeof(SimulatorViewModel) })
+			{
+				Child(models, model.Name).AddComponent(model);
+			}
+			GameObject recorder = models.transform.Find("AudioRecorderModel").gameObject;
+			recorder.AddComponent<AudioSource>();
+			recorder.AddComponent<AudioSourceController>();
+			recorder.AddComponent<AudioLoadModule>();
+
+			Reader.VuforiaCamera = Add<Camera>(scene, "ARCamera");
+			Reader.VuforiaCamera.enabled = false;
+			GameObject vuforia = Reader.VuforiaCamera.gameObject;
+			vuforia.AddComponent<Vuforia.VuforiaBehaviour>().enabled = false;
+			Child(vuforia, "ARLogic");
+			Reader.simulatorMachine = Add<StateMachine>(scene, "SimulatorMachine");
+			Reader.simulatorUI = Child(scene, "SimulatorUI");
+			Reader.simulatorUI.SetActive(false);
+			Reader.orientation = Add<OrientationChanger>(scene);
+			Reader.BlackForOientationChangeLandscape = Child(ui, "BlackLandscape");
+			Reader.BlackForOientationChangePortrait = Child(ui, "BlackPortrait");
+			Reader.virtualScreenLandscape = VirtualScreen(ui, "VirtualScreen Landscape");
+			Reader.virtualScreenPortrait = VirtualScreen(ui, "VirtualScreen Portrait");
+			Reader.AppLoadingScreenLandscape = LoadingScreen(ui, "AppLoadingScreen Landscape");
+			Reader.AppLoadingScreenPortrait = LoadingScreen(ui, "AppLoadingScreen Portrait");
+			Reader.variableParent = Child(scene, "Variables");
+			Reader.atlasLoader = Add<AtlasResourcesLoader>(scene);
+			Reader.atlasLoader.atlases = new UIAtlas[0];
+			foreach (System.Type type in new[] { typeof(HintFactory), typeof(TBGameFactory), typeof(WindowsAppIconChanger), typeof(TCSceneScriptFactory),
+				typeof(FullScreenManager), typeof(ARCoordinator), typeof(ARSceneCoordinator), typeof(CloseBookController), typeof(DelayedObjectDestroyer),
+				typeof(TBSceneLogicFactory), typeof(TBSceneTextFactory), typeof(TBScenePhysicsFactory), typeof(TBSceneAnimationFactory), typeof(TBSceneSoundFactory),
+				typeof(TBUIFactory), typeof(PrepareForSceneChangeHelper), typeof(OrientationUIMapper), typeof(DelayedDepthSorter), typeof(AudioRecorder) })
+			{
+				Child(scene, type.Name).AddComponent(type);
+			}
+
+			StateMachine languages = Add<StateMachine>(scene, "Languages");
+			Get<LanguageModel>().languageMachine = languages;
+			for (char a = 'A'; a <= 'Z'; a++)
+			{
+				for (char b = 'A'; b <= 'Z'; b++)
+				{
+					string language = LanguageUtils.ConvertToLongLocaString(a.ToString() + b);
+					if (language != "NotAvailable")
+					{
+						NullState state = Add<NullState>(languages.gameObject, language);
+						state.stateName = language;
+						state.gameObject.AddComponent<ScreenshotDictionary>();
+					}
+				}
+			}
+
+			ARCoordinator ar = Get<ARCoordinator>();
+			ar.ARCamera = Reader.VuforiaCamera;
+			ar.vuforia = vuforia.GetComponent<Vuforia.VuforiaBehaviour>();
+			ar.ARLogic = vuforia.transform.Find("ARLogic").gameObject;
+			ar.videoRenderer = Add<MeshRenderer>(vuforia, "Video");
+			ar.VisualBlocker = Child(ui, "ARVisualBlocker");
+			ar.CameraPermissionController = Child(ui, "CameraPermission");
+			ar.CameraPermissionController.SetActive(false);
+			ar.landscapeAppLoadingScreen = Reader.AppLoadingScreenLandscape;
+			ar.portraitAppLoadingScreen = Reader.AppLoadingScreenPortrait;
+
+			GameSceneCoordinator games = Add<GameSceneCoordinator>(ui, "Games");
+			games.gameRoot = uiRoot;
+			foreach (string name in new[] { "Memory", "Puzzle", "Doodle" })
+			{
+				StartGame game = Add<StartGame>(games.gameObject, name);
+				game.GamePanel = game.gameObject.AddComponent<UIPanel>();
+				games.Games.Add(game);
+			}
+			TBGameFactory gameFactory = Get<TBGameFactory>();
+			gameFactory.memoGame = (StartGame)games.Games[0];
+			gameFactory.puzzleGame = (StartGame)games.Games[1];
+			gameFactory.puzzleGame.TexturesNames = new string[3];
+			gameFactory.puzzleGame.MoviesNames = new string[3];
+			gameFactory.puzzleClickSound = Add<AudioLoadModule>(gameFactory.puzzleGame.gameObject, "ClickSound");
+			gameFactory.puzzleFinishSound = Add<AudioLoadModule>(gameFactory.puzzleGame.gameObject, "FinishSound");
+
+			OrientationUIMapper mapper = Get<OrientationUIMapper>();
+			mapper.landscapeUIPanel = Add<UIPanel>(ui, "Landscape UI");
+			mapper.portraitUIPanel = Add<UIPanel>(ui, "Portrait UI");
+			mapper.landscapeVisualizer = Child(mapper.landscapeUIPanel.gameObject, "TiltVisualizer").transform;
+			mapper.portraitVisualizer = Child(mapper.portraitUIPanel.gameObject, "TiltVisualizer").transform;
+			mapper.landscapeCloseScreenshot = Add<UITexture>(mapper.landscapeUIPanel.gameObject, "CloseScreenshot");
+			mapper.portraitCloseScreenshot = Add<UITexture>(mapper.portraitUIPanel.gameObject, "CloseScreenshot");
+
+			// The book's skin for the reader's own buttons: one element per customizable part.
+			GameObject customUI = Child(scene, "CustomUI");
+			foreach (CustomizableUIElement element in System.Enum.GetValues(typeof(CustomizableUIElement)))
+			{
+				Add<CustomUIElement>(customUI, element.ToString()).uiElement = element;
+			}
+			Get<TBUIFactory>().customUIElements = customUI;
+
+			// The page-turn arrows, skinned by the page's navigation buttons.
+			TBSceneController pages = Add<TBSceneController>(ui, "PageButtons");
+			pages.previousPageButton = Button(pages.gameObject, "Previous", new Vector3(-944, -688, 0));
+			pages.nextPageButton = Button(pages.gameObject, "Next", new Vector3(944, -688, 0));
+			pages.freezeCameraButton = Button(pages.gameObject, "FreezeCamera", new Vector3(0, -688, 0));
+			pages.freezeCameraButton.gameObject.SetActive(false);
+			pages.nativeMenuRoot = Add<TBNativeMenuBarRoot>(scene, "NativeMenuBar");
+			pages.previousNativeButton = Add<TBNativeMenuEntry>(pages.nativeMenuRoot.gameObject, "Previous");
+			pages.nextNativeButton = Add<TBNativeMenuEntry>(pages.nativeMenuRoot.gameObject, "Next");
+			pages.reloadNativeButton = Add<TBNativeMenuEntry>(pages.nativeMenuRoot.gameObject, "Reload");
+			pages.sceneNativeButton = Add<TBNativeMenuRadioButtonParent>(pages.nativeMenuRoot.gameObject, "Scenes");
+			pages.arSceneNativeButton = Add<TBNativeMenuRadioButtonParent>(pages.nativeMenuRoot.gameObject, "ARScenes");
+			customUI.transform.Find("ButtonPageflipArrowPrevious").GetComponent<CustomUIElement>().sprite = pages.previousPageButton.GetComponent<UISprite>();
+			customUI.transform.Find("ButtonPageflipArrowNext").GetComponent<CustomUIElement>().sprite = pages.nextPageButton.GetComponent<UISprite>();
+
+			Get<TBSceneModel>().interactionBlocker = Child(ui, "InteractionBlocker");
+			Get<TBSceneModel>().interactionBlocker.SetActive(false);
+
+			TBSceneCoordinator coordinator = Add<TBSceneCoordinator>(ui, "SceneCoordinator");
+			coordinator.masterPanel = coordinator.gameObject.AddComponent<UIPanel>();
+			coordinator.VisualBlocker = Child(ui, "VisualBlocker");
+			coordinator.VisualBlocker.SetActive(false);
+			coordinator.activityIndicator = Add<TCActivityIndicator>(ui, "ActivityIndicator");
+			coordinator.activityIndicator.gameObject.SetActive(false);
+			Camera regionCamera = Add<Camera>(coordinator.gameObject, "RegionCamera");
+			regionCamera.cullingMask = 1;
+			uiCamera.cullingMask = 1 << UILayer;
+			coordinator.regionCamera = regionCamera.gameObject.AddComponent<RegionCamera>();
+			regionCamera.gameObject.AddComponent<UICamera>();
+			uiCamera.depth = 1;
+			Reader.ReaderCamera = regionCamera;
+
+			// The cameras that take the screenshots for transitions and the close animation.
+			ScreenshotCreater screenshots = Add<ScreenshotCreater>(scene, "Screenshots");
+			screenshots.gameShotCamera = ShotCamera(screenshots.gameObject, "GameShot", uiCamera);
+			screenshots.sceneShotCamera = ShotCamera(screenshots.gameObject, "SceneShot", regionCamera);
+			screenshots.sceneUIShotCamera = ShotCamera(screenshots.gameObject, "SceneUIShot", uiCamera);
+			screenshots.sceneScreenshotTexture = Add<UITexture>(ui, "SceneScreenshot");
+			CloseBookController close = Get<CloseBookController>();
+			close.regionScreenshotCamera = ShotCamera(close.gameObject, "RegionShot", regionCamera);
+			close.arScreenshotCamera = ShotCamera(close.gameObject, "ARShot", Reader.VuforiaCamera);
+
+			PhysicsSceneCoordinator physics = Add<PhysicsSceneCoordinator>(scene, "Physics");
+			physics.UiRoot = uiRoot;
+			physics.gameObject.AddComponent<TiltPhysics>();
+			PhysicsChamber chamber = Add<PhysicsChamber>(physics.gameObject, "Chamber");
+			chamber.Top = Add<BoxCollider2D>(chamber.gameObject, "Top").transform;
+			chamber.Bottom = Add<BoxCollider2D>(chamber.gameObject, "Bottom").transform;
+			chamber.Left = Add<BoxCollider2D>(chamber.gameObject, "Left").transform;
+			chamber.Right = Add<BoxCollider2D>(chamber.gameObject, "Right").transform;
+			chamber.SceneRoot = physics.SceneRoot = Child(physics.gameObject, "PhysicsRoot").transform;
+			chamber.PhysicShapeCamera = Add<Camera>(physics.gameObject, "PhysicsCamera");
+			chamber.PhysicShapeCamera.enabled = false;
+			Add<TBSceneFactory>(scene, "SceneFactory");
+			BuildTransitions(ui);
+		}
+
+		// A reader button: sprite, collider and NGUI button behind a ButtonViewPresenter.
+		static ButtonViewPresenter Button(GameObject parent, string name, Vector3 position)
+		{
+			GameObject go = Child(parent, name);
+			go.transform.localPosition = position;
+			UISprite sprite = go.AddComponent<UISprite>();
+			sprite.width = sprite.height = 128;
+			sprite.depth = 50;
+			BoxCollider collider = go.AddComponent<BoxCollider>();
+			collider.size = new Vector3(128, 128, 0);
+			ButtonViewPresenter presenter = go.AddComponent<ButtonViewPresenter>();
+			presenter.Button = go.AddComponent<UIButton>();
+			presenter.buttonCollider = collider;
+			return presenter;
+		}
+
+		static ScreenshotCamera ShotCamera(GameObject parent, string name, Camera reference)
+		{
+			ScreenshotCamera shot = Add<ScreenshotCamera>(parent, name);
+			shot.referenceCamera = reference;
+			shot.shotCamera = shot.gameObject.AddComponent<Camera>();
+			shot.shotCamera.enabled = false;
+			return shot;
+		}
+
+		static T Get<T>() where T : Component
+		{
+			return scene.GetComponentInChildren<T>(true);
+		}
+
+		static VirtualScreen VirtualScreen(GameObject ui, string name)
+		{
+			VirtualScreen screen = Add<VirtualScreen>(ui, name);
+			screen.screenWidget = screen.gameObject.AddComponent<UIWidget>();
+			screen.rootCalculator = uiRoot;
+			return screen;
+		}
+
+		static GameObject LoadingScreen(GameObject ui, string name)
+		{
+			GameObject screen = Child(ui, name);
+			LoadingScreenCover cover = screen.AddComponent<LoadingScreenCover>();
+			cover.uiTexture = screen.AddComponent<UITexture>();
+			cover.uiTexture.depth = 100;
+			cover.root = uiRoot;
+			return screen;
+		}
+
+		// Written in their own files: the visual scripts' blocks, the animation and logic factories'
+		// parts and the hints.
+		static partial void BuildScriptPrefabs(TCSceneScriptFactory factory);
+		static partial void BuildAnimationPrefabs(TBSceneAnimationFactory factory);
+		static partial void BuildLogicPrefabs(TBSceneLogicFactory factory);
+		static partial void BuildHintPrefabs(HintFactory hints, TBSceneFactory factory);
+		static partial void BuildTransitions(GameObject ui);
+
+		// Template objects the factories copy.
+		static void BuildPrefabs()
+		{
+			TBSceneFactory factory = Get<TBSceneFactory>();
+			factory.tbScenePrefab = Prefab("TBScene", typeof(TBScene), typeof(AudioSourceControllerTracker), typeof(MovieLoaderTracker), typeof(DelayedDepthSorter), typeof(TBNode));
+			factory.atlasManagerPrefab = Prefab("AtlasManager", typeof(AtlasManager));
+			factory.atlasManagerPrefab.GetComponent<AtlasManager>().atlasPrefab = Prefab("Atlas", typeof(UIAtlas));
+			factory.rootPanel = Prefab("RootPanel", typeof(TCSceneUIPanel));
+			factory.transitionPrefab = Prefab("Transition", typeof(TransitionVariable));
+			Get<TBGameFactory>().transitionPrefab = factory.transitionPrefab;
+			factory.spritePrefab = Prefab("Sprite", typeof(UISprite), typeof(TBNode));
+			factory.nodePrefab = Prefab("Node", typeof(UIWidget), typeof(TBNode));
+			factory.backgroundPrefab = Prefab("Background", typeof(UITexture), typeof(TBNode));
+			Add<UISprite>(factory.backgroundPrefab, "BackgroundColor");
+			factory.textParent = Prefab("Text", typeof(UIWidget), typeof(TBNode));
+			factory.scrollTextParent = Prefab("ScrollText", typeof(UIWidget), typeof(TBNode));
+			factory.keepCenteredPrefab = Prefab("PivotCenter", typeof(KeepCenteredInParent));
+			factory.anchorPrefab = Prefab("Anchor", typeof(UIWidget), typeof(TBNode));
+			factory.moviePrefab = Prefab("Movie", typeof(UITexture), typeof(TBNode), typeof(MovieLoader));
+			factory.bezierCurve = Prefab("Bezier", typeof(UIWidget), typeof(TBNode), typeof(BezierCurve));
+			factory.popupBehaviourPrefab = Prefab("PopupBehaviour", typeof(UIWidget), typeof(TBNode), typeof(PopupBookBehaviour));
+			factory.regionNodePrefab = Prefab("RegionNode", typeof(UIWidget), typeof(TBNode), typeof(RegionNode));
+			factory.textbladeConfig = Prefab("Textblade", typeof(UIWidget), typeof(TBNode), typeof(TextbladeConfig));
+			factory.orthogonalRoot = Prefab("OrthoRoot", typeof(ScaleFollower));
+			Child(factory.orthogonalRoot, "Scale").AddComponent<TCSceneUIPanel>();
+			factory.scratchPanel = Prefab("ScratchPanel", typeof(TCSceneUIPanel));
+			UniformScalePanelWrapper wrapper = factory.scratchPanel.AddComponent<UniformScalePanelWrapper>();
+			wrapper.BottomTransform = Child(factory.scratchPanel, "Bottom").transform;
+
+			TBSceneTextFactory text = Get<TBSceneTextFactory>();
+			text.textBlock = Prefab("TextBlock", typeof(UISprite), typeof(TextBlock));
+			text.scrollTextRedirection = Prefab("ScrollableText", typeof(TCSceneUIPanel), typeof(UniformScalePanelWrapper), typeof(UIScrollView));
+			text.scrollTextRedirection.GetComponent<UniformScalePanelWrapper>().BottomTransform = Child(text.scrollTextRedirection, "Bottom").transform;
+
+			TBSceneSoundFactory sound = Get<TBSceneSoundFactory>();
+			System.Type[] audio = { typeof(AudioSource), typeof(AudioSourceController), typeof(AudioLoadModule), typeof(AudioSlotObserverModule), typeof(Delay) };
+			sound.audioSourcePrefab = Prefab("AudioSource", audio);
+			sound.audioSourceTrimmedPrefab = Prefab("AudioSourceTrimmed", audio);
+			sound.audioSourceTrimmedPrefab.AddComponent<AudioPlayForTimeModule>();
+			sound.audioSourceTrimmedPrefab.AddComponent<AudioAtlasModule>();
+
+			TBScenePhysicsFactory physics = Get<TBScenePhysicsFactory>();
+			physics.spherePhysicsPrefab = Prefab("SpherePhysics", typeof(SphereCollider), typeof(Rigidbody), typeof(TCPhysicNode));
+			physics.boxPhysicsPrefab = Prefab("BoxPhysics", typeof(BoxCollider), typeof(Rigidbody), typeof(TCPhysicNode));
+			physics.sphere2DPhysicsPrefab = Prefab("Sphere2DPhysics", typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(TCPhysicNode));
+			physics.box2DPhysicsPrefab = Prefab("Box2DPhysics", typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(TCPhysicNode));
+
+			BuildScriptPrefabs(Get<TCSceneScriptFactory>());
+			BuildAnimationPrefabs(Get<TBSceneAnimationFactory>());
+			BuildLogicPrefabs(Get<TBSceneLogicFactory>());
+			BuildHintPrefabs(Get<HintFactory>(), factory);
+
+		}
+	}
+}
