@@ -10,12 +10,9 @@ namespace AndroidPlugins
 	{
 		public static FileExist instance;
 
-		public string gameObjectName;
-
 		public static void start(string gameObjectName)
 		{
 			instance = new FileExist();
-			instance.gameObjectName = gameObjectName;
 		}
 
 		public bool FileExists(string path, string fileName)

@@ -15,12 +15,10 @@ namespace DeadMosquito.AndroidGoodies
 
 		public class PermissionRequestResult
 		{
-			public string Permission { get; private set; }
 			public PermissionStatus Status { get; private set; }
 
-			public PermissionRequestResult(string permission, PermissionStatus status)
+			public PermissionRequestResult(PermissionStatus status)
 			{
-				Permission = permission;
 				Status = status;
 			}
 		}
@@ -38,7 +36,7 @@ namespace DeadMosquito.AndroidGoodies
 			for (int i = 0; i < permissions.Length; i++)
 			{
 				granted.Add(permissions[i]);
-				results[i] = new PermissionRequestResult(permissions[i], PermissionStatus.GRANTED);
+				results[i] = new PermissionRequestResult(PermissionStatus.GRANTED);
 			}
 			if (onRequestPermissionsResults != null)
 			{

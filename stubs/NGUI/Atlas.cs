@@ -12,7 +12,6 @@ public class UISpriteData
 	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 
 	public bool hasBorder { get { return (borderLeft | borderRight | borderTop | borderBottom) != 0; } }
-	public bool hasPadding { get { return (paddingLeft | paddingRight | paddingTop | paddingBottom) != 0; } }
 }
 
 public class UIAtlas : MonoBehaviour

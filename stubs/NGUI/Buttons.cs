@@ -5,10 +5,11 @@ using UnityEngine;
 
 public class UIWidgetContainer : MonoBehaviour { }
 
-// Colours the target widget by state (Normal, Hover, Pressed, Disabled), blending over duration seconds.
+// Colours the target widget by state (Normal, Pressed, Disabled), blending over duration seconds;
+// touch has no hover, so the hover colour and sprite are only held.
 public class UIButtonColor : UIWidgetContainer
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Pressed, Disabled }
 
 	public GameObject tweenTarget;
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
@@ -51,11 +52,6 @@ public class UIButtonColor : UIWidgetContainer
 		if (mInitDone && mState != State.Normal) SetState(State.Normal, true);
 	}
 
-	protected virtual void OnHover(bool isOver)
-	{
-		if (isEnabled && tweenTarget != null) SetState(isOver ? State.Hover : State.Normal, false);
-	}
-
 	protected virtual void OnPress(bool isPressed)
 	{
 		if (!isEnabled) return;
@@ -77,7 +73,7 @@ public class UIButtonColor : UIWidgetContainer
 	{
 		if (!mInitDone) OnInit();
 		if (mWidget == null) return;
-		Color c = mState == State.Hover ? hover : mState == State.Pressed ? pressed : mState == State.Disabled ? disabledColor : mDefaultColor;
+		Color c = mState == State.Pressed ? pressed : mState == State.Disabled ? disabledColor : mDefaultColor;
 		if (instant || duration <= 0f)
 		{
 			mWidget.color = c;
@@ -186,7 +182,6 @@ public class UIButton : UIButtonColor
 		base.SetState(state, instant);
 		switch (mState)
 		{
-			case State.Hover: SetSprite(hoverSprite); break;
 			case State.Pressed: SetSprite(pressedSprite); break;
 			case State.Disabled: SetSprite(disabledSprite); break;
 			default: SetSprite(mNormalSprite); break;

@@ -23,17 +23,13 @@ public class UICamera : MonoBehaviour
 	// Enabled UICameras, the highest camera depth first; the first one processes the input.
 	public static List<UICamera> list = new List<UICamera>();
 
-	public static UICamera current;
 	public static Camera currentCamera;
-	public static int currentTouchID = -100;
-	public static MouseOrTouch currentTouch;
 	public static Vector2 lastEventPosition;
 	public static RaycastHit lastHit;
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
 	// Receives the events of touches that hit no collider.
 	public static GameObject fallThrough;
-	public static bool isDragging;
 
 	public static BoolDelegate onPress;
 	public static OnScreenResize onScreenResize;
@@ -93,10 +89,8 @@ public class UICamera : MonoBehaviour
 			if (!first && onScreenResize != null) onScreenResize();
 		}
 		if (!useTouch) return;
-		current = this;
 		Touch[] touches = Input.touches;
 		foreach (Touch touch in touches) ProcessTouch(touch);
-		current = null;
 	}
 
 	void ProcessTouch(Touch touch)
@@ -112,8 +106,6 @@ public class UICamera : MonoBehaviour
 
 		t.delta = pressed ? Vector2.zero : touch.position - t.pos;
 		t.pos = touch.position;
-		currentTouchID = touch.fingerId;
-		currentTouch = t;
 		lastEventPosition = t.pos;
 		t.current = Raycast(t.pos) ? hoveredObject : fallThrough;
 
@@ -149,11 +141,7 @@ public class UICamera : MonoBehaviour
 			{
 				GameObject dragged = t.dragged;
 				Vector2 d = t.delta;
-				if (justStarted)
-				{
-					isDragging = true;
-					Notify(dragged, "OnDragStart", null);
-				}
+				if (justStarted) Notify(dragged, "OnDragStart", null);
 				Notify(dragged, "OnDrag", d);
 				t.last = t.current;
 			}
@@ -183,8 +171,6 @@ public class UICamera : MonoBehaviour
 			t.dragStarted = false;
 			t.pressed = null;
 			t.dragged = null;
-			isDragging = false;
-			foreach (MouseOrTouch o in mTouches.Values) if (o.pressStarted && o.dragStarted) isDragging = true;
 		}
 	}
 
@@ -251,10 +237,7 @@ public class UICamera : MonoBehaviour
 			if (best != null)
 			{
 				RaycastHit hit = new RaycastHit();
-				hit.collider = best;
 				hit.point = bestPoint;
-				hit.distance = bestDist;
-				hit.normal = best.transform.rotation * Vector3.back;
 				lastHit = hit;
 				hoveredObject = best.gameObject;
 				return true;

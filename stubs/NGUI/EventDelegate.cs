@@ -20,9 +20,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; mRaw = false; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; mRaw = false; } }
-
 	// False once the target MonoBehaviour is destroyed.
 	public bool isValid
 	{
@@ -69,14 +66,6 @@ public class EventDelegate
 		}
 		mCallback();
 		return true;
-	}
-
-	public void Clear()
-	{
-		mTarget = null;
-		mMethodName = null;
-		mCallback = null;
-		mRaw = false;
 	}
 
 	bool Matches(Callback call)
@@ -130,28 +119,6 @@ public class EventDelegate
 		}
 	}
 
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
-	}
-
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		EventDelegate del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(del);
-	}
-
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -171,14 +138,6 @@ public class EventDelegate
 		foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
 		ev.oneShot = oneShot;
 		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i)
-			if (list[i] != null && list[i].Matches(callback)) { list.RemoveAt(i); return true; }
-		return false;
 	}
 
 	public static bool Remove(List<EventDelegate> list, EventDelegate ev)

@@ -31,8 +31,6 @@ public static class Localization
 		}
 	}
 
-	public static bool Exists(string key) { return key != null && mValues.ContainsKey(key); }
-
 	public static string Get(string key)
 	{
 		if (string.IsNullOrEmpty(key)) return key;

@@ -1,15 +1,9 @@
 // Stand-in for NGUI (not shipped): NGUITools and NGUIMath helpers.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
 {
 	public static Vector2 screenSize { get { return new Vector2(Screen.width, Screen.height); } }
-
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-
-	public static T FindInParents<T>(GameObject go) where T : Component { return go != null ? FindInParents<T>(go.transform) : null; }
 
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
@@ -168,23 +162,6 @@ public static class NGUIMath
 		vMin = Vector3.Min(v, vMin);
 		vMax = Vector3.Max(v, vMax);
 		isSet = true;
-	}
-
-	public static Bounds CalculateAbsoluteWidgetBounds(Transform trans)
-	{
-		if (trans == null) return new Bounds(Vector3.zero, Vector3.zero);
-		UIWidget[] widgets = trans.GetComponentsInChildren<UIWidget>();
-		bool isSet = false;
-		Vector3 vMin = Vector3.zero, vMax = Vector3.zero;
-		foreach (UIWidget w in widgets)
-		{
-			if (!w.enabled) continue;
-			foreach (Vector3 c in w.worldCorners) Expand(c, ref vMin, ref vMax, ref isSet);
-		}
-		if (!isSet) return new Bounds(trans.position, Vector3.zero);
-		Bounds b = new Bounds(vMin, Vector3.zero);
-		b.Encapsulate(vMax);
-		return b;
 	}
 
 	// Offset that brings the rectangle inside the area; content larger than the area only has to cover it.

@@ -12,7 +12,6 @@ public class UIDrawCall
 	// Every draw call of every enabled panel, rebuilt each frame; draw them by ascending renderQueue.
 	public static List<UIDrawCall> activeList = new List<UIDrawCall>();
 
-	public UIPanel panel;
 	public Material baseMaterial;
 	public Texture mainTexture;
 	public int depthStart = int.MaxValue;
@@ -297,7 +296,7 @@ public class UIPanel : UIRect
 			Texture tex = w.mainTexture;
 			if (dc == null || dc.baseMaterial != mat || dc.mainTexture != tex || IsNewPanel(w))
 			{
-				dc = new UIDrawCall { panel = this, baseMaterial = mat, mainTexture = tex };
+				dc = new UIDrawCall { baseMaterial = mat, mainTexture = tex };
 				drawCalls.Add(dc);
 			}
 			dc.widgets.Add(w);

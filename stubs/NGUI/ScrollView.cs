@@ -7,7 +7,7 @@ using UnityEngine;
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement { Horizontal, Vertical, Unrestricted }
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { None, MomentumAndSpring }
 
 	public delegate void OnDragNotification();
 
@@ -68,8 +68,6 @@ public class UIScrollView : MonoBehaviour
 		UpdateScrollbars(true);
 	}
 
-	public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, true, true); }
-
 	public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
 	{
 		if (panel == null) return false;
@@ -118,8 +116,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		float room = contentSize - viewSize;
 		bar.value = room > 0.001f ? Mathf.Clamp01(scrolled / room) : 0f;
-		UIScrollBar sb = bar as UIScrollBar;
-		if (sb != null) sb.barSize = contentSize > 0f ? Mathf.Clamp01(viewSize / contentSize) : 1f;
 	}
 
 	// x, y in 0..1: which part of the content the clip area shows (0, 0 = left, top).
@@ -298,8 +294,6 @@ public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	public static SpringPanel current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public OnFinished onFinished;
@@ -327,12 +321,7 @@ public class SpringPanel : MonoBehaviour
 		}
 		UIScrollView sv = GetComponent<UIScrollView>();
 		if (sv != null) sv.UpdateScrollbars(false);
-		if (done && onFinished != null)
-		{
-			current = this;
-			onFinished();
-			current = null;
-		}
+		if (done && onFinished != null) onFinished();
 	}
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -347,26 +336,17 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
-// A bar whose foreground shows value (0..1); onChange runs when value changes.
+// A bar holding value (0..1); onChange runs when value changes. What it draws is not kept.
 public class UIProgressBar : UIWidgetContainer
 {
-	public enum FillDirection { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-
-	public static UIProgressBar current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] protected UIWidget mBG;
 	[SerializeField] protected UIWidget mFG;
 	[SerializeField] protected float mValue = 1f;
-	[SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
 
-	public UIWidget backgroundWidget { get { return mBG; } set { mBG = value; ForceUpdate(); } }
-	public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; ForceUpdate(); } }
-	public FillDirection fillDirection { get { return mFill; } set { mFill = value; ForceUpdate(); } }
-
-	public bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
-	public bool isInverted { get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; } }
+	public UIWidget backgroundWidget { get { return mBG; } }
+	public UIWidget foregroundWidget { get { return mFG; } }
 
 	public float value
 	{
@@ -376,47 +356,11 @@ public class UIProgressBar : UIWidgetContainer
 			float v = Mathf.Clamp01(value);
 			if (mValue == v) return;
 			mValue = v;
-			ForceUpdate();
-			UIProgressBar prev = current;
-			current = this;
-			try { EventDelegate.Execute(onChange); }
-			finally { current = prev; }
+			EventDelegate.Execute(onChange);
 		}
-	}
-
-	protected virtual void Start() { ForceUpdate(); }
-
-	public virtual void ForceUpdate()
-	{
-		if (mFG == null) return;
-		float v = value;
-		if (isHorizontal) mFG.drawRegion = isInverted ? new Vector4(1f - v, 0f, 1f, 1f) : new Vector4(0f, 0f, v, 1f);
-		else mFG.drawRegion = isInverted ? new Vector4(0f, 1f - v, 1f, 1f) : new Vector4(0f, 0f, 1f, v);
 	}
 }
 
-// A scroll bar: the foreground is a thumb of barSize that slides along the background by value.
 public class UIScrollBar : UIProgressBar
 {
-	[SerializeField] protected float mSize = 1f;
-
-	public float barSize
-	{
-		get { return mSize; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (mSize == v) return;
-			mSize = v;
-			ForceUpdate();
-		}
-	}
-
-	public override void ForceUpdate()
-	{
-		if (mFG == null) return;
-		float v0 = value * (1f - mSize), v1 = v0 + mSize;
-		if (isHorizontal) mFG.drawRegion = isInverted ? new Vector4(1f - v1, 0f, 1f - v0, 1f) : new Vector4(v0, 0f, v1, 1f);
-		else mFG.drawRegion = isInverted ? new Vector4(0f, 1f - v1, 1f, 1f - v0) : new Vector4(0f, v0, 1f, v1);
-	}
 }

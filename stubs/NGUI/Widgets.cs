@@ -1,6 +1,5 @@
 // Stand-in for NGUI (not shipped): UIRect, UIWidget and the drawn widgets (UIBasicSprite, UISprite, UITexture, UILabel).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -61,7 +60,6 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mHeight = 100;
 	[SerializeField] protected int mDepth = 0;
 	[SerializeField] protected UIPanel mFixedPanel;
-	[SerializeField] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
 
 	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
 	public float aspectRatio = 1f;
@@ -69,7 +67,6 @@ public class UIWidget : UIRect
 
 	[NonSerialized] public UIPanel panel;
 	[NonSerialized] public UIDrawCall drawCall;
-	[NonSerialized] protected bool mChanged = true;
 	[NonSerialized] bool mStarted = false;
 
 	// The panel this widget draws in; when null the nearest UIPanel above is used.
@@ -87,13 +84,13 @@ public class UIWidget : UIRect
 	public Color color
 	{
 		get { return mColor; }
-		set { if (mColor != value) { mColor = value; mChanged = true; } }
+		set { mColor = value; }
 	}
 
 	public override float alpha
 	{
 		get { return mColor.a; }
-		set { if (mColor.a != value) { mColor.a = value; mChanged = true; } }
+		set { mColor.a = value; }
 	}
 
 	public bool isVisible
@@ -146,7 +143,6 @@ public class UIWidget : UIRect
 		pos.y = Mathf.Round(pos.y);
 		pos.z = z;
 		t.localPosition = pos;
-		mChanged = true;
 	}
 
 	public Vector2 pivotOffset { get { return mPivot == Pivot.Custom ? mCustomPivot : NGUIMath.GetPivotOffset(mPivot); } }
@@ -182,7 +178,6 @@ public class UIWidget : UIRect
 		if (keepAspectRatio == AspectRatioSource.BasedOnWidth) mHeight = Mathf.RoundToInt(mWidth / aspectRatio);
 		else if (keepAspectRatio == AspectRatioSource.BasedOnHeight) mWidth = Mathf.RoundToInt(mHeight * aspectRatio);
 		else aspectRatio = mWidth / (float)mHeight;
-		mChanged = true;
 		if (autoResizeBoxCollider) ResizeCollider();
 	}
 
@@ -192,7 +187,6 @@ public class UIWidget : UIRect
 		mWidth = Mathf.Max(w, minWidth);
 		mHeight = Mathf.Max(h, minHeight);
 		aspectRatio = mWidth / (float)mHeight;
-		mChanged = true;
 		if (autoResizeBoxCollider) ResizeCollider();
 	}
 
@@ -213,13 +207,6 @@ public class UIWidget : UIRect
 
 	// Depth used by UICamera to order hits: the panel's depth first, then the widget's.
 	public int raycastDepth { get { return panel != null ? mDepth + panel.depth * 1000 : mDepth; } }
-
-	// Part of the rectangle that is drawn (x0, y0, x1, y1 as 0..1 of the size), e.g. a scroll bar's thumb.
-	public Vector4 drawRegion
-	{
-		get { return mDrawRegion; }
-		set { if (mDrawRegion != value) { mDrawRegion = value; mChanged = true; } }
-	}
 
 	public override Vector3[] localCorners
 	{
@@ -242,22 +229,6 @@ public class UIWidget : UIRect
 			return c;
 		}
 	}
-
-	// Local rectangle actually drawn: (left, bottom, right, top).
-	public virtual Vector4 drawingDimensions
-	{
-		get
-		{
-			Vector2 po = pivotOffset;
-			float x0 = -po.x * mWidth, y0 = -po.y * mHeight;
-			return new Vector4(
-				Mathf.Lerp(x0, x0 + mWidth, mDrawRegion.x), Mathf.Lerp(y0, y0 + mHeight, mDrawRegion.y),
-				Mathf.Lerp(x0, x0 + mWidth, mDrawRegion.z), Mathf.Lerp(y0, y0 + mHeight, mDrawRegion.w));
-		}
-	}
-
-	// The widget's rectangle in its own space, or in relativeParent's space.
-	public Bounds CalculateBounds() { return CalculateBounds(null); }
 
 	public Bounds CalculateBounds(Transform relativeParent)
 	{
@@ -315,9 +286,9 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public virtual void MarkAsChanged() { mChanged = true; }
-	public void Invalidate(bool includeChildren) { mChanged = true; }
-	public void ForceUpdate() { mChanged = true; OnUpdate(); }
+	public virtual void MarkAsChanged() { }
+	public void Invalidate(bool includeChildren) { }
+	public void ForceUpdate() { OnUpdate(); }
 
 	public void ResizeCollider()
 	{
@@ -342,20 +313,18 @@ public class UIWidget : UIRect
 	protected override void OnUpdate()
 	{
 		if (panel == null) CreatePanel();
-		mChanged = false;
 	}
 }
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-	public enum Flip { Nothing, Horizontally, Vertically, Both }
+	public enum Type { Simple, Tiled, Filled }
+	public enum Flip { Nothing, Vertically }
 
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected Flip mFlip = Flip.Nothing;
 
-	public virtual Type type { get { return mType; } set { if (mType != value) { mType = value; mChanged = true; } } }
-	public Flip flip { get { return mFlip; } set { if (mFlip != value) { mFlip = value; mChanged = true; } } }
+	public Flip flip { get { return mFlip; } set { mFlip = value; } }
 }
 
 public class UISprite : UIBasicSprite
@@ -370,7 +339,6 @@ public class UISprite : UIBasicSprite
 		{
 			if (mAtlas == value) return;
 			mAtlas = value;
-			mChanged = true;
 			if (string.IsNullOrEmpty(mSpriteName) && mAtlas != null && mAtlas.spriteList.Count > 0)
 				mSpriteName = mAtlas.spriteList[0].name;
 		}
@@ -379,7 +347,7 @@ public class UISprite : UIBasicSprite
 	public string spriteName
 	{
 		get { return mSpriteName; }
-		set { if (mSpriteName != value) { mSpriteName = value; mChanged = true; } }
+		set { mSpriteName = value; }
 	}
 
 	public bool isValid { get { return GetAtlasSprite() != null; } }
@@ -420,19 +388,19 @@ public class UITexture : UIBasicSprite
 	public override Texture mainTexture
 	{
 		get { if (mTexture != null) return mTexture; return mMat != null ? mMat.mainTexture : null; }
-		set { if (mTexture != value) { mTexture = value; mChanged = true; } }
+		set { mTexture = value; }
 	}
 
 	public override Material material
 	{
 		get { return mMat; }
-		set { if (mMat != value) { mMat = value; mChanged = true; } }
+		set { mMat = value; }
 	}
 
 	public Shader shader
 	{
 		get { return mMat != null ? mMat.shader : mShader; }
-		set { if (mShader != value) { mShader = value; mChanged = true; } }
+		set { mShader = value; }
 	}
 
 	public override bool hasVertices { get { return mainTexture != null; } }
@@ -452,32 +420,20 @@ public class UITexture : UIBasicSprite
 
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-
 	[SerializeField] string mText = "";
 	[SerializeField] Font mTrueTypeFont;
-	[SerializeField] int mFontSize = 16;
-	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
 
 	public string text
 	{
 		get { return mText; }
-		set { if (value == null) value = ""; if (mText != value) { mText = value; mChanged = true; } }
+		set { mText = value ?? ""; }
 	}
 
 	public Font trueTypeFont
 	{
 		get { return mTrueTypeFont; }
-		set { if (mTrueTypeFont != value) { mTrueTypeFont = value; mChanged = true; } }
+		set { mTrueTypeFont = value; }
 	}
-
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set { if (mFontSize != value) { mFontSize = value; mChanged = true; } }
-	}
-
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; mChanged = true; } }
 
 	public override bool hasVertices { get { return !string.IsNullOrEmpty(mText); } }
 }

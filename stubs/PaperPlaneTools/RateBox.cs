@@ -1,38 +1,14 @@
-// Stand-in for PaperPlaneTools' Rate Box and Alert (third-party, not shipped). RateBox is a
-// store-review stand-in: Init keeps the settings, Show records that the prompt was asked for
-// (ShowCount, WasShown) and prints the prompt's texts as an Alert on standard output; no store
-// page is opened and no button is pressed by itself. The project holds IAlertPlatformAdapter.
+// Stand-in for PaperPlaneTools' Rate Box (third-party, not shipped). RateBox is a store-review
+// stand-in: Init keeps the texts, Show records that the prompt was asked for (ShowCount) and
+// prints the prompt's texts on standard output; no store page is opened and no button is pressed.
+// The project holds IAlertPlatformAdapter.
 using System;
 
 namespace PaperPlaneTools
 {
-	// A native alert dialog: Show prints its title, message and button labels; the handlers wait
-	// for a press that nothing here makes.
+	// A native alert dialog; only named by the project's IAlertPlatformAdapter.
 	public class Alert
 	{
-		readonly string title, message;
-		string positive, negative, neutral;
-		Action onPositive, onNegative, onNeutral;
-
-		public Alert(string title, string message)
-		{
-			this.title = title;
-			this.message = message;
-		}
-
-		public Alert SetPositiveButton(string label, Action action = null) { positive = label; onPositive = action; return this; }
-		public Alert SetNegativeButton(string label, Action action = null) { negative = label; onNegative = action; return this; }
-		public Alert SetNeutralButton(string label, Action action = null) { neutral = label; onNeutral = action; return this; }
-
-		public void Show()
-		{
-			string buttons = "";
-			foreach (string label in new[] { positive, neutral, negative })
-			{
-				if (label != null) buttons += " [" + label + "]";
-			}
-			Console.WriteLine("Alert: " + title + " | " + message + " |" + buttons);
-		}
 	}
 
 	[Serializable]
@@ -67,30 +43,25 @@ namespace PaperPlaneTools
 		static readonly RateBox instance = new RateBox();
 		public static RateBox Instance { get { return instance; } }
 
-		public string AppUrl { get; private set; }
-		public RateBoxConditions Conditions { get; private set; }
-		public RateBoxTextSettings TextSettings { get; private set; }
-		public RateBoxSettings Settings { get; private set; }
+		RateBoxTextSettings texts;
 		public int ShowCount { get; private set; }
-		public bool WasShown { get { return ShowCount > 0; } }
 
 		public void Init(string appUrl, RateBoxConditions conditions = null, RateBoxTextSettings textSettings = null, RateBoxSettings settings = null)
 		{
-			AppUrl = appUrl;
-			Conditions = conditions ?? new RateBoxConditions();
-			TextSettings = textSettings ?? new RateBoxTextSettings();
-			Settings = settings ?? new RateBoxSettings();
+			texts = textSettings;
 		}
 
+		// As the native alert would show it: title, message and the button labels.
 		public void Show()
 		{
 			ShowCount++;
-			RateBoxTextSettings texts = TextSettings ?? new RateBoxTextSettings();
-			new Alert(texts.Title, texts.Message)
-				.SetPositiveButton(texts.RateButtonTitle)
-				.SetNeutralButton(texts.PostponeButtonTitle)
-				.SetNegativeButton(texts.RejectButtonTitle)
-				.Show();
+			RateBoxTextSettings t = texts ?? new RateBoxTextSettings();
+			string buttons = "";
+			foreach (string label in new[] { t.RateButtonTitle, t.PostponeButtonTitle, t.RejectButtonTitle })
+			{
+				if (label != null) buttons += " [" + label + "]";
+			}
+			Console.WriteLine("Alert: " + t.Title + " | " + t.Message + " |" + buttons);
 		}
 	}
 }

@@ -143,14 +143,12 @@ namespace Vuforia
 
 	public interface ITrackableEventHandler
 	{
-		void OnTrackableStateChanged(TrackableBehaviour.Status previousStatus, TrackableBehaviour.Status newStatus);
 	}
 
 	public class TrackableBehaviour : MonoBehaviour
 	{
 		public enum Status
 		{
-			NO_POSE,
 			DETECTED,
 			TRACKED,
 			EXTENDED_TRACKED

@@ -71,6 +71,24 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void ReadersKeepTheirValueRules()
+		{
+			SceneData scene = new SceneDataDeserializer().Deserialize(Path.Combine(TestData.Root, "rules", "page.json"));
+			SceneData.Child cloud = scene.children.Single();
+			// Float sizes are truncated.
+			Assert.Equal(12, cloud.size.x);
+			// A key frame that leaves out a value keeps the previous key's, but not its easing.
+			SceneData.Keyframe last = cloud.animations.Single().properties["Position"][1];
+			Assert.Equal(new Vector3(10, 20, 0), last.position);
+			Assert.Equal(0, last.easeType);
+
+			// Atlas frames take integer coordinates only; a float one stays zero.
+			AtlasData atlas = new AtlasDataDeserializer().Deserialize(Path.Combine(TestData.Root, "rules", "atlas_hd.json"));
+			Assert.Equal(0, atlas.sprites["half"].frame.x);
+			Assert.Equal(2, atlas.sprites["half"].frame.y);
+		}
+
+		[Fact]
 		public void ScriptFileGivesEventAndLinkedObjects()
 		{
 			ScriptData script = new ScriptDataDeserializer().Deserialize(Book("scripts/hello.json"));

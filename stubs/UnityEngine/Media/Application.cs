@@ -11,7 +11,7 @@ namespace UnityEngine
 	}
 
 	public enum SystemLanguage { English = 10 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0 }
 	public enum UserAuthorization { WebCam = 1 }
 
 	public static class Application

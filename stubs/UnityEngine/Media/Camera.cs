@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine (engine not shipped): Camera projection math (orthographic and perspective); rendering itself draws nothing.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -7,7 +7,7 @@ namespace UnityEngine
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotation = 112 }
+	public enum RigidbodyConstraints { FreezePositionZ = 8, FreezeRotation = 112 }
 
 	public class PhysicMaterial : Object
 	{
@@ -37,15 +37,11 @@ namespace UnityEngine
 	public class SphereCollider : Collider
 	{
 		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
 	}
 
 	public struct RaycastHit
 	{
-		public Collider collider { get; set; }
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 	}
 
 	// Contacts are not simulated in 3D, so no collision is ever reported.

@@ -7,7 +7,7 @@ namespace UnityEngine
 	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
+	public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
 	public class PhysicsMaterial2D : Object
 	{

@@ -138,7 +138,6 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		// Pivot in pixels from the rect's bottom-left corner.
 		public Vector2 pivot { get; private set; }
@@ -152,16 +151,6 @@ namespace UnityEngine
 				var center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
 				return new Bounds(center, size);
 			}
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
-		// pivot is given as a fraction of rect, as in the engine.
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			var s = new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
-			s.name = texture != null ? texture.name : "";
-			return s;
 		}
 	}
 

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement (engine not shipped): there are no scene files; the start builds the one scene in code.
-using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {

@@ -7,8 +7,8 @@ namespace UnityEngine
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum FilterMode { Point = 0, Bilinear = 1 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
-	public enum RenderTextureReadWrite { Default = 0, Linear = 1 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
+	public enum RenderTextureReadWrite { Linear = 1 }
 
 	public class Texture : Object
 	{
@@ -123,16 +123,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public void SetPixels32(Color32[] colors)
-		{
-			if (colors == null || colors.Length != m_Width * m_Height) throw new ArgumentException("Array size must be width*height");
-			for (int i = 0, p = 0; i < colors.Length; i++, p += 4)
-			{
-				m_Pixels[p] = colors[i].r; m_Pixels[p + 1] = colors[i].g; m_Pixels[p + 2] = colors[i].b;
-				m_Pixels[p + 3] = HasAlpha ? colors[i].a : (byte)255;
-			}
-		}
-
 		// Pixels live on the CPU side only, so there is nothing to upload.
 		public void Apply() { }
 
@@ -181,13 +171,9 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			this.depth = depth;
-			this.format = format;
 		}
 
 		public static RenderTexture active { get; set; }
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
 		public bool useMipMap { get; set; }
 	}
@@ -205,14 +191,12 @@ namespace UnityEngine
 
 		public WebCamTexture(string deviceName)
 		{
-			this.deviceName = string.IsNullOrEmpty(deviceName) ? devices[0].name : deviceName;
 			m_Width = 640;
 			m_Height = 480;
 		}
 
 		public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Camera 0", isFrontFacing = false } }; } }
 
-		public string deviceName { get; set; }
 		public bool isPlaying { get; private set; }
 		public bool didUpdateThisFrame { get { return isPlaying; } }
 		public bool videoVerticallyMirrored { get { return false; } }

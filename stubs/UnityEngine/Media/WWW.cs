@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { BelowNormal = 1, Normal = 2, High = 4 }
 
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
@@ -48,7 +48,6 @@ namespace UnityEngine
 		readonly int m_Frame = Time.frameCount;
 		public override bool keepWaiting { get { return Time.frameCount == m_Frame; } }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string url { get { return m_Url; } }
 		public string error { get { return m_Error; } }
 		public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;

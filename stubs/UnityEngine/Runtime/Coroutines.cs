@@ -25,43 +25,9 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_Until = -1f;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_Until < 0f) m_Until = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < m_Until) return true;
-				m_Until = -1f;
-				return false;
-			}
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -70,18 +36,16 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Root;
-		internal readonly string m_MethodName;
 		internal Wait m_Wait;
 		internal int m_Frame, m_FixedStep;
 		internal double m_Until;
 		internal AsyncOperation m_Async;
 		readonly List<Coroutine> m_Waiters = new List<Coroutine>();
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
 			m_Root = routine;
-			m_MethodName = methodName;
 			EngineLoop.s_Coroutines.Add(this);
 		}
 
@@ -111,7 +75,7 @@ namespace UnityEngine
 					break;
 				case IEnumerator nested:
 					m_Wait = Wait.Other;
-					var child = new Coroutine(m_Owner, nested, null);
+					var child = new Coroutine(m_Owner, nested);
 					m_Owner.m_Coroutines.Add(child);
 					child.m_Waiters.Add(this);
 					child.Step();

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+	public enum PrimitiveType { Sphere = 0, Cube = 3, Quad = 5 }
 
 	public sealed class GameObject : Object
 	{
@@ -84,9 +84,6 @@ namespace UnityEngine
 				return null;
 			}
 			if (componentType == typeof(Transform)) return null;
-			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c = CreateComponent(componentType);
 			if (activeInHierarchy) EngineLoop.AwakeAndEnable(c);
 			return c;
@@ -146,7 +143,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 
 		public Component GetComponentInParent(Type type) { return FindInParent(type, false); }
-		public Component GetComponentInParent(Type type, bool includeInactive) { return FindInParent(type, includeInactive); }
 		public T GetComponentInParent<T>() { return (T)(object)FindInParent(typeof(T), false); }
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)FindInParent(typeof(T), includeInactive); }
 
@@ -177,44 +173,11 @@ namespace UnityEngine
 			return r;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool got = Broadcast(methodName, parameter);
-			if (!got && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object parameter)
-		{
-			bool got = Deliver(methodName, parameter);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-				if (child.m_GameObject.activeInHierarchy) got |= child.m_GameObject.Broadcast(methodName, parameter);
-			return got;
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool got = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent) got |= t.m_GameObject.Deliver(methodName, value);
-			if (!got && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

@@ -9,9 +9,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -21,20 +18,15 @@ namespace UnityEngine
 		// Driver state (what the start says is held now) and the state latched for the current frame.
 		static readonly Vector2?[] s_Held = new Vector2?[MaxFingers];
 		static readonly Vector2?[] s_Prev = new Vector2?[MaxFingers];
-		static readonly float[] s_LastChange = new float[MaxFingers];
 		static Touch[] s_Touches = new Touch[0];
 		static readonly HashSet<KeyCode> s_KeysHeld = new HashSet<KeyCode>(), s_KeysPrev = new HashSet<KeyCode>(), s_KeysNow = new HashSet<KeyCode>();
-		static Vector2 s_PendingScroll, s_Scroll;
 		static Vector3 s_MousePosition;
 		static bool s_Mouse, s_MouseDown, s_MouseUp;
-		static Vector2 s_LastTapPos;
-		static float s_LastTapTime = -10f;
-		static int s_LastTapCount;
 
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration { get; private set; } = new Vector3(0f, 0f, -1f);
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
-		public static Vector2 mouseScrollDelta { get { return s_Scroll; } }
+		// No scroll wheel on the device.
+		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
@@ -50,13 +42,11 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return s_KeysNow.Contains(key) || (key == KeyCode.Mouse0 && s_Mouse); }
 		public static bool GetKeyDown(KeyCode key) { return (s_KeysNow.Contains(key) && !s_KeysPrev.Contains(key)) || (key == KeyCode.Mouse0 && s_MouseDown); }
-		public static bool GetKeyUp(KeyCode key) { return (!s_KeysNow.Contains(key) && s_KeysPrev.Contains(key)) || (key == KeyCode.Mouse0 && s_MouseUp); }
 
 		public static float GetAxis(string axisName)
 		{
 			switch (axisName)
 			{
-				case "Mouse ScrollWheel": return s_Scroll.y * 0.1f;
 				case "Horizontal": return Key(KeyCode.RightArrow, KeyCode.D) - Key(KeyCode.LeftArrow, KeyCode.A);
 				case "Vertical": return Key(KeyCode.UpArrow, KeyCode.W) - Key(KeyCode.DownArrow, KeyCode.S);
 				default: return 0f;
@@ -79,44 +69,30 @@ namespace UnityEngine
 
 		public static void SetAcceleration(Vector3 a) { acceleration = a; }
 
-		// Driver: scroll for the next frame only.
-		public static void SetScrollDelta(Vector2 d) { s_PendingScroll = d; }
-
 		// Latches the driver state for a new frame: touch phases frame to frame, key edges, mouse from finger 0.
 		internal static void EngineBeginFrame()
 		{
-			float now = Time.unscaledTime;
 			var list = new List<Touch>();
 			for (int i = 0; i < MaxFingers; i++)
 			{
 				Vector2? cur = s_Held[i], prev = s_Prev[i];
 				if (cur == null && prev == null) continue;
-				var t = new Touch { fingerId = i, deltaTime = Time.unscaledDeltaTime };
+				var t = new Touch { fingerId = i };
 				if (cur != null && prev == null)
 				{
 					t.phase = TouchPhase.Began;
 					t.position = cur.Value;
-					if (i == 0)
-					{
-						s_LastTapCount = now - s_LastTapTime < 0.5f && (cur.Value - s_LastTapPos).magnitude < 50f ? s_LastTapCount + 1 : 1;
-						s_LastTapTime = now;
-						s_LastTapPos = cur.Value;
-					}
-					s_LastChange[i] = now;
 				}
 				else if (cur != null)
 				{
 					t.position = cur.Value;
-					t.deltaPosition = cur.Value - prev.Value;
-					t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-					if (t.phase == TouchPhase.Moved) { t.deltaTime = now - s_LastChange[i]; s_LastChange[i] = now; }
+					t.phase = cur.Value == prev.Value ? TouchPhase.Stationary : TouchPhase.Moved;
 				}
 				else
 				{
 					t.phase = TouchPhase.Ended;
 					t.position = prev.Value;
 				}
-				t.tapCount = i == 0 ? s_LastTapCount : 1;
 				list.Add(t);
 				s_Prev[i] = cur;
 			}
@@ -130,8 +106,6 @@ namespace UnityEngine
 			s_KeysPrev.UnionWith(s_KeysNow);
 			s_KeysNow.Clear();
 			s_KeysNow.UnionWith(s_KeysHeld);
-			s_Scroll = s_PendingScroll;
-			s_PendingScroll = Vector2.zero;
 		}
 	}
 }

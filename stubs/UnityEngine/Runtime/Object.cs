@@ -83,33 +83,12 @@ namespace UnityEngine
 		// The stand-in has one scene that is never unloaded, so every object already survives.
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static Object Instantiate(Object original)
-		{
-			return InstantiateCore(original, null, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
 		{
 			return InstantiateCore(original, parent, instantiateInWorldSpace, null, null);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return InstantiateCore(original, null, false, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return InstantiateCore(original, parent, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		static Object InstantiateCore(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
 		{

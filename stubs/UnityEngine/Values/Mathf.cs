@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static float Log(float f) { return (float)Math.Log(f); }
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -55,8 +54,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 
 		public static float Range(float minInclusive, float maxInclusive)
 		{
