@@ -67,9 +67,23 @@ namespace WelreNia.Tests
 		public void ClosingTheBookSavesTheLastPage()
 		{
 			string data = StartRun.NewDataFolder();
-			StartRun.Run("wait 3;tap 1968 80;wait 3;close", "book", "--data", data);
+			using (StartRun run = new StartRun("book", new[] { "--data", data }))
+			{
+				run.Send("wait 3;tap 1968 80;wait 3;close");
 
-			Assert.Contains("LastPage", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+				// Saved by the close itself, before the start quits.
+				Assert.Contains("i\tLastPage\t1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+				run.Finish();
+			}
+		}
+
+		[Fact]
+		public void QuittingSavesTheLastPage()
+		{
+			string data = StartRun.NewDataFolder();
+			StartRun.Run("wait 3;tap 1968 80;wait 3;quit", "book", "--data", data);
+
+			Assert.Contains("i\tLastPage\t1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
 		}
 
 		[Theory]
