@@ -37,11 +37,6 @@ namespace WelreNia.Start
 			recorder.AddComponent<AudioSourceController>();
 			recorder.AddComponent<AudioLoadModule>();
 
-			Reader.VuforiaCamera = Add<Camera>(scene, "ARCamera");
-			Reader.VuforiaCamera.enabled = false;
-			GameObject vuforia = Reader.VuforiaCamera.gameObject;
-			vuforia.AddComponent<Vuforia.VuforiaBehaviour>().enabled = false;
-			Child(vuforia, "ARLogic");
 			Reader.simulatorMachine = Add<StateMachine>(scene, "SimulatorMachine");
 			Reader.simulatorUI = Child(scene, "SimulatorUI");
 			Reader.simulatorUI.SetActive(false);
@@ -79,32 +74,8 @@ namespace WelreNia.Start
 				}
 			}
 
-			ARCoordinator ar = Get<ARCoordinator>();
-			ar.ARCamera = Reader.VuforiaCamera;
-			ar.vuforia = vuforia.GetComponent<Vuforia.VuforiaBehaviour>();
-			ar.ARLogic = vuforia.transform.Find("ARLogic").gameObject;
-			ar.videoRenderer = Add<MeshRenderer>(vuforia, "Video");
-			ar.VisualBlocker = Child(ui, "ARVisualBlocker");
-			ar.CameraPermissionController = Child(ui, "CameraPermission");
-			ar.CameraPermissionController.SetActive(false);
-			ar.landscapeAppLoadingScreen = Reader.AppLoadingScreenLandscape;
-			ar.portraitAppLoadingScreen = Reader.AppLoadingScreenPortrait;
-
-			GameSceneCoordinator games = Add<GameSceneCoordinator>(ui, "Games");
-			games.gameRoot = uiRoot;
-			foreach (string name in new[] { "Memory", "Puzzle", "Doodle" })
-			{
-				StartGame game = Add<StartGame>(games.gameObject, name);
-				game.GamePanel = game.gameObject.AddComponent<UIPanel>();
-				games.Games.Add(game);
-			}
-			TBGameFactory gameFactory = Get<TBGameFactory>();
-			gameFactory.memoGame = (StartGame)games.Games[0];
-			gameFactory.puzzleGame = (StartGame)games.Games[1];
-			gameFactory.puzzleGame.TexturesNames = new string[3];
-			gameFactory.puzzleGame.MoviesNames = new string[3];
-			gameFactory.puzzleClickSound = Add<AudioLoadModule>(gameFactory.puzzleGame.gameObject, "ClickSound");
-			gameFactory.puzzleFinishSound = Add<AudioLoadModule>(gameFactory.puzzleGame.gameObject, "FinishSound");
+			BuildAR(ui);
+			BuildGames(ui);
 
 			OrientationUIMapper mapper = Get<OrientationUIMapper>();
 			mapper.landscapeUIPanel = Add<UIPanel>(ui, "Landscape UI");
@@ -234,6 +205,8 @@ namespace WelreNia.Start
 		static partial void BuildLogicPrefabs(TBSceneLogicFactory factory);
 		static partial void BuildHintPrefabs(HintFactory hints, TBSceneFactory factory);
 		static partial void BuildTransitions(GameObject ui);
+		static partial void BuildAR(GameObject ui);
+		static partial void BuildGames(GameObject ui);
 
 		// Template objects the factories copy.
 		static void BuildPrefabs()
