@@ -135,17 +135,9 @@ namespace WelreNia.Start
 			close.regionScreenshotCamera = ShotCamera(close.gameObject, "RegionShot", regionCamera);
 			close.arScreenshotCamera = ShotCamera(close.gameObject, "ARShot", Reader.VuforiaCamera);
 
-			PhysicsSceneCoordinator physics = Add<PhysicsSceneCoordinator>(scene, "Physics");
-			physics.UiRoot = uiRoot;
-			physics.gameObject.AddComponent<TiltPhysics>();
-			PhysicsChamber chamber = Add<PhysicsChamber>(physics.gameObject, "Chamber");
-			chamber.Top = Add<BoxCollider2D>(chamber.gameObject, "Top").transform;
-			chamber.Bottom = Add<BoxCollider2D>(chamber.gameObject, "Bottom").transform;
-			chamber.Left = Add<BoxCollider2D>(chamber.gameObject, "Left").transform;
-			chamber.Right = Add<BoxCollider2D>(chamber.gameObject, "Right").transform;
-			chamber.SceneRoot = physics.SceneRoot = Child(physics.gameObject, "PhysicsRoot").transform;
-			chamber.PhysicShapeCamera = Add<Camera>(physics.gameObject, "PhysicsCamera");
-			chamber.PhysicShapeCamera.enabled = false;
+			BuildPhysics(ui);
+			BuildMenus(ui);
+			BuildTextPanel(ui);
 			Add<TBSceneFactory>(scene, "SceneFactory");
 			BuildTransitions(ui);
 		}
@@ -207,6 +199,9 @@ namespace WelreNia.Start
 		static partial void BuildTransitions(GameObject ui);
 		static partial void BuildAR(GameObject ui);
 		static partial void BuildGames(GameObject ui);
+		static partial void BuildPhysics(GameObject ui);
+		static partial void BuildMenus(GameObject ui);
+		static partial void BuildTextPanel(GameObject ui);
 
 		// Template objects the factories copy.
 		static void BuildPrefabs()
