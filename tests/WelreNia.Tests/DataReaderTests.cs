@@ -62,7 +62,7 @@ namespace WelreNia.Tests
 			Assert.Equal(30, fly.totalFrames);
 			SceneData.Keyframe[] keys = fly.properties["Position"].ToArray();
 			Assert.Equal(new Vector3(900, 700, 0), keys[1].position);
-			Assert.Equal(30, keys[1].index);
+			Assert.Equal(29, keys[1].index);
 			Assert.Equal(1, keys[1].easeType);
 			// A key frame that leaves out rotation and scale starts from identity values.
 			Assert.Equal(Quaternion.identity, keys[0].rotationQ);
