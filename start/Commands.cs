@@ -63,6 +63,22 @@ namespace WelreNia.Start
 					Input.SetTouches();
 					EngineLoop.RunFrame();
 					break;
+				case "pinch":
+					// pinch X Y D1 D2 S: finger 0 held at X,Y, finger 1 at X+D, D going from D1 to D2 over S seconds.
+					{
+						Vector2 at = new Vector2(F(w[1]), F(w[2]));
+						int n = Math.Max(1, (int)Math.Round(F(w[5]) * EngineLoop.FrameRate));
+						Input.SetTouches(at);
+						EngineLoop.RunFrame();
+						for (int i = 0; i <= n; i++)
+						{
+							Input.SetTouches(at, at + new Vector2(F(w[3]) + (F(w[4]) - F(w[3])) * i / n, 0));
+							EngineLoop.RunFrame();
+						}
+						Input.SetTouches();
+						EngineLoop.RunFrame();
+					}
+					break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
 					Input.SetKey(key, true);
@@ -115,10 +131,21 @@ namespace WelreNia.Start
 					Vector3[] corners = widget.worldCorners;
 					Vector3 a = cam != null ? cam.WorldToScreenPoint(corners[0]) : corners[0];
 					Vector3 b = cam != null ? cam.WorldToScreenPoint(corners[2]) : corners[2];
-					output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} {1} \"{2}\" [{3:0},{4:0} {5:0}x{6:0}] alpha {7:0.##}",
-						Path(widget.transform), widget.GetType().Name, Content(widget), a.x, a.y, b.x - a.x, b.y - a.y, widget.finalAlpha));
+					output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} {1} \"{2}\" [{3:0},{4:0} {5:0}x{6:0}] alpha {7:0.##}{8}",
+						Path(widget.transform), widget.GetType().Name, Content(widget), a.x, a.y, b.x - a.x, b.y - a.y, widget.finalAlpha, Mask(widget.panel)));
 				}
 			}
+		}
+
+		// A panel clipped by a texture mask shows its widgets only where the mask is opaque.
+		static string Mask(UIPanel panel)
+		{
+			if (panel == null || panel.clipping != UIDrawCall.Clipping.TextureMask || !(panel.clipTexture is Texture2D mask))
+			{
+				return string.Empty;
+			}
+			Color[] pixels = mask.GetPixels();
+			return string.Format(CultureInfo.InvariantCulture, " mask {0:0}%", 100f * pixels.Count(p => p.a > 0f) / Math.Max(1, pixels.Length));
 		}
 
 		static string Content(UIWidget widget)

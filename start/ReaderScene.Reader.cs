@@ -249,6 +249,8 @@ namespace WelreNia.Start
 			physics.boxPhysicsPrefab = Prefab("BoxPhysics", typeof(BoxCollider), typeof(Rigidbody), typeof(TCPhysicNode));
 			physics.sphere2DPhysicsPrefab = Prefab("Sphere2DPhysics", typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(TCPhysicNode));
 			physics.box2DPhysicsPrefab = Prefab("Box2DPhysics", typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(TCPhysicNode));
+			physics.sphere2DPhysicsPrefab.GetComponent<Rigidbody2D>().isKinematic = true;
+			physics.box2DPhysicsPrefab.GetComponent<Rigidbody2D>().isKinematic = true;
 
 			BuildScriptPrefabs(Get<TCSceneScriptFactory>());
 			BuildAnimationPrefabs(Get<TBSceneAnimationFactory>());

@@ -17,14 +17,14 @@ namespace WelreNia
         public GameObject mover2DPrefab;
         public Transform sceneAnchor;
         private bool FollowPhysic;
-        private bool initialized;
+        [SerializeField] private bool initialized;
 
         private Rigidbody physicObject3DRigidbody;
         private Rigidbody2D physicObject2DRigidbody;
 
-        private Vector3 originalPosition = Vector3.one;
-        private Quaternion originalRotation = Quaternion.identity;
-        private UIWidget widget;
+        [SerializeField] private Vector3 originalPosition = Vector3.one;
+        [SerializeField] private Quaternion originalRotation = Quaternion.identity;
+        [SerializeField] private UIWidget widget;
         private Transform mover;
         private bool dynamicActive;
         private TBScene myScene;

@@ -37,7 +37,7 @@ namespace WelreNia
             }
             else
             {
-                Vector3 newPhysics = (tiltPhysics + new Vector3(Input.acceleration.x * -tiltPhysics.y, Input.acceleration.x * -tiltPhysics.y, 0));
+                Vector3 newPhysics = (tiltPhysics + new Vector3(Input.acceleration.x * -tiltPhysics.y, Mathf.Abs(Input.acceleration.x) * -tiltPhysics.y, 0));
                 Physics.gravity = newPhysics;
                 Physics2D.gravity = newPhysics;
             }
