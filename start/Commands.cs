@@ -63,6 +63,16 @@ namespace WelreNia.Start
 					Input.SetTouches();
 					EngineLoop.RunFrame();
 					break;
+				case "press":
+					// press X1 Y1 X2 Y2 …: one finger held, one frame at each point, then released.
+					for (int i = 1; i + 1 < w.Length; i += 2)
+					{
+						Input.SetTouches(new Vector2(F(w[i]), F(w[i + 1])));
+						EngineLoop.RunFrame();
+					}
+					Input.SetTouches();
+					EngineLoop.RunFrame();
+					break;
 				case "pinch":
 					// pinch X Y D1 D2 S: finger 0 held at X,Y, finger 1 at X+D, D going from D1 to D2 over S seconds.
 					{

@@ -114,6 +114,9 @@ namespace WelreNia.Start
 			}
 		}
 
+		// The recorder that AudioRecorderModel hands its own loader.
+		static readonly string[] SetAtRunTime = { "AudioLoadModule.recorderModel" };
+
 		// The inspector's part: a reference field left unset gets the one component of its type.
 		static void Wire(GameObject root, List<Component> pool)
 		{
@@ -131,9 +134,9 @@ namespace WelreNia.Start
 							continue;
 						}
 						// Left unset as in the reader's scene: the one its own header says the editor
-						// must not set, and the recorder that AudioRecorderModel hands its own loader.
+						// must not set, and those their owners set at run time.
 						HeaderAttribute header = field.GetCustomAttribute<HeaderAttribute>();
-						if ((header != null && header.header.StartsWith("Don't assign")) || (type == typeof(AudioLoadModule) && field.Name == "recorderModel"))
+						if ((header != null && header.header.StartsWith("Don't assign")) || Array.IndexOf(SetAtRunTime, type.Name + "." + field.Name) >= 0)
 						{
 							continue;
 						}
