@@ -36,6 +36,8 @@ namespace WelreNia.Start
 			recorder.AddComponent<AudioSource>();
 			recorder.AddComponent<AudioSourceController>();
 			recorder.AddComponent<AudioLoadModule>();
+			// The recorder plays and loads through the model's source and loader.
+			recorder.AddComponent<AudioRecorder>();
 
 			Reader.simulatorMachine = Add<StateMachine>(scene, "SimulatorMachine");
 			Reader.simulatorUI = Child(scene, "SimulatorUI");
@@ -53,7 +55,7 @@ namespace WelreNia.Start
 			foreach (System.Type type in new[] { typeof(HintFactory), typeof(TBGameFactory), typeof(WindowsAppIconChanger), typeof(TCSceneScriptFactory),
 				typeof(FullScreenManager), typeof(ARCoordinator), typeof(ARSceneCoordinator), typeof(CloseBookController), typeof(DelayedObjectDestroyer),
 				typeof(TBSceneLogicFactory), typeof(TBSceneTextFactory), typeof(TBScenePhysicsFactory), typeof(TBSceneAnimationFactory), typeof(TBSceneSoundFactory),
-				typeof(TBUIFactory), typeof(PrepareForSceneChangeHelper), typeof(OrientationUIMapper), typeof(DelayedDepthSorter), typeof(AudioRecorder) })
+				typeof(TBUIFactory), typeof(PrepareForSceneChangeHelper), typeof(OrientationUIMapper), typeof(DelayedDepthSorter) })
 			{
 				Child(scene, type.Name).AddComponent(type);
 			}
@@ -117,7 +119,8 @@ namespace WelreNia.Start
 			coordinator.VisualBlocker.SetActive(false);
 			coordinator.activityIndicator = Add<TCActivityIndicator>(ui, "ActivityIndicator");
 			coordinator.activityIndicator.gameObject.SetActive(false);
-			Camera regionCamera = Add<Camera>(coordinator.gameObject, "RegionCamera");
+			// Beside the pages, not under them: the page moves up beside the opened text panel.
+			Camera regionCamera = Add<Camera>(ui, "RegionCamera");
 			regionCamera.cullingMask = 1;
 			uiCamera.cullingMask = 1 << UILayer;
 			coordinator.regionCamera = regionCamera.gameObject.AddComponent<RegionCamera>();

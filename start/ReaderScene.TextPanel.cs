@@ -9,16 +9,6 @@ namespace WelreNia.Start
 	{
 		static partial void BuildTextPanel(GameObject ui)
 		{
-			// The page moves up beside the opened panel (the panel's sceneTween moves the scene
-			// coordinator): the camera that shows the page must not move with it.
-			Reader.ReaderCamera.transform.SetParent(ui.transform, false);
-
-			// The recorder takes the AudioSource and the loader on its own object, the ones the
-			// recorder model plays: it belongs on the model's object.
-			AudioRecorderModel model = Get<AudioRecorderModel>();
-			Object.DestroyImmediate(Get<AudioRecorder>().gameObject);
-			model.audioRecorder = model.gameObject.AddComponent<AudioRecorder>();
-
 			// The text panel and the recorder of the landscape UI (both orientations' UIs are awake
 			// at the start, and two panels would both move the page).
 			GameObject landscape = Get<OrientationUIMapper>().landscapeUIPanel.gameObject;

@@ -114,8 +114,9 @@ namespace WelreNia.Start
 			}
 		}
 
-		// The recorder that AudioRecorderModel hands its own loader.
-		static readonly string[] SetAtRunTime = { "AudioLoadModule.recorderModel" };
+		// The recorder that AudioRecorderModel hands its own loader, and the animation parts that
+		// the animation factory joins.
+		static readonly string[] SetAtRunTime = { "AudioLoadModule.recorderModel", "TBBaseAnimation.AnimController", "TBSpeechAnimation.NextSpeech" };
 
 		// The inspector's part: a reference field left unset gets the one component of its type.
 		static void Wire(GameObject root, List<Component> pool)

@@ -2671,6 +2671,9 @@ namespace WelreNia
                 case "sceneMovementUnit":
                 case "textFillW":
                 case "textFillH":
+                case "textHeight10":
+                case "textHeight15":
+                case "textHeight20":
                 case "arRotationMin":
                 case "arRotationMax":
                 case "loops":

@@ -46,8 +46,10 @@ namespace WelreNia.Tests
 		[Fact]
 		public void NarrationHighlightsOneWordAfterTheOther()
 		{
-			string[] screens = Screens(StartRun.Run("wait 1.2;screen;wait 1;screen;wait 1;screen;wait 1;screen", "sound"));
+			string output = StartRun.Run("wait 1.2;screen;wait 1;screen;wait 1;screen;wait 1;screen", "sound");
+			string[] screens = Screens(output);
 
+			Assert.DoesNotContain("[Exception]", output);
 			Assert.Equal("once", Highlighted(screens[1]));
 			Assert.Equal("upon", Highlighted(screens[2]));
 			Assert.Equal("a_time", Highlighted(screens[3]));
