@@ -78,6 +78,7 @@ namespace WelreNia.Start
 
 			BuildAR(ui);
 			BuildGames(ui);
+			BuildMinigames(ui);
 
 			OrientationUIMapper mapper = Get<OrientationUIMapper>();
 			mapper.landscapeUIPanel = Add<UIPanel>(ui, "Landscape UI");
@@ -97,9 +98,9 @@ namespace WelreNia.Start
 
 			// The page-turn arrows, skinned by the page's navigation buttons.
 			TBSceneController pages = Add<TBSceneController>(ui, "PageButtons");
-			pages.previousPageButton = Button(pages.gameObject, "Previous", new Vector3(-944, -688, 0));
-			pages.nextPageButton = Button(pages.gameObject, "Next", new Vector3(944, -688, 0));
-			pages.freezeCameraButton = Button(pages.gameObject, "FreezeCamera", new Vector3(0, -688, 0));
+			pages.previousPageButton = Button(Corner(pages.gameObject, TCAnchor.Side.BottomLeft, 80, 80), "Previous", Vector3.zero);
+			pages.nextPageButton = Button(Corner(pages.gameObject, TCAnchor.Side.BottomRight, -80, 80), "Next", Vector3.zero);
+			pages.freezeCameraButton = Button(Corner(pages.gameObject, TCAnchor.Side.Bottom, 0, 80), "FreezeCamera", Vector3.zero);
 			pages.freezeCameraButton.gameObject.SetActive(false);
 			pages.nativeMenuRoot = Add<TBNativeMenuBarRoot>(scene, "NativeMenuBar");
 			pages.previousNativeButton = Add<TBNativeMenuEntry>(pages.nativeMenuRoot.gameObject, "Previous");
@@ -161,6 +162,17 @@ namespace WelreNia.Start
 			return presenter;
 		}
 
+		// A point at the given offset (virtual pixels) from a side of the screen, in any orientation.
+		static GameObject Corner(GameObject parent, TCAnchor.Side side, float x, float y)
+		{
+			TCAnchor corner = Add<TCAnchor>(parent, side.ToString());
+			corner.side = side;
+			corner.relativeOffsetSource = TCAnchor.RelativeOffsetSource.Height;
+			corner.relativeOffset = new Vector2(x / 1536, y / 1536);
+			corner.repositionCycle = RepositionCycle.EveryFrame;
+			return corner.gameObject;
+		}
+
 		static ScreenshotCamera ShotCamera(GameObject parent, string name, Camera reference)
 		{
 			ScreenshotCamera shot = Add<ScreenshotCamera>(parent, name);
@@ -202,6 +214,7 @@ namespace WelreNia.Start
 		static partial void BuildTransitions(GameObject ui);
 		static partial void BuildAR(GameObject ui);
 		static partial void BuildGames(GameObject ui);
+		static partial void BuildMinigames(GameObject ui);
 		static partial void BuildPhysics(GameObject ui);
 		static partial void BuildMenus(GameObject ui);
 		static partial void BuildTextPanel(GameObject ui);
@@ -225,6 +238,7 @@ namespace WelreNia.Start
 			factory.keepCenteredPrefab = Prefab("PivotCenter", typeof(KeepCenteredInParent));
 			factory.anchorPrefab = Prefab("Anchor", typeof(UIWidget), typeof(TBNode));
 			factory.moviePrefab = Prefab("Movie", typeof(UITexture), typeof(TBNode), typeof(MovieLoader));
+			factory.moviePrefab.GetComponent<MovieLoader>().moviePlayer = factory.moviePrefab.AddComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
 			factory.bezierCurve = Prefab("Bezier", typeof(UIWidget), typeof(TBNode), typeof(BezierCurve));
 			factory.popupBehaviourPrefab = Prefab("PopupBehaviour", typeof(UIWidget), typeof(TBNode), typeof(PopupBookBehaviour));
 			factory.regionNodePrefab = Prefab("RegionNode", typeof(UIWidget), typeof(TBNode), typeof(RegionNode));

@@ -64,6 +64,8 @@ namespace WelreNia
         public override void LoadGame(GameData gameData = null)
         {
             base.LoadGame(gameData);
+            gameLoaded = texturesLoaded = false;
+            texturesLoadedCount = texturesLoadedErrorCount = 0;
 
             ReaderUtils.PrintTimeNeeded("Load MinigameData");
 

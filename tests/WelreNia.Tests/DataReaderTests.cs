@@ -115,7 +115,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void MinigameKeysSelectTheGameType()
 		{
-			MinigameData quiz = new MinigameDataDeserializer().Deserialize(Book("games/1/data-en.json"));
+			MinigameData quiz = new MinigameDataDeserializer().Deserialize(Book("games/1/data-EN.json"));
 			Assert.Equal(MinigameType.Quiz, quiz.gameType);
 			Assert.Equal("Bird", quiz.game.correctAnswer);
 			Assert.Equal("Try again", quiz.outro.lost.text);
