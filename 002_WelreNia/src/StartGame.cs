@@ -247,7 +247,7 @@ namespace WelreNia
 
             if (gameData.puzzleFinish.NullOrEmptyOrWhiteSpaceOnly())
             {
-                AudioLoadModules[1].fileName = "Puzzle.mp3";
+                AudioLoadModules[1].fileName = "Finished.mp3";
             }
             else
             {
