@@ -83,7 +83,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void SingleGameOpensFromTheMenuButtonShowingItsIcon()
 		{
-			string book = CopyBook("singlegame");
+			string book = TestData.CopyBook(Book, "singlegame");
 			string project = Path.Combine(book, "cymevex", "project.json");
 			File.WriteAllText(project, File.ReadAllText(project).Replace("\"firstGameType\": \"Memo\", \"secondGameType\": \"Puzzle\", \"thirdGameType\": \"Doodle\"", "\"firstGameType\": \"Puzzle\""));
 
@@ -97,7 +97,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void ARButtonIsShownOnlyForABookWithARPages()
 		{
-			string book = CopyBook("arbook");
+			string book = TestData.CopyBook(Book, "arbook");
 			string project = Path.Combine(book, "cymevex", "project.json");
 			File.WriteAllText(project, File.ReadAllText(project).Replace("\"arScenesCount\": 0", "\"arScenesCount\": 1"));
 
@@ -187,19 +187,6 @@ namespace WelreNia.Tests
 			string output = StartRun.Run("wait 3;tap 1968 80;wait 3", Book);
 
 			Assert.Contains("Alert: Rate us | Do you like the book? | [Rate] [Later]", output);
-		}
-
-		static string CopyBook(string name)
-		{
-			string from = Path.Combine(TestData.Root, Book);
-			string to = Path.Combine(Path.GetTempPath(), "welrenia-tests", name);
-			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-			{
-				string target = Path.Combine(to, Path.GetRelativePath(from, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(target));
-				File.Copy(file, target, true);
-			}
-			return to;
 		}
 	}
 }

@@ -25,8 +25,7 @@ namespace WelreNia.Tests
 		[InlineData(4)]
 		public void EachTransitionEndsOnTheNextPage(int type)
 		{
-			string book = Path.Combine(Path.GetTempPath(), "welrenia-tests", "transition" + type);
-			CopyBook(Path.Combine(TestData.Root, "book"), book);
+			string book = TestData.CopyBook("book", "transition" + type);
 			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
 			File.WriteAllText(page, File.ReadAllText(page).Replace("\"type\": 1", "\"type\": " + type));
 
@@ -34,16 +33,6 @@ namespace WelreNia.Tests
 
 			Assert.Contains("[Log] MireVio: page 1 loaded", output);
 			Assert.Contains(Page2 + "Bird", output.Substring(output.LastIndexOf("screen 2048x1536")));
-		}
-
-		static void CopyBook(string from, string to)
-		{
-			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-			{
-				string target = Path.Combine(to, Path.GetRelativePath(from, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(target));
-				File.Copy(file, target, true);
-			}
 		}
 
 		[Fact]

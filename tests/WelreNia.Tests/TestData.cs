@@ -6,6 +6,20 @@ namespace WelreNia.Tests
 	{
 		public static readonly string Root = Find();
 
+		// A copy of a book under tests/data, in a temp folder of the given name, to edit for a case.
+		public static string CopyBook(string book, string name)
+		{
+			string from = Path.Combine(Root, book);
+			string to = Path.Combine(Path.GetTempPath(), "welrenia-tests", name);
+			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			{
+				string target = Path.Combine(to, Path.GetRelativePath(from, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target, true);
+			}
+			return to;
+		}
+
 		static string Find()
 		{
 			string dir = System.AppContext.BaseDirectory;
