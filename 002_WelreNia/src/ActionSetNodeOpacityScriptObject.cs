@@ -48,8 +48,7 @@ namespace WelreNia
 		{
 			base.ExecuteAction();
 
-            // Never set to the node on any path below, so GetObject always returns null after a
-            // run.
+            // Set to the node below; without an input object GetObject returns null after a run.
             previousNode = null;
 			if(inObject != null)
 			{
