@@ -29,10 +29,10 @@ namespace WelreNia.Start
 
 			Serialize(scene);
 			Serialize(prefabs);
-			Wire(scene, Components(scene));
+			Wire(scene);
 			foreach (Transform prefab in prefabs.transform)
 			{
-				Wire(prefab.gameObject, Components(prefab.gameObject));
+				Wire(prefab.gameObject);
 			}
 			foreach (Transform t in uiRoot.GetComponentsInChildren<Transform>(true))
 			{
@@ -86,29 +86,42 @@ namespace WelreNia.Start
 		{
 			foreach (Component component in Components(root))
 			{
-				for (Type type = component.GetType(); type != null && type.Namespace != "UnityEngine"; type = type.BaseType)
+				foreach (FieldInfo field in SerializedFields(component, type => type.Namespace != "UnityEngine"))
 				{
-					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					Type fieldType = field.FieldType;
+					if (field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
 					{
-						Type fieldType = field.FieldType;
-						if ((!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
-						{
-							continue;
-						}
-						if (fieldType == typeof(string))
-						{
-							field.SetValue(component, string.Empty);
-						}
-						else if (fieldType.IsArray)
-						{
-							field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
-						}
-						else if ((fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
-							|| (fieldType.IsClass && !fieldType.IsAbstract && fieldType.IsSerializable && !typeof(Delegate).IsAssignableFrom(fieldType)
-								&& !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null))
-						{
-							field.SetValue(component, Activator.CreateInstance(fieldType));
-						}
+						continue;
+					}
+					if (fieldType == typeof(string))
+					{
+						field.SetValue(component, string.Empty);
+					}
+					else if (fieldType.IsArray)
+					{
+						field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+					}
+					else if ((fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+						|| (fieldType.IsClass && !fieldType.IsAbstract && fieldType.IsSerializable && !typeof(Delegate).IsAssignableFrom(fieldType)
+							&& !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null))
+					{
+						field.SetValue(component, Activator.CreateInstance(fieldType));
+					}
+				}
+			}
+		}
+
+		// The fields the engine serializes (public or [SerializeField]) of the component's own
+		// classes, from the component's class up while own(class) holds.
+		static IEnumerable<FieldInfo> SerializedFields(Component component, Func<Type, bool> own)
+		{
+			for (Type type = component.GetType(); type != null && own(type); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null)
+					{
+						yield return field;
 					}
 				}
 			}
@@ -119,33 +132,31 @@ namespace WelreNia.Start
 		static readonly string[] SetAtRunTime = { "AudioLoadModule.recorderModel", "TBBaseAnimation.AnimController", "TBSpeechAnimation.NextSpeech" };
 
 		// The inspector's part: a reference field left unset gets the one component of its type.
-		static void Wire(GameObject root, List<Component> pool)
+		static void Wire(GameObject root)
 		{
-			foreach (Component component in Components(root))
+			List<Component> pool = Components(root);
+			foreach (Component component in pool)
 			{
-				for (Type type = component.GetType(); type != null && type.Namespace != null && type.Namespace.StartsWith("WelreNia"); type = type.BaseType)
+				foreach (FieldInfo field in SerializedFields(component, type => type.Namespace != null && type.Namespace.StartsWith("WelreNia")))
 				{
-					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					Type fieldType = field.FieldType;
+					if (!typeof(Component).IsAssignableFrom(fieldType)
+						|| fieldType == typeof(Transform) || fieldType == typeof(MonoBehaviour) || fieldType == typeof(Component) || fieldType == typeof(Behaviour)
+						|| field.GetValue(component) as UnityEngine.Object != null)
 					{
-						Type fieldType = field.FieldType;
-						if ((!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || !typeof(Component).IsAssignableFrom(fieldType)
-							|| fieldType == typeof(Transform) || fieldType == typeof(MonoBehaviour) || fieldType == typeof(Component) || fieldType == typeof(Behaviour)
-							|| field.GetValue(component) as UnityEngine.Object != null)
-						{
-							continue;
-						}
-						// Left unset as in the reader's scene: the one its own header says the editor
-						// must not set, and those their owners set at run time.
-						HeaderAttribute header = field.GetCustomAttribute<HeaderAttribute>();
-						if ((header != null && header.header.StartsWith("Don't assign")) || Array.IndexOf(SetAtRunTime, type.Name + "." + field.Name) >= 0)
-						{
-							continue;
-						}
-						Component[] found = pool.Where(c => c != component && fieldType.IsInstanceOfType(c)).ToArray();
-						if (found.Length == 1)
-						{
-							field.SetValue(component, found[0]);
-						}
+						continue;
+					}
+					// Left unset as in the reader's scene: the one its own header says the editor
+					// must not set, and those their owners set at run time.
+					HeaderAttribute header = field.GetCustomAttribute<HeaderAttribute>();
+					if ((header != null && header.header.StartsWith("Don't assign")) || Array.IndexOf(SetAtRunTime, field.DeclaringType.Name + "." + field.Name) >= 0)
+					{
+						continue;
+					}
+					Component[] found = pool.Where(c => c != component && fieldType.IsInstanceOfType(c)).ToArray();
+					if (found.Length == 1)
+					{
+						field.SetValue(component, found[0]);
 					}
 				}
 			}

@@ -297,13 +297,13 @@ public class UIDragObject : MonoBehaviour
 	{
 		if (!enabled || target == null) return;
 		mPressed = pressed;
-		if (pressed) WorldPoint(out mLastPos);
+		if (pressed) UICamera.EventPointOnPlane(target, out mLastPos);
 	}
 
 	protected virtual void OnDrag(Vector2 delta)
 	{
 		if (!mPressed || !enabled || target == null) return;
-		if (!WorldPoint(out Vector3 now)) return;
+		if (!UICamera.EventPointOnPlane(target, out Vector3 now)) return;
 		Vector3 offset = now - mLastPos;
 		mLastPos = now;
 		if (dragMovement != Vector3.one)
@@ -315,18 +315,4 @@ public class UIDragObject : MonoBehaviour
 		target.position += offset;
 	}
 
-	// Where the last event position meets the plane through the target facing the camera.
-	bool WorldPoint(out Vector3 p)
-	{
-		p = Vector3.zero;
-		Camera cam = UICamera.currentCamera;
-		if (cam == null) return false;
-		Ray ray = cam.ScreenPointToRay(UICamera.lastEventPosition);
-		Vector3 n = target.rotation * Vector3.back;
-		float denom = Vector3.Dot(ray.direction, n);
-		if (Mathf.Abs(denom) < 1e-6f) return false;
-		float d = Vector3.Dot(target.position - ray.origin, n) / denom;
-		p = ray.GetPoint(d);
-		return true;
-	}
 }

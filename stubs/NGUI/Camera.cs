@@ -324,4 +324,19 @@ public class UICamera : MonoBehaviour
 			if (Cross(h[i], h[i + 1], q) < 0f) return false;
 		return true;
 	}
+
+	// Where the last event position meets the plane through t facing the camera (drags of
+	// UIDragObject and UIScrollView).
+	internal static bool EventPointOnPlane(Transform t, out Vector3 p)
+	{
+		p = Vector3.zero;
+		Camera cam = currentCamera;
+		if (cam == null) return false;
+		Ray ray = cam.ScreenPointToRay(lastEventPosition);
+		Vector3 n = t.rotation * Vector3.back;
+		float denom = Vector3.Dot(ray.direction, n);
+		if (Mathf.Abs(denom) < 1e-6f) return false;
+		p = ray.GetPoint(Vector3.Dot(t.position - ray.origin, n) / denom);
+		return true;
+	}
 }

@@ -135,17 +135,6 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			Transform t = cachedTransform;
-			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
-			return c;
-		}
-	}
-
 	// Number of clipping panels from this one up.
 	public virtual int clipCount
 	{

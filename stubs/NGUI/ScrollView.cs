@@ -192,7 +192,7 @@ public class UIScrollView : MonoBehaviour
 		{
 			mMomentum = Vector3.zero;
 			DisableSpring();
-			mPressed = WorldPoint(out mLastPos);
+			mPressed = UICamera.EventPointOnPlane(transform, out mLastPos);
 			mDragStarted = false;
 		}
 		else if (mPressed)
@@ -209,7 +209,7 @@ public class UIScrollView : MonoBehaviour
 	{
 		if (!mPressed || !enabled || !gameObject.activeInHierarchy) return;
 		mDragStarted = true;
-		if (!WorldPoint(out Vector3 now)) return;
+		if (!UICamera.EventPointOnPlane(transform, out Vector3 now)) return;
 		Vector3 offset = now - mLastPos;
 		mLastPos = now;
 		if (offset.x != 0f || offset.y != 0f)
@@ -224,20 +224,6 @@ public class UIScrollView : MonoBehaviour
 		MoveAbsolute(offset);
 		if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None && dragEffect != DragEffect.MomentumAndSpring)
 			RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
-	}
-
-	// Where the last event position meets the plane of the scroll view.
-	bool WorldPoint(out Vector3 p)
-	{
-		p = Vector3.zero;
-		Camera cam = UICamera.currentCamera;
-		if (cam == null) return false;
-		Ray ray = cam.ScreenPointToRay(UICamera.lastEventPosition);
-		Vector3 n = transform.rotation * Vector3.back;
-		float denom = Vector3.Dot(ray.direction, n);
-		if (Mathf.Abs(denom) < 1e-6f) return false;
-		p = ray.GetPoint(Vector3.Dot(transform.position - ray.origin, n) / denom);
-		return true;
 	}
 
 	// After release the content glides on its momentum, then springs back inside the clip area.

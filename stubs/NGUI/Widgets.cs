@@ -37,7 +37,16 @@ public abstract class UIRect : MonoBehaviour
 	public UIRoot root { get { return NGUITools.FindInParents<UIRoot>(cachedTransform); } }
 
 	public abstract Vector3[] localCorners { get; }
-	public abstract Vector3[] worldCorners { get; }
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector3[] c = localCorners;
+			Transform t = cachedTransform;
+			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
+			return c;
+		}
+	}
 
 	// Called each frame by the engine, and directly by callers that want the state applied now.
 	public void Update()
@@ -216,17 +225,6 @@ public class UIWidget : UIRect
 			float x0 = -po.x * mWidth, y0 = -po.y * mHeight;
 			float x1 = x0 + mWidth, y1 = y0 + mHeight;
 			return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
-		}
-	}
-
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			Transform t = cachedTransform;
-			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
-			return c;
 		}
 	}
 
