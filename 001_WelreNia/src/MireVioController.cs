@@ -47,6 +47,7 @@ public class MireVioController : MonoBehaviour {
 			MireVioAPI.OnSceneLoaded += SceneLoaded;
 			MireVioAPI.OnSceneUnloaded += SceneUnloaded;
 			MireVioAPI.OnFinishedLoadingBook += FinishedLoadingBook;
+			MireVioAPI.OnErrorLoadingBook += ErrorLoadingBook;
 			MireVioAPI.OnMemoryFinished += MemoryFinished;
 			MireVioAPI.OnPuzzleFinished += PuzzleFinished;
 			MireVioAPI.OnDoodleFinished += DoodleFinished;
@@ -57,6 +58,7 @@ public class MireVioController : MonoBehaviour {
 			MireVioAPI.OnSceneLoaded -= SceneLoaded;
 			MireVioAPI.OnSceneUnloaded -= SceneUnloaded;
 			MireVioAPI.OnFinishedLoadingBook -= FinishedLoadingBook;
+			MireVioAPI.OnErrorLoadingBook -= ErrorLoadingBook;
 			MireVioAPI.OnMemoryFinished -= MemoryFinished;
 			MireVioAPI.OnPuzzleFinished -= PuzzleFinished;
 			MireVioAPI.OnDoodleFinished -= DoodleFinished;
@@ -77,6 +79,11 @@ public class MireVioController : MonoBehaviour {
 	private void FinishedLoadingBook()
 	{
 		Debug.Log("MireVio: book loaded, " + MireVioAPI.GetBookPageCount() + " pages");
+	}
+
+	private void ErrorLoadingBook(string error)
+	{
+		Debug.Log("MireVio: book not loaded: " + error);
 	}
 
 	private void MemoryFinished(float percent)

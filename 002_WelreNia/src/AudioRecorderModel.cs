@@ -208,6 +208,8 @@ namespace WelreNia
         {
             audioController.Stop();
             loadModule.DeleteClip();
+            TBScene scene = audioRecorder.sceneCoordinator.currentTBScene;
+            PlayerPrefs.DeleteKey(scene.uniqueSceneID + "/" + scene.sceneName);
             if (OnDeleteAudio != null)
             {
                 OnDeleteAudio();

@@ -407,6 +407,10 @@ namespace WelreNia
                     //Simulator (multiple books)
                     optionPathAfterCopy = Singleton<AssetLoader>.Instance.CopyToPersistenData(optionPath, "Option/", "project.json", out timeStampIsVeryNew);
                 }
+                if (!timeStampIsVeryNew && MireVioAPI.OnErrorLoadingBook != null)
+                {
+                    MireVioAPI.OnErrorLoadingBook("Could not read " + optionPath);
+                }
 
                 ReaderUtils.PrintTimeNeeded("Deserialize OptionData");
                 OptionDataDeserializer jsonDeserializer = new OptionDataDeserializer();
@@ -644,7 +648,7 @@ namespace WelreNia
             {
                 // Add throws if ratingsByLanguage already holds a language key, for example when a
                 // second book is loaded.
-                this.rateModel.ratingsByLanguage.Add(l.Key, l.Value.rating);
+                this.rateModel.ratingsByLanguage.Add(l.Key.Replace(" ", ""), l.Value.rating);
             }
             this.languageModel.SetupLanguages(data.languages);
 

@@ -31,9 +31,8 @@ namespace WelreNia
 				case LoadPageAnimationMode.None:
 					break;
 				case LoadPageAnimationMode.PageFlip:
-					// The sound name is appended even when empty, so the path is never empty and
-					// the custom sound path is always set.
-					pageFlipSetup.SetupCustomPageflip(MireVio.Instance.PathToCymevex + "sounds/" + sound, pageBackground, useRandomPitch, time);
+					// An empty sound hands on an empty path, so the flip keeps its default sound.
+					pageFlipSetup.SetupCustomPageflip(string.IsNullOrEmpty(sound) ? sound : MireVio.Instance.PathToCymevex + "sounds/" + sound, pageBackground, useRandomPitch, time);
 					break;
 				case LoadPageAnimationMode.Fade:
 					// Fade takes no direction.

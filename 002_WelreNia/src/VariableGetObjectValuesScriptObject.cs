@@ -25,9 +25,7 @@ namespace WelreNia
 					case "out_object":
 						return tbNode;
 					case "out_parent":
-						// Searches from the node itself upward, so a node that carries its own
-						// TBNode returns itself, not its parent.
-						return tbNode.GetComponentInParent<TBNode>();
+						return tbNode.transform.parent.GetComponentInParent<TBNode>();
 				}
 			}else{
 				SendError ("No Node found (VariableGetObjectValuesScriptObject)");

@@ -128,5 +128,11 @@ namespace WelreNia.Tests
 			Assert.Equal(new Vector3(1f, 2.5f, 3f), new ArrayDeserializer().Deserialize("{\"scale\": [1, 2.5, 3]}"));
 			Assert.Equal(new Vector3(1f, 2.5f, 3f), new OldDeserializer().Deserialize("{\"scale\": {\"x\": 1, \"y\": 2.5, \"z\": 3}}"));
 		}
+
+		[Fact]
+		public void StringDeserializerReadsKeysAfterTheScale()
+		{
+			Assert.Equal(new Vector3(1f, 2.5f, 300f), new StringDeserializer().Deserialize("{\"scale\": \"1, 2.5, 3e2\", \"name\": \"cloud\", \"count\": 2}"));
+		}
 	}
 }

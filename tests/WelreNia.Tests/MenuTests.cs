@@ -188,5 +188,21 @@ namespace WelreNia.Tests
 
 			Assert.Contains("Alert: Rate us | Do you like the book? | [Rate] [Later]", output);
 		}
+
+		[Fact]
+		public void RatePromptIsAskedInALanguageWhoseNameHasASpace()
+		{
+			string book = TestData.CopyBook(Book, "ratingbr");
+			string project = Path.Combine(book, "cymevex", "project.json");
+			File.WriteAllText(project, File.ReadAllText(project).Replace("\"English\": { \"name\": \"English\"", "\"Brazilian Portuguese\": { \"name\": \"Brazilian Portuguese\""));
+			foreach (string page in Directory.GetFiles(Path.Combine(book, "cymevex"), "*_LC_EN.json"))
+			{
+				File.Move(page, page.Replace("_LC_EN", "_LC_BR"), true);
+			}
+
+			string output = StartRun.Run("wait 3;tap 1968 80;wait 3", book);
+
+			Assert.Contains("Alert: Rate us | Do you like the book? | [Rate] [Later]", output);
+		}
 	}
 }

@@ -43,6 +43,15 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void GetObjectValuesGivesTheNodesParent()
+		{
+			// parent.json: Leaf is a child of the node Tree.
+			string output = StartRun.Run("wait 1", "scripts");
+
+			Assert.Contains("[Log] Leaf out_parent's name: Tree\n", output);
+		}
+
+		[Fact]
 		public void VariableMathAndLoopBlocksCompute()
 		{
 			string output = StartRun.Run("wait 1", "scripts");

@@ -89,6 +89,19 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void PageFlipWithNoSoundLoadsNoSoundFile()
+		{
+			string book = TestData.CopyBook("sound", "flipsound");
+			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
+			File.WriteAllText(page, File.ReadAllText(page).Replace("\"nextTransition\": { \"type\": 0", "\"nextTransition\": { \"type\": 2"));
+
+			string output = StartRun.Run("wait 1;tap 1968 80;wait 2", book);
+
+			Assert.Contains("[Log] MireVio: page 1 loaded", output);
+			Assert.DoesNotContain("Failed to load audio2", output);
+		}
+
+		[Fact]
 		public void RecordingIsKeptForThePageUntilDeleted()
 		{
 			string data = StartRun.NewDataFolder();
@@ -110,6 +123,19 @@ namespace WelreNia.Tests
 			Assert.Contains("Popup/Title UILabel \"POPUP_AUDIORECORDER_DELETE_TITLE\"", screens[4]);
 			Assert.DoesNotContain("PlayRecording", screens[5]);
 			Assert.False(File.Exists(Path.Combine(data, Wav)));
+		}
+
+		[Fact]
+		public void DeletedRecordingIsNotLookedForAtTheNextStart()
+		{
+			string data = StartRun.NewDataFolder();
+			// Record a second, stop, then delete it and confirm.
+			StartRun.Run("wait 1;tap 400 1236;tap 924 1288;wait 1;tap 924 1288;tap 1324 1288;wait 0.5;tap 824 548;wait 0.5", "sound", "--data", data);
+
+			string output = StartRun.Run("wait 1", "sound", "--data", data);
+
+			Assert.Contains("[Log] MireVio: page 0 loaded", output);
+			Assert.DoesNotContain("Failed to load audio2", output);
 		}
 	}
 }

@@ -98,6 +98,14 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void UnreadableProjectFileIsReportedToTheHost()
+		{
+			string output = StartRun.Run("wait 1", "missing");
+
+			Assert.Matches("\\[Log\\] MireVio: book not loaded: Could not read \\S*/missing/cymevex/project\\.json", output);
+		}
+
+		[Fact]
 		public void EditorComponentsRunThroughAttachAndInspect()
 		{
 			string output = StartRun.Run(

@@ -38,12 +38,12 @@ namespace WelreNia
 					if (jsonReader.TokenType == JsonToken.PropertyName)
 					{
 						currentProperty = (string) jsonReader.Value;
+						currentCustomJsonToken = CustomJsonToken.None;
 					}
 					
 					if (currentCustomJsonToken == CustomJsonToken.Vector2)
 					{
-						// Every value after the scale key is parsed, so the last value in the text
-						// decides the result.
+						// Only the scale key's value is parsed: the next property name ends the mode.
 						result = DeserializeStringVector3(jsonReader.Value, jsonReader.TokenType);
 					} 
 					// Checked after parsing, so the scale name token itself is never parsed as a
