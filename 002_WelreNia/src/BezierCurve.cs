@@ -258,8 +258,8 @@ namespace WelreNia
 				int index = 0;
 				int start = 0;
 				int end = curveLength.lengths.Length - 1;
-				// Binary search over the sorted cumulative lengths; index is left at the last
-				// midpoint probed.
+				// Binary search over the sorted cumulative lengths; index then becomes the largest
+				// sample at or below the target.
 				while (start < end)
 				{
 					index = Mathf.FloorToInt((start + end) / 2);
@@ -276,6 +276,11 @@ namespace WelreNia
 						start = index;
 						end = index;
 					}
+				}
+				index = Mathf.Min(start, end);
+				if (curveLength.lengths[index] > targetLength)
+				{
+					index--;
 				}
 
 				float minNow = curveLength.lengths[index];

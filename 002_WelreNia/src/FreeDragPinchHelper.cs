@@ -108,6 +108,7 @@ namespace WelreNia
 				{
 					if(Input.touchCount == 2)
 					{
+						Vector3 fingerPos = readerCamera.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, -readerCamera.transform.position.z + myTransform.position.z));
 						// Only the second finger's phase starts or stops pinching; fewer or more
 						// than two touches leave delta at 0.
 						switch (Input.touches[1].phase)
@@ -115,7 +116,7 @@ namespace WelreNia
 							case TouchPhase.Began:
 									for (int i = 0; i < freeDragAnimations.Count; i++)
 									{
-										freeDragAnimations[i].DragStartStopped(true, zeroVector);
+										freeDragAnimations[i].DragStartStopped(true, fingerPos);
 										
 									}
 									delta = PinchInput.Instance.pinchFactor / 10f;
@@ -129,7 +130,7 @@ namespace WelreNia
 							case TouchPhase.Canceled:
 									for (int i = 0; i < freeDragAnimations.Count; i++)
 									{
-										freeDragAnimations[i].DragStartStopped(false, zeroVector);
+										freeDragAnimations[i].DragStartStopped(false, fingerPos);
 									}
 								break;
 						}

@@ -81,11 +81,11 @@ namespace WelreNia
 								movieAnimation = GetComponentInChildren<TBMovieAnimation>();
 								if (movieAnimation)
 								{
-									// Example: a 12500 ms movie gives repetitionTime 12.5, fps 1
-									// and totalFrames ceil(12.5) = 13.
+									// Example: a 12500 ms movie gives repetitionTime 12.5, totalFrames
+									// ceil(12.5) + 1 = 14 and fps 13 / 12.5, so its 13 intervals last 12.5 s.
 									animationController.repetitionTime = movieAnimation.mediaPlayer.Info.GetDurationMs()/1000f;
-									animationController.fps = 1f;
-									animationController.totalFrames = Mathf.CeilToInt(animationController.repetitionTime/(1f/animationController.fps));
+									animationController.totalFrames = Mathf.CeilToInt(animationController.repetitionTime) + 1;
+									animationController.fps = (animationController.totalFrames - 1) / animationController.repetitionTime;
 								}
 							}
 							foreach(MovieLoaderTracker tracker in movieTrackers)

@@ -60,6 +60,7 @@ namespace WelreNia
             // Gravity points down with the configured force; TiltPhysics adds the tilt on top of
             // this each physics step.
             tilt.tiltPhysics = new Vector3 (0, -config.GravityForce, 0);
+            Physics2D.gravity = Physics.gravity = tilt.tiltPhysics;
         }
 
         /// <summary>

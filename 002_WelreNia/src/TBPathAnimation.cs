@@ -219,9 +219,9 @@ namespace WelreNia
                 // in-range case returns the curve tangent.
                 Vector3 addVector = GetAnimatedTangent(animatedNode.myTransform.localPosition, frame, time);
 
-                // Treats the tangent as a world point and converts it to local space, so the
-                // result includes the parent's translation.
-                Vector3 saveLocal = animatedNode.myTransform.parent.InverseTransformPoint(addVector);
+                // The curve gives a world point one derivative ahead of the curve point, so the
+                // point is taken off and the rest turned into a local direction.
+                Vector3 saveLocal = animatedNode.myTransform.parent.InverseTransformDirection(addVector - GlobalPositionAtTime(time));
                 return saveLocal;
             }
             return new Vector3(float.PositiveInfinity, float.PositiveInfinity, 0);
@@ -239,12 +239,6 @@ namespace WelreNia
             if (firstIndex >= 0)
             {
                 if (currentFrame < firstIndex)
-                {
-                    return;
-                }
-                // At or past the last keyframe the node is left where it is, not snapped to the
-                // end.
-                if (currentFrame >= lastIndex)
                 {
                     return;
                 }

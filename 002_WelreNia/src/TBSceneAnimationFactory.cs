@@ -750,6 +750,7 @@ namespace WelreNia
             // The completion threshold arrives as a fraction and is stored as a percentage. For
             // example, 0.75 becomes 75.
             scratchAnimation.completeUnit = scratchData.completeUnit * 100;
+            scratchAnimation.ignoreTouchesAfterCompleted = scratchData.ignoreTouchesAfterCompleted;
 
             anim.animatedValues.Add(scratchAnimation);
             go.SetActive(true);

@@ -1,9 +1,14 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WelreNia.Tests
 {
-	// Turning pages, animations, hotspots, hints and page scripts on the sample books.
+	// Turning pages, animations, hotspots, hints and page scripts on the sample books; paths on
+	// pages/paths (Runner goes along the straight Line by key frames, Slider is dragged along the
+	// upward Rail) and a movie's length on pages/movie (a 2.5 s clip whose script logs its start and end).
 	public class PageTests
 	{
 		const string Page1 = "SceneCoordinator/Scene001_LC_EN_ACTIVE/Root/RootPanel/";
@@ -41,6 +46,47 @@ namespace WelreNia.Tests
 			string output = StartRun.Run("wait 3;tap 600 1036;wait 3;screen");
 
 			Assert.Contains(Page1 + "Bird UISprite \"bird\" [868,820 64x32]", output);
+		}
+
+		[Fact]
+		public void PathAnimationGoesOnAlongItsPath()
+		{
+			string commands = string.Concat(Enumerable.Repeat("wait 0.1;screen;", 25));
+			int[] x = Regex.Matches(StartRun.Run(commands, "pages/paths"), "Runner UISprite \"cloud\" \\[(\\d+),752 ")
+				.Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+
+			Assert.True(x.Length > 20, "runner not on screen");
+			for (int i = 1; i < x.Length; i++)
+			{
+				Assert.True(x[i] >= x[i - 1], "runner went back from " + x[i - 1] + " to " + x[i]);
+			}
+		}
+
+		[Fact]
+		public void PathAnimationEndsAtThePathsEnd()
+		{
+			Assert.Contains(Page1 + "Runner UISprite \"cloud\" [1808,752 32x32]", StartRun.Run("wait 3;screen", "pages/paths"));
+		}
+
+		[Fact]
+		public void DraggingAlongACurveFollowsTheFinger()
+		{
+			string[] screens = StartRun.Run("wait 1;drag 300 1036 300 1136 1;screen;drag 300 1136 300 1086 1;screen", "pages/paths").Split("screen 2048x1536");
+
+			// The rail runs up from 300,1036 to 300,1336.
+			Assert.Contains(Page1 + "Slider UISprite \"cloud\" [284,1120 32x32]", screens[1]);
+			Assert.Contains(Page1 + "Slider UISprite \"cloud\" [284,1070 32x32]", screens[2]);
+		}
+
+		[Fact]
+		public void MovieAnimationLastsAsLongAsTheMovie()
+		{
+			string[] steps = StartRun.Run(string.Concat(Enumerable.Repeat("wait 0.1;screen;", 35)), "pages/movie").Split("screen 2048x1536");
+
+			int started = Array.FindIndex(steps, s => s.Contains("[Log] movie started"));
+			int ended = Array.FindIndex(steps, s => s.Contains("[Log] movie ended"));
+			Assert.True(started > 0, "movie did not start");
+			Assert.Equal(25, ended - started);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -6,7 +7,8 @@ namespace WelreNia.Tests
 {
 	// 2D physics nodes and tilt on tests/data/physics/bodies (a ball that falls onto a static shelf, a
 	// stone thrown by its key frames); free drag with pinch and scratch to reveal on physics/touch (a
-	// leaf to drag and pinch, a cover to scratch off).
+	// leaf to drag and pinch, a cover to scratch off, and a lid that keeps catching touches once
+	// scratched off, over a button that opens a link).
 	public class PhysicsTests
 	{
 		const string Bodies = "physics/bodies";
@@ -40,6 +42,17 @@ namespace WelreNia.Tests
 			int[] stone = Rect(output, "Stone");
 			Assert.Equal(320, stone[1]);
 			Assert.InRange(stone[0] + 16, 1100, 1300);
+		}
+
+		[Fact]
+		public void PagesGravityForceAppliesWithoutTilt()
+		{
+			string book = TestData.CopyBook(Bodies, "gravity40");
+			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
+			File.WriteAllText(page, File.ReadAllText(page).Replace("\"deviceOrientationGravity\": true", "\"deviceOrientationGravity\": false").Replace("9.81", "40"));
+
+			// At 40 units/s² the ball has reached the shelf by now; at 9.81 it would be halfway.
+			Assert.Equal(652, Rect(StartRun.Run("wait 1.5;screen", book), "Ball")[1]);
 		}
 
 		[Fact]
@@ -82,8 +95,8 @@ namespace WelreNia.Tests
 		{
 			string output = StartRun.Run("wait 2;pinch 1600 1136 50 350 1;screen", Touch);
 
-			// maxPitch 2: twice the size.
-			Assert.Equal(64, Rect(output, "Leaf")[2]);
+			// maxPitch 2: twice the size, around the same centre.
+			Assert.Contains(Page + "Leaf UISprite \"cloud\" [1568,1104 64x64]", output);
 		}
 
 		[Fact]
@@ -99,6 +112,16 @@ namespace WelreNia.Tests
 			Assert.InRange(first, 41, 99);
 			Assert.InRange(second, 41, first - 1);
 			Assert.Contains(cover + "0%", screens[4]);
+		}
+
+		[Fact]
+		public void ScratchedOffLidKeepsCatchingTouchesWhenThePageSaysSo()
+		{
+			string output = StartRun.Run("wait 2;tap 1160 336;drag 900 336 1100 336 0.5;tap 1000 336;wait 0.2;screen", Touch);
+
+			// The button's end beside the lid opens the link; the lid, scratched off, still takes the tap.
+			Assert.Contains(Page + "Lid/PivotCenter/LidPanel/Bottom/Lid UISprite \"bird\" [872,272 256x128] alpha 1 mask 0%", output);
+			Assert.Single(Regex.Matches(output, "OpenURL: https://example.com/button"));
 		}
 
 		static int Mask(string screen, string line)
