@@ -166,8 +166,13 @@ namespace WelreNia.Start
 			controller.BoardFactor = boardFactory;
 			controller.Config16 = MemoryConfig(board, "Config16", cards.Take(8), 4, 260, 240);
 			controller.Config30 = MemoryConfig(board, "Config30", cards, 6, 220, 200);
+			// In a portrait book the grid runs in columns (MemoryPortraitModifier): a portrait config's
+			// Columns counts the cards of a column, and the board fits the screen's width.
 			controller.Config16Portrait = MemoryConfig(board, "Config16Portrait", cards.Take(8), 4, 260, 240);
-			controller.Config30Portrait = MemoryConfig(board, "Config30Portrait", cards, 5, 220, 200);
+			controller.Config30Portrait = MemoryConfig(board, "Config30Portrait", cards, 6, 220, 200);
+			MemoryPortraitModifier portrait = memory.gameObject.AddComponent<MemoryPortraitModifier>();
+			portrait.memoryAspect = board.AddComponent<FitToAspectRatio>();
+			portrait.memoryGrid = boardFactory.Grid;
 
 			// While two cards turn, a screen-wide collider above the cards takes the taps.
 			state.cardClickBlocker = Child(content, "ClickBlocker");

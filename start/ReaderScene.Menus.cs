@@ -73,7 +73,7 @@ namespace WelreNia.Start
 			List<string> names = new List<string> { "Button_Navbar", "Button_Thumbnail", "Button_AudioRecorder", "Button_SoundOn", "Button_SoundOff",
 				"Button_SpeakerOn", "Button_SpeakerOff", "Button_HintsOn", "Button_HintsOff", "Button_Games", "Button_AROn", "Button_AROff", "Button_Close",
 				"Button_Memogame", "Button_PuzzleGame", "Button_Doodlegame", "Background_Submenu", "Background_Popup", "Button_Popup",
-				"Background_ParentalGate", "Button_Number", "Button_Delete", "Icon_Record", "Icon_Selected" };
+				"Background_ParentalGate", "Button_Number", "Button_Delete", "Icon_Record", "Icon_Selected", "White" };
 			// A language icon for each language the reader knows.
 			foreach (Transform state in Get<LanguageModel>().languageMachine.transform)
 			{

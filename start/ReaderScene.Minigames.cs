@@ -148,6 +148,18 @@ namespace WelreNia.Start
 				GameObject lose = Result(content, "Lose", out loader.loseBackground, out loader.loseTitle, out loader.loseDescription, out screens.lostPoints, out loader.lostAudio);
 				screens.loseScreen = lose;
 				screens.closeButton = Button(content, "Close", CloseSprite, new Vector3(944, 688), 128, 128, false);
+
+				// A portrait book's layout: backgrounds stretched to the screen's height, the titles
+				// lower down, the letters of Spell in a container of their own.
+				MinigamePortraitModifier portrait = root.AddComponent<MinigamePortraitModifier>();
+				portrait.backgroundStretches = loader.stretches;
+				portrait.spellButtonAnchor = spell.gridAnchor;
+				portrait.spellPortraitContainer = Add<UIWidget>(spell.gameObject, "PortraitLetters").gameObject;
+				portrait.titleIntro = loader.IntroTitle.GetComponent<TCAnchor>();
+				portrait.titleGame = loader.GameTitle.GetComponent<TCAnchor>();
+				portrait.titleWin = loader.winTitle.GetComponent<TCAnchor>();
+				portrait.titleTie = loader.partTitle.GetComponent<TCAnchor>();
+				portrait.titleLose = loader.loseTitle.GetComponent<TCAnchor>();
 			}
 
 			static TransitionVariable Transition(GameObject parent, string name)
@@ -170,6 +182,13 @@ namespace WelreNia.Start
 				loader.stretches = Append(loader.stretches, stretch);
 				layout.anchors = Append(layout.anchors, (TCAnchorBase)stretch);
 				title = Label(screen, "Title", new Vector3(0, 660), 1600, 120, 10);
+				// Centred, 108 below the virtual screen's top edge (placed with the backgrounds).
+				TCAnchor top = title.gameObject.AddComponent<TCAnchor>();
+				top.side = TCAnchor.Side.TopLeft;
+				top.relativeOffset = new Vector2(0.5f, 0f);
+				top.pixelOffset = new Vector2(0f, -108f);
+				top.repositionCycle = RepositionCycle.Manually;
+				loader.anchors = Append(loader.anchors, top);
 				text = Label(screen, "Text", new Vector3(0, 280), 1600, 240, 10);
 				return screen;
 			}

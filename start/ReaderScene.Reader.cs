@@ -87,6 +87,10 @@ namespace WelreNia.Start
 			mapper.portraitVisualizer = Child(mapper.portraitUIPanel.gameObject, "TiltVisualizer").transform;
 			mapper.landscapeCloseScreenshot = Add<UITexture>(mapper.landscapeUIPanel.gameObject, "CloseScreenshot");
 			mapper.portraitCloseScreenshot = Add<UITexture>(mapper.portraitUIPanel.gameObject, "CloseScreenshot");
+			// Neither orientation's UI wakes before the book's orientation is known; GlobalUIController
+			// then switches on the book's one.
+			mapper.landscapeUIPanel.gameObject.SetActive(false);
+			mapper.portraitUIPanel.gameObject.SetActive(false);
 
 			// The book's skin for the reader's own buttons: one element per customizable part.
 			GameObject customUI = Child(scene, "CustomUI");
@@ -111,8 +115,12 @@ namespace WelreNia.Start
 			customUI.transform.Find("ButtonPageflipArrowPrevious").GetComponent<CustomUIElement>().sprite = pages.previousPageButton.GetComponent<UISprite>();
 			customUI.transform.Find("ButtonPageflipArrowNext").GetComponent<CustomUIElement>().sprite = pages.nextPageButton.GetComponent<UISprite>();
 
-			Get<TBSceneModel>().interactionBlocker = Child(ui, "InteractionBlocker");
-			Get<TBSceneModel>().interactionBlocker.SetActive(false);
+			// While interaction is off, a screen-wide collider in a panel above the reader's UI takes
+			// every touch.
+			GameObject blocker = Overlay(ui, "InteractionBlocker", 50);
+			blocker.AddComponent<UIWidget>().SetDimensions(4096, 4096);
+			blocker.AddComponent<BoxCollider>().size = new Vector3(4096, 4096, 0);
+			Get<TBSceneModel>().interactionBlocker = blocker;
 
 			TBSceneCoordinator coordinator = Add<TBSceneCoordinator>(ui, "SceneCoordinator");
 			coordinator.masterPanel = coordinator.gameObject.AddComponent<UIPanel>();
@@ -232,7 +240,15 @@ namespace WelreNia.Start
 			factory.spritePrefab = Prefab("Sprite", typeof(UISprite), typeof(TBNode));
 			factory.nodePrefab = Prefab("Node", typeof(UIWidget), typeof(TBNode));
 			factory.backgroundPrefab = Prefab("Background", typeof(UITexture), typeof(TBNode));
-			Add<UISprite>(factory.backgroundPrefab, "BackgroundColor");
+			// The page's colour (the factory tints it) under the picture and over the whole page: the
+			// reader atlas's white sprite, its corner at the background's top left corner.
+			UISprite backgroundColor = Add<UISprite>(factory.backgroundPrefab, "BackgroundColor");
+			backgroundColor.atlas = readerAtlas;
+			backgroundColor.spriteName = "White";
+			backgroundColor.pivot = UIWidget.Pivot.TopLeft;
+			backgroundColor.transform.localPosition = Vector3.zero;
+			backgroundColor.depth = -1;
+			PanelStretch(backgroundColor.gameObject, TCStretch.Style.Both, factory.backgroundPrefab).repositionCycle = RepositionCycle.EveryFrame;
 			factory.textParent = Prefab("Text", typeof(UIWidget), typeof(TBNode));
 			factory.scrollTextParent = Prefab("ScrollText", typeof(UIWidget), typeof(TBNode));
 			factory.keepCenteredPrefab = Prefab("PivotCenter", typeof(KeepCenteredInParent));

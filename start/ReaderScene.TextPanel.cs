@@ -9,23 +9,31 @@ namespace WelreNia.Start
 	{
 		static partial void BuildTextPanel(GameObject ui)
 		{
-			// The text panel and the recorder of the landscape UI (both orientations' UIs are awake
-			// at the start, and two panels would both move the page).
-			GameObject landscape = Get<OrientationUIMapper>().landscapeUIPanel.gameObject;
-			TextbladeController panel = TextPanelView(landscape, Reader.virtualScreenLandscape);
-			Get<SpeechModel>().textbladeAnimation = Get<SpeechModel>().textbladePortraitAnimation = panel.speechAnimation;
-			RecorderView(landscape);
+			// A text panel and a recorder in each orientation's UI; only the book's orientation's UI
+			// wakes (GlobalUIController), so one panel moves the page.
+			OrientationUIMapper mapper = Get<OrientationUIMapper>();
+			TextbladeController landscape = TextPanelView(mapper.landscapeUIPanel.gameObject, Reader.virtualScreenLandscape);
+			TextbladeController portrait = TextPanelView(mapper.portraitUIPanel.gameObject, Reader.virtualScreenPortrait);
+			Get<SpeechModel>().textbladeAnimation = landscape.speechAnimation;
+			Get<SpeechModel>().textbladePortraitAnimation = portrait.speechAnimation;
+			RecorderView(mapper.landscapeUIPanel.gameObject, 768);
+			RecorderView(mapper.portraitUIPanel.gameObject, 1024);
 
 			// The page's text panel node skins it: the background, the button's open sprite and,
 			// while the panel is open (the button selected), its close sprite.
 			Transform skins = Get<TBUIFactory>().customUIElements.transform;
 			CustomUIElement background = skins.Find("BackgroundTextblade").GetComponent<CustomUIElement>();
-			background.sprite = (UISprite)panel.backgroundWidget;
+			background.sprite = (UISprite)landscape.backgroundWidget;
+			background.spritePortrait = (UISprite)portrait.backgroundWidget;
 			background.leaveSizeAlone = true;
 			CustomUIElement open = skins.Find("ButtonTextbladeOpen").GetComponent<CustomUIElement>();
-			open.button = panel.openTextblade.Button;
-			open.sprite = panel.openTextblade.GetComponent<UISprite>();
-			skins.Find("ButtonTextbladeClose").GetComponent<CustomUIElement>().selectable = panel.openTextblade.selectButton;
+			open.button = landscape.openTextblade.Button;
+			open.sprite = landscape.openTextblade.GetComponent<UISprite>();
+			open.buttonPortrait = portrait.openTextblade.Button;
+			open.spritePortrait = portrait.openTextblade.GetComponent<UISprite>();
+			CustomUIElement close = skins.Find("ButtonTextbladeClose").GetComponent<CustomUIElement>();
+			close.selectable = landscape.openTextblade.selectButton;
+			close.selectablePortrait = portrait.openTextblade.selectButton;
 		}
 
 		// Closed, the panel hangs below the screen's bottom edge with only its open button showing;
@@ -86,19 +94,20 @@ namespace WelreNia.Start
 			return panel;
 		}
 
-		static void RecorderView(GameObject parent)
+		static void RecorderView(GameObject parent, float halfHeight)
 		{
 			// The recorder's bar at the top: close, record (stop while recording), play (stop while
-			// playing) and delete; outside it, a button that plays the page's recording.
+			// playing) and delete; outside it, a button that plays the page's recording at the
+			// bottom left.
 			AudioRecorderController recorder = Add<AudioRecorderController>(parent, "AudioRecorder");
 			recorder.recorderUI = Child(recorder.gameObject, "RecorderUI");
-			recorder.recorderUI.transform.localPosition = new Vector3(0, 520, 0);
+			recorder.recorderUI.transform.localPosition = new Vector3(0, halfHeight - 248, 0);
 			recorder.recorderUI.SetActive(false);
 			recorder.closeRecorderButton = ReaderButton(recorder.recorderUI, "Close", new Vector3(-300, 0, 0), "Button_Close");
 			recorder.recordButton = ReaderButton(recorder.recorderUI, "Record", new Vector3(-100, 0, 0), "Button_Record", "Button_RecordStop");
 			recorder.playButton = ReaderButton(recorder.recorderUI, "Play", new Vector3(100, 0, 0), "Button_Play", "Button_Stop");
 			recorder.deleteButton = ReaderButton(recorder.recorderUI, "Delete", new Vector3(300, 0, 0), "Button_Delete");
-			recorder.outsidePlayButton = ReaderButton(recorder.gameObject, "PlayRecording", new Vector3(-700, -688, 0), "Button_Play", "Button_Stop");
+			recorder.outsidePlayButton = ReaderButton(recorder.gameObject, "PlayRecording", new Vector3(-700, 80 - halfHeight, 0), "Button_Play", "Button_Stop");
 		}
 
 		// A button drawn from the reader's own atlas; a second sprite is shown while it is selected.

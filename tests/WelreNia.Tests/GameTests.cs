@@ -70,6 +70,24 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void PortraitBookLaysTheMemoryCardsOutInColumns()
+		{
+			string book = TestData.CopyBook(Book, "portraitmemory");
+			string project = Path.Combine(book, "cymevex", "project.json");
+			File.WriteAllText(project, File.ReadAllText(project).Replace("\"landscape\": true", "\"landscape\": false"));
+
+			string screen = StartRun.Run("wait 3;tap 400 1648;wait 2;screen", book, "--screen", "1536x2048");
+
+			// Cards 0-3 fill the first column from the top, card 4 starts the next one.
+			Dictionary<string, (int x, int y)> cards = CardLine.Matches(screen).ToDictionary(m => m.Groups[1].Value, m => (int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)));
+			Assert.Equal(16, cards.Count);
+			Assert.Equal(cards["Card_0"].x, cards["Card_3"].x);
+			Assert.True(cards["Card_3"].y < cards["Card_2"].y && cards["Card_2"].y < cards["Card_1"].y && cards["Card_1"].y < cards["Card_0"].y);
+			Assert.Equal(cards["Card_0"].y, cards["Card_4"].y);
+			Assert.True(cards["Card_4"].x > cards["Card_0"].x);
+		}
+
+		[Fact]
 		public void PuzzleIsSolvedAndReportsItsScore()
 		{
 			StringBuilder log = new StringBuilder();

@@ -44,6 +44,26 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void PortraitBookHasItsOwnTextPanel()
+		{
+			string book = TestData.CopyBook("sound", "portraitsound");
+			string project = Path.Combine(book, "cymevex", "project.json");
+			File.WriteAllText(project, File.ReadAllText(project).Replace("\"landscape\": true", "\"landscape\": false"));
+			const string Portrait = "Portrait UI/TextPanel/Blade/";
+
+			string output = StartRun.Run("wait 1.2;screen;tap 768 64;wait 1;screen", book, "--screen", "1536x2048");
+			string[] screens = output.Split("screen 1536x2048");
+
+			Assert.Contains(Portrait + "OpenButton UISprite \"open\" [752,48 32x32]", screens[1]);
+			Assert.Equal("once", Highlighted(screens[1]));
+			Assert.Contains(Portrait + "Background UISprite \"panel\" [0,0 1536x150]", screens[2]);
+			Assert.Contains(Portrait + "OpenButton UISprite \"close\"", screens[2]);
+			Assert.Contains(Portrait + "Background/ScrollView/Text/TextParent/Block_1 UISprite \"upon\"", screens[2]);
+			Assert.Equal("upon", Highlighted(screens[2]));
+			Assert.DoesNotContain("Landscape UI", output);
+		}
+
+		[Fact]
 		public void NarrationHighlightsOneWordAfterTheOther()
 		{
 			string output = StartRun.Run("wait 1.2;screen;wait 1;screen;wait 1;screen;wait 1;screen", "sound");

@@ -86,6 +86,30 @@ namespace WelreNia.Tests
 			Assert.Contains("i\tLastPage\t1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
 		}
 
+		[Fact]
+		public void TapAfterTheBookIsClosedDoesNothing()
+		{
+			string data = StartRun.NewDataFolder();
+			string output = StartRun.Run("wait 3;tap 1968 80;wait 3;close;tap 80 80;wait 3;screen", "book", "--data", data);
+
+			// The interaction blocker takes the tap on Previous: page 2 stays, and so does LastPage.
+			Assert.DoesNotContain("page 0 loaded", output.Substring(output.IndexOf("page 1 loaded")));
+			Assert.Contains(Page2 + "Root/RootPanel/Bird", LastScreen(output));
+			Assert.Contains("i\tLastPage\t1", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+		}
+
+		[Fact]
+		public void PageBackgroundColourShowsWithoutAPicture()
+		{
+			string book = TestData.CopyBook("book", "backgroundcolour");
+			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
+			File.WriteAllText(page, File.ReadAllText(page).Replace("\"backgroundImage\": \"bg1.png\",", "").Replace("\"a\": 1\n },", "\"a\": 0.8\n },"));
+
+			string screen = LastScreen(StartRun.Run("wait 3;screen", book));
+
+			Assert.Contains(Page1 + "Root/RootPanel/Background/BackgroundColor UISprite \"White\" [0,0 2048x1536] alpha 0.8", screen);
+		}
+
 		[Theory]
 		[InlineData("missing", "project.json")]
 		[InlineData("broken", "Scene001_LC_EN.json")]
