@@ -129,13 +129,14 @@ namespace WelreNia.Start
 		}
 
 		// What would be drawn: each visible widget in draw order with its path, kind, content,
-		// screen rectangle and alpha.
+		// screen rectangle and alpha. The draw calls are those of the last frame: a widget
+		// destroyed at that frame's end is skipped.
 		static void Screen(TextWriter output)
 		{
 			output.WriteLine("screen " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height);
 			foreach (UIDrawCall dc in UIDrawCall.activeList.OrderBy(d => d.renderQueue).ToList())
 			{
-				foreach (UIWidget widget in dc.widgets)
+				foreach (UIWidget widget in dc.widgets.Where(w => w != null))
 				{
 					Camera cam = NGUITools.FindCameraForLayer(widget.gameObject.layer);
 					Vector3[] corners = widget.worldCorners;
@@ -217,7 +218,8 @@ namespace WelreNia.Start
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
-		// inspect TYPE: the public fields of each such component.
+		// inspect TYPE: the public fields of each such component, then the public properties its
+		// type declares.
 		static void Inspect(string name, TextWriter output)
 		{
 			Type type = FindType(name);
@@ -227,6 +229,13 @@ namespace WelreNia.Start
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
 				{
 					output.WriteLine("  " + field.Name + " = " + Show(field.GetValue(component)));
+				}
+				foreach (PropertyInfo property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (property.CanRead && property.GetIndexParameters().Length == 0)
+					{
+						output.WriteLine("  " + property.Name + " = " + Show(property.GetValue(component)));
+					}
 				}
 			}
 		}
