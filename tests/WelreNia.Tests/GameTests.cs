@@ -72,9 +72,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void PortraitBookLaysTheMemoryCardsOutInColumns()
 		{
-			string book = TestData.CopyBook(Book, "portraitmemory");
-			string project = Path.Combine(book, "cymevex", "project.json");
-			File.WriteAllText(project, File.ReadAllText(project).Replace("\"landscape\": true", "\"landscape\": false"));
+			string book = TestData.CopyBook(Book, "portraitmemory", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
 
 			string screen = StartRun.Run("wait 3;tap 400 1648;wait 2;screen", book, "--screen", "1536x2048");
 

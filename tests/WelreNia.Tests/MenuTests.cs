@@ -83,9 +83,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void SingleGameOpensFromTheMenuButtonShowingItsIcon()
 		{
-			string book = TestData.CopyBook(Book, "singlegame");
-			string project = Path.Combine(book, "cymevex", "project.json");
-			File.WriteAllText(project, File.ReadAllText(project).Replace("\"firstGameType\": \"Memo\", \"secondGameType\": \"Puzzle\", \"thirdGameType\": \"Doodle\"", "\"firstGameType\": \"Puzzle\""));
+			string book = TestData.CopyBook(Book, "singlegame", "project.json", text => text.Replace("\"firstGameType\": \"Memo\", \"secondGameType\": \"Puzzle\", \"thirdGameType\": \"Doodle\"", "\"firstGameType\": \"Puzzle\""));
 
 			string[] screens = Screens(StartRun.Run("wait 3;" + Menu + "screen;" + Games + "screen", book));
 
@@ -97,9 +95,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void ARButtonIsShownOnlyForABookWithARPages()
 		{
-			string book = TestData.CopyBook(Book, "arbook");
-			string project = Path.Combine(book, "cymevex", "project.json");
-			File.WriteAllText(project, File.ReadAllText(project).Replace("\"arScenesCount\": 0", "\"arScenesCount\": 1"));
+			string book = TestData.CopyBook(Book, "arbook", "project.json", text => text.Replace("\"arScenesCount\": 0", "\"arScenesCount\": 1"));
 
 			string screen = StartRun.Run("wait 3;" + Menu + "screen", book);
 
@@ -192,9 +188,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void RatePromptIsAskedInALanguageWhoseNameHasASpace()
 		{
-			string book = TestData.CopyBook(Book, "ratingbr");
-			string project = Path.Combine(book, "cymevex", "project.json");
-			File.WriteAllText(project, File.ReadAllText(project).Replace("\"English\": { \"name\": \"English\"", "\"Brazilian Portuguese\": { \"name\": \"Brazilian Portuguese\""));
+			string book = TestData.CopyBook(Book, "ratingbr", "project.json", text => text.Replace("\"English\": { \"name\": \"English\"", "\"Brazilian Portuguese\": { \"name\": \"Brazilian Portuguese\""));
 			foreach (string page in Directory.GetFiles(Path.Combine(book, "cymevex"), "*_LC_EN.json"))
 			{
 				File.Move(page, page.Replace("_LC_EN", "_LC_BR"), true);

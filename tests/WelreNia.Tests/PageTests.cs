@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -30,9 +29,7 @@ namespace WelreNia.Tests
 		[InlineData(4)]
 		public void EachTransitionEndsOnTheNextPage(int type)
 		{
-			string book = TestData.CopyBook("book", "transition" + type);
-			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
-			File.WriteAllText(page, File.ReadAllText(page).Replace("\"type\": 1", "\"type\": " + type));
+			string book = TestData.CopyBook("book", "transition" + type, "Scene001_LC_EN.json", text => text.Replace("\"type\": 1", "\"type\": " + type));
 
 			string output = StartRun.Run("wait 3;tap 1968 80;wait 4;screen", book);
 

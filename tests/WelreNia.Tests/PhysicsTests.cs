@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -47,9 +46,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void PagesGravityForceAppliesWithoutTilt()
 		{
-			string book = TestData.CopyBook(Bodies, "gravity40");
-			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
-			File.WriteAllText(page, File.ReadAllText(page).Replace("\"deviceOrientationGravity\": true", "\"deviceOrientationGravity\": false").Replace("9.81", "40"));
+			string book = TestData.CopyBook(Bodies, "gravity40", "Scene001_LC_EN.json", text => text.Replace("\"deviceOrientationGravity\": true", "\"deviceOrientationGravity\": false").Replace("9.81", "40"));
 
 			// At 40 units/s² the ball has reached the shelf by now; at 9.81 it would be halfway.
 			Assert.Equal(652, Rect(StartRun.Run("wait 1.5;screen", book), "Ball")[1]);

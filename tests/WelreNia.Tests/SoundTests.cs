@@ -46,9 +46,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void PortraitBookHasItsOwnTextPanel()
 		{
-			string book = TestData.CopyBook("sound", "portraitsound");
-			string project = Path.Combine(book, "cymevex", "project.json");
-			File.WriteAllText(project, File.ReadAllText(project).Replace("\"landscape\": true", "\"landscape\": false"));
+			string book = TestData.CopyBook("sound", "portraitsound", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
 			const string Portrait = "Portrait UI/TextPanel/Blade/";
 
 			string output = StartRun.Run("wait 1.2;screen;tap 768 64;wait 1;screen", book, "--screen", "1536x2048");
@@ -111,9 +109,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void PageFlipWithNoSoundLoadsNoSoundFile()
 		{
-			string book = TestData.CopyBook("sound", "flipsound");
-			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
-			File.WriteAllText(page, File.ReadAllText(page).Replace("\"nextTransition\": { \"type\": 0", "\"nextTransition\": { \"type\": 2"));
+			string book = TestData.CopyBook("sound", "flipsound", "Scene001_LC_EN.json", text => text.Replace("\"nextTransition\": { \"type\": 0", "\"nextTransition\": { \"type\": 2"));
 
 			string output = StartRun.Run("wait 1;tap 1968 80;wait 2", book);
 

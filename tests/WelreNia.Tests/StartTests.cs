@@ -101,9 +101,7 @@ namespace WelreNia.Tests
 		[Fact]
 		public void PageBackgroundColourShowsWithoutAPicture()
 		{
-			string book = TestData.CopyBook("book", "backgroundcolour");
-			string page = Path.Combine(book, "cymevex", "Scene001_LC_EN.json");
-			File.WriteAllText(page, File.ReadAllText(page).Replace("\"backgroundImage\": \"bg1.png\",", "").Replace("\"a\": 1\n },", "\"a\": 0.8\n },"));
+			string book = TestData.CopyBook("book", "backgroundcolour", "Scene001_LC_EN.json", text => text.Replace("\"backgroundImage\": \"bg1.png\",", "").Replace("\"a\": 1\n },", "\"a\": 0.8\n },"));
 
 			string screen = LastScreen(StartRun.Run("wait 3;screen", book));
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace WelreNia.Tests
@@ -6,8 +7,9 @@ namespace WelreNia.Tests
 	{
 		public static readonly string Root = Find();
 
-		// A copy of a book under tests/data, in a temp folder of the given name, to edit for a case.
-		public static string CopyBook(string book, string name)
+		// A copy of a book under tests/data, in a temp folder of the given name, with one of its
+		// cymevex/ files edited for a case.
+		public static string CopyBook(string book, string name, string fileName, Func<string, string> edit)
 		{
 			string from = Path.Combine(Root, book);
 			string to = Path.Combine(Path.GetTempPath(), "welrenia-tests", name);
@@ -17,6 +19,8 @@ namespace WelreNia.Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(target));
 				File.Copy(file, target, true);
 			}
+			string edited = Path.Combine(to, "cymevex", fileName);
+			File.WriteAllText(edited, edit(File.ReadAllText(edited)));
 			return to;
 		}
 
