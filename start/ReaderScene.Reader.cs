@@ -248,7 +248,7 @@ namespace WelreNia.Start
 			backgroundColor.pivot = UIWidget.Pivot.TopLeft;
 			backgroundColor.transform.localPosition = Vector3.zero;
 			backgroundColor.depth = -1;
-			PanelStretch(backgroundColor.gameObject, TCStretch.Style.Both, factory.backgroundPrefab).repositionCycle = RepositionCycle.EveryFrame;
+			PanelStretch(backgroundColor.gameObject, TCStretch.Style.Both, factory.backgroundPrefab);
 			factory.textParent = Prefab("Text", typeof(UIWidget), typeof(TBNode));
 			factory.scrollTextParent = Prefab("ScrollText", typeof(UIWidget), typeof(TBNode));
 			factory.keepCenteredPrefab = Prefab("PivotCenter", typeof(KeepCenteredInParent));
