@@ -12,8 +12,13 @@ namespace WelreNia.Start
 	{
 		static partial void BuildGames(GameObject ui)
 		{
-			GameSceneCoordinator games = Add<GameSceneCoordinator>(ui, "Games");
-			games.gameRoot = uiRoot;
+			// The games' own root, which the coordinator turns to the book's orientation.
+			UIRoot gameRoot = Add<UIRoot>(scene, "Game Root");
+			gameRoot.scalingStyle = UIRoot.Scaling.Constrained;
+			gameRoot.manualWidth = 2048;
+			gameRoot.manualHeight = 1536;
+			GameSceneCoordinator games = Add<GameSceneCoordinator>(gameRoot.gameObject, "Games");
+			games.gameRoot = gameRoot;
 			games.ReaderUIPanel = uiRoot.GetComponent<UIPanel>();
 
 			Reader.memoryAtlasReference = GameAtlas("Memory", "CardBackground", "Button_16Cards", "Button_30Cards", "Button_Close");
@@ -77,6 +82,18 @@ namespace WelreNia.Start
 			image.atlas = atlas;
 			image.spriteName = sprite;
 			return button;
+		}
+
+		// A button or label of the game, kept at its place on a landscape screen by an anchor to a
+		// side or corner of the screen (offset in virtual pixels), which brings it onto a portrait
+		// screen too; the game places it when it loads.
+		static T Pin<T>(ref TCAnchor[] anchors, T part, TCAnchor.Side side, float x, float y) where T : Component
+		{
+			TCAnchor anchor = part.gameObject.AddComponent<TCAnchor>();
+			anchor.side = side;
+			anchor.pixelOffset = new Vector2(x, y);
+			anchors = Append(anchors, anchor);
+			return part;
 		}
 
 		// A sound of the game, loaded from the game's folder when the game loads.
@@ -149,9 +166,9 @@ namespace WelreNia.Start
 
 			MemoryGameController controller = content.AddComponent<MemoryGameController>();
 			controller.memoryGameModel = model;
-			controller.card16Button = GameButton(content, "Cards16", 900, 150, ui, "Button_16Cards");
-			controller.card30Button = GameButton(content, "Cards30", 900, -50, ui, "Button_30Cards");
-			controller.closeButton = GameButton(content, "Close", 944, 688, ui, "Button_Close");
+			controller.card16Button = Pin(ref memory.anchors, GameButton(content, "Cards16", 0, 0, ui, "Button_16Cards"), TCAnchor.Side.Right, -124, 150);
+			controller.card30Button = Pin(ref memory.anchors, GameButton(content, "Cards30", 0, 0, ui, "Button_30Cards"), TCAnchor.Side.Right, -124, -50);
+			controller.closeButton = Pin(ref memory.anchors, GameButton(content, "Close", 0, 0, ui, "Button_Close"), TCAnchor.Side.TopRight, -80, -80);
 
 			GameObject board = Child(content, "Board");
 			board.transform.localPosition = new Vector3(-100, 0, 0);
@@ -181,8 +198,8 @@ namespace WelreNia.Start
 			blocker.depth = 40;
 			state.cardClickBlocker.AddComponent<BoxCollider>().size = new Vector3(2048, 1536, 0);
 			state.cardClickBlocker.SetActive(false);
-			state.PointsVariable = GameScore(content, 900, 500);
-			state.Counter = GameClock(content, 900, 400);
+			state.PointsVariable = Pin(ref memory.anchors, GameScore(content, 0, 0), TCAnchor.Side.Right, -124, 500);
+			state.Counter = Pin(ref memory.anchors, GameClock(content, 0, 0), TCAnchor.Side.Right, -124, 400);
 
 			AudioLoadModule click = GameSound(content, "ClickSound", "MemoClick.mp3");
 			AudioLoadModule pair = GameSound(content, "PairSound", "MemoPair.mp3");
@@ -230,20 +247,20 @@ namespace WelreNia.Start
 
 			DynamicPuzzleGameController controller = content.AddComponent<DynamicPuzzleGameController>();
 			controller.puzzleGameModel = model;
-			controller.pieces6Button = GameButton(content, "Pieces6", 900, 400, ui, "Button_6Pieces");
-			controller.pieces12Button = GameButton(content, "Pieces12", 900, 250, ui, "Button_12Pieces");
-			controller.pieces24Button = GameButton(content, "Pieces24", 900, 100, ui, "Button_24Pieces");
-			controller.overlayButton = GameButton(content, "Overlay", 900, -100, ui, "Button_Overlay");
-			controller.audioButton = GameButton(content, "Sound", 900, -250, ui, "Button_Sound");
-			controller.sourceButton = GameButton(content, "Source", 900, -400, ui, "Button_Source");
-			controller.closeButton = GameButton(content, "Close", 944, 688, ui, "Button_Close");
-			controller.sourceSelector = Child(content, "SourceSelector");
-			controller.normalButton = GameButton(controller.sourceSelector, "Normal", 750, 400, ui, "Button_Normal");
-			controller.photoButton = GameButton(controller.sourceSelector, "Photo", 750, 250, ui, "Button_Photo");
-			controller.videoButton = GameButton(controller.sourceSelector, "Video", 750, 100, ui, "Button_Video");
-			controller.liveFrontButton = GameButton(controller.sourceSelector, "LiveFront", 750, -50, ui, "Button_LiveFront");
-			controller.liveBackButton = GameButton(controller.sourceSelector, "LiveBack", 750, -200, ui, "Button_LiveBack");
-			controller.sourceCloseButton = GameButton(controller.sourceSelector, "Close", 750, -400, ui, "Button_Close");
+			controller.pieces6Button = Pin(ref puzzle.anchors, GameButton(content, "Pieces6", 0, 0, ui, "Button_6Pieces"), TCAnchor.Side.Right, -124, 400);
+			controller.pieces12Button = Pin(ref puzzle.anchors, GameButton(content, "Pieces12", 0, 0, ui, "Button_12Pieces"), TCAnchor.Side.Right, -124, 250);
+			controller.pieces24Button = Pin(ref puzzle.anchors, GameButton(content, "Pieces24", 0, 0, ui, "Button_24Pieces"), TCAnchor.Side.Right, -124, 100);
+			controller.overlayButton = Pin(ref puzzle.anchors, GameButton(content, "Overlay", 0, 0, ui, "Button_Overlay"), TCAnchor.Side.Right, -124, -100);
+			controller.audioButton = Pin(ref puzzle.anchors, GameButton(content, "Sound", 0, 0, ui, "Button_Sound"), TCAnchor.Side.Right, -124, -250);
+			controller.sourceButton = Pin(ref puzzle.anchors, GameButton(content, "Source", 0, 0, ui, "Button_Source"), TCAnchor.Side.Right, -124, -400);
+			controller.closeButton = Pin(ref puzzle.anchors, GameButton(content, "Close", 0, 0, ui, "Button_Close"), TCAnchor.Side.TopRight, -80, -80);
+			controller.sourceSelector = Pin(ref puzzle.anchors, Child(content, "SourceSelector").transform, TCAnchor.Side.Right, -274, 0).gameObject;
+			controller.normalButton = GameButton(controller.sourceSelector, "Normal", 0, 400, ui, "Button_Normal");
+			controller.photoButton = GameButton(controller.sourceSelector, "Photo", 0, 250, ui, "Button_Photo");
+			controller.videoButton = GameButton(controller.sourceSelector, "Video", 0, 100, ui, "Button_Video");
+			controller.liveFrontButton = GameButton(controller.sourceSelector, "LiveFront", 0, -50, ui, "Button_LiveFront");
+			controller.liveBackButton = GameButton(controller.sourceSelector, "LiveBack", 0, -200, ui, "Button_LiveBack");
+			controller.sourceCloseButton = GameButton(controller.sourceSelector, "Close", 0, -400, ui, "Button_Close");
 			controller.sourceSelector.SetActive(false);
 
 			// One picture for each piece count, at the board's centre: the book's image, or a movie
@@ -296,13 +313,13 @@ namespace WelreNia.Start
 			// The pieces are scattered between these two corners of the screen.
 			boardFactory.TopLeftBorder = GameAnchor(content, "TopLeftBorder", TCAnchor.Side.TopLeft, new Vector2(250, -250));
 			boardFactory.BottomRightBorder = GameAnchor(content, "BottomRightBorder", TCAnchor.Side.BottomRight, new Vector2(-450, 250));
-			puzzle.anchors = new[] { boardFactory.TopLeftBorder, boardFactory.BottomRightBorder };
+			puzzle.anchors = Append(Append(puzzle.anchors, boardFactory.TopLeftBorder), boardFactory.BottomRightBorder);
 			state.puzzleModel = model;
 			state.overlay6 = overlay6.gameObject;
 			state.overlay12 = overlay12.gameObject;
 			state.overlay24 = overlay24.gameObject;
-			state.Counter = GameClock(content, -700, 688);
-			IntVariable points = GameScore(content, -300, 688);
+			state.Counter = Pin(ref puzzle.anchors, GameClock(content, 0, 0), TCAnchor.Side.TopLeft, 324, -80);
+			IntVariable points = Pin(ref puzzle.anchors, GameScore(content, 0, 0), TCAnchor.Side.TopLeft, 724, -80);
 			// The score runs down from 1000 by 5 a second while the puzzle is being solved.
 			state.PointsCounter = points.gameObject.AddComponent<IntVariableOverTimeManipulator>();
 			state.PointsCounter.OriginalValue = 1000;
@@ -395,14 +412,14 @@ namespace WelreNia.Start
 			controller.textureLoader = Add<SingleTextureLoader>(content, "Picture");
 			doodle.textureLoaders = new[] { controller.textureLoader };
 			doodle.TexturesNames = new[] { "Doodle.png" };
-			controller.smallBrushButton = GameButton(content, "SmallBrush", -944, 600, ui, "Button_SmallBrush");
-			controller.bigBrushButton = GameButton(content, "BigBrush", -944, 440, ui, "Button_BigBrush");
-			controller.fillButton = GameButton(content, "Fill", -944, 280, ui, "Button_Fill");
-			controller.eraserButton = GameButton(content, "Eraser", -944, 120, ui, "Button_Eraser");
-			controller.overlayButton = GameButton(content, "Overlay", -944, -40, ui, "Button_Overlay");
-			controller.deleteButton = GameButton(content, "Delete", -944, -200, ui, "Button_Delete");
-			controller.savePaintingButton = GameButton(content, "Save", -944, -360, ui, "Button_Save");
-			controller.closeButton = GameButton(content, "Close", 944, 688, ui, "Button_Close");
+			controller.smallBrushButton = Pin(ref doodle.anchors, GameButton(content, "SmallBrush", 0, 0, ui, "Button_SmallBrush"), TCAnchor.Side.Left, 80, 600);
+			controller.bigBrushButton = Pin(ref doodle.anchors, GameButton(content, "BigBrush", 0, 0, ui, "Button_BigBrush"), TCAnchor.Side.Left, 80, 440);
+			controller.fillButton = Pin(ref doodle.anchors, GameButton(content, "Fill", 0, 0, ui, "Button_Fill"), TCAnchor.Side.Left, 80, 280);
+			controller.eraserButton = Pin(ref doodle.anchors, GameButton(content, "Eraser", 0, 0, ui, "Button_Eraser"), TCAnchor.Side.Left, 80, 120);
+			controller.overlayButton = Pin(ref doodle.anchors, GameButton(content, "Overlay", 0, 0, ui, "Button_Overlay"), TCAnchor.Side.Left, 80, -40);
+			controller.deleteButton = Pin(ref doodle.anchors, GameButton(content, "Delete", 0, 0, ui, "Button_Delete"), TCAnchor.Side.Left, 80, -200);
+			controller.savePaintingButton = Pin(ref doodle.anchors, GameButton(content, "Save", 0, 0, ui, "Button_Save"), TCAnchor.Side.Left, 80, -360);
+			controller.closeButton = Pin(ref doodle.anchors, GameButton(content, "Close", 0, 0, ui, "Button_Close"), TCAnchor.Side.TopRight, -80, -80);
 
 			// The paper: the picture stretched to 3/4 of the screen's height (its width following
 			// its aspect), and the paint layer stretched to the picture. The paint layer sits under
@@ -446,7 +463,7 @@ namespace WelreNia.Start
 			// it) showing; opened, it slides left by the width of its background.
 			TCAnchor pickerAnchor = GameAnchor(content, "PickerAnchor", TCAnchor.Side.Right, new Vector2(-100, 0));
 			controller.colorPickerAnchor = pickerAnchor;
-			doodle.anchors = new[] { pickerAnchor };
+			doodle.anchors = Append(doodle.anchors, pickerAnchor);
 			controller.colorPicker = Add<UIWidget>(pickerAnchor.gameObject, "Picker");
 			controller.colorPicker.pivot = UIWidget.Pivot.Left;
 			controller.colorPicker.SetDimensions(400, 1000);

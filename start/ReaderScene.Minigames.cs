@@ -64,22 +64,24 @@ namespace WelreNia.Start
 
 				GameObject intro = FullScreen(content, "Intro", out loader.helpBackground, out loader.IntroTitle, out loader.IntroDescription);
 				screens.introScreen = intro;
-				screens.goButton = loader.goButton = Button(intro, "Go", ButtonSprite, new Vector3(0, -520), 480, 120, true);
+				screens.goButton = loader.goButton = Pin(ref loader.anchors, Button(intro, "Go", ButtonSprite, Vector3.zero, 480, 120, true), TCAnchor.Side.Bottom, 0, 248);
 				loader.helpAudio = Audio(intro, "HelpAudio");
-				AudioToggle introToggle = Toggle(intro, "ReadAloud", new Vector3(-944, -688), new[] { loader.helpAudio }, new[] { loader.IntroDescription });
+				AudioToggle introToggle = Toggle(intro, "ReadAloud", Vector3.zero, new[] { loader.helpAudio }, new[] { loader.IntroDescription });
+				Pin(ref loader.anchors, introToggle.button, TCAnchor.Side.BottomLeft, 80, 80);
 				loader.helpAudioButton = introToggle.button.gameObject;
 
 				GameObject game = FullScreen(content, "Game", out loader.gameBackground, out loader.GameTitle, out UILabel gameIntro);
 				screens.gameScreen = game;
-				gameIntro.transform.localPosition = new Vector3(0, -660);
+				Pin(ref loader.anchors, gameIntro, TCAnchor.Side.Bottom, 0, 108);
 				gameIntro.height = 120;
-				ButtonViewPresenter help = Button(game, "Help", HelpSprite, new Vector3(-944, 688), 128, 128, false);
+				ButtonViewPresenter help = Pin(ref loader.anchors, Button(game, "Help", HelpSprite, Vector3.zero, 128, 128, false), TCAnchor.Side.TopLeft, 80, -80);
 				screens.helpButton = help;
 				loader.helpIconGameObject = help.gameObject;
 				loader.helpIcon = Add<UITexture>(help.gameObject, "Icon");
 				loader.helpIcon.depth = 31;
 				loader.helpGameAudio = Audio(game, "HelpGameAudio");
-				AudioToggle gameToggle = Toggle(game, "ReadAloud", new Vector3(-944, -688), new[] { loader.helpGameAudio }, new[] { gameIntro });
+				AudioToggle gameToggle = Toggle(game, "ReadAloud", Vector3.zero, new[] { loader.helpGameAudio }, new[] { gameIntro });
+				Pin(ref loader.anchors, gameToggle.button, TCAnchor.Side.BottomLeft, 80, 80);
 				loader.helpGameAudioButton = gameToggle.button.gameObject;
 				screens.helpGameAudioButton = gameToggle.button;
 				loader.allAudioToggles = new[] { introToggle, gameToggle };
@@ -95,12 +97,12 @@ namespace WelreNia.Start
 				// The answers of Quiz and Rhymes stand in a column beside the picture; audio toggle
 				// entries 0 and 1 are the screen's intro and the question, the answers follow.
 				Quiz quiz = Game<Quiz>(game, MinigameType.Quiz, answer, slots, gameIntro, 1);
-				quiz.question = Label(quiz.gameObject, "Question", new Vector3(0, 420), 1600, 120, 10);
+				quiz.question = Wide(Label(quiz.gameObject, "Question", new Vector3(0, 420), 1600, 120, 10));
 				quiz.questionAudio = Audio(quiz.gameObject, "QuestionAudio");
 				Answers(quiz, 4, 1, 160f);
 
 				Rhymes rhymes = Game<Rhymes>(game, MinigameType.Rhymes, answer, slots, gameIntro, 1);
-				rhymes.question = Label(rhymes.gameObject, "Question", new Vector3(0, 420), 1600, 120, 10);
+				rhymes.question = Wide(Label(rhymes.gameObject, "Question", new Vector3(0, 420), 1600, 120, 10));
 				rhymes.questionAudio = Audio(rhymes.gameObject, "QuestionAudio");
 				rhymes.truths = new bool[8];
 				Answers(rhymes, 8, 2, 140f);
@@ -147,7 +149,7 @@ namespace WelreNia.Start
 				screens.partScreen = part;
 				GameObject lose = Result(content, "Lose", out loader.loseBackground, out loader.loseTitle, out loader.loseDescription, out screens.lostPoints, out loader.lostAudio);
 				screens.loseScreen = lose;
-				screens.closeButton = Button(content, "Close", CloseSprite, new Vector3(944, 688), 128, 128, false);
+				screens.closeButton = Pin(ref loader.anchors, Button(content, "Close", CloseSprite, Vector3.zero, 128, 128, false), TCAnchor.Side.TopRight, -80, -80);
 
 				// A portrait book's layout: backgrounds stretched to the screen's height, the titles
 				// lower down, the letters of Spell in a container of their own.
@@ -181,7 +183,7 @@ namespace WelreNia.Start
 				stretch.repositionCycle = RepositionCycle.Manually;
 				loader.stretches = Append(loader.stretches, stretch);
 				layout.anchors = Append(layout.anchors, (TCAnchorBase)stretch);
-				title = Label(screen, "Title", new Vector3(0, 660), 1600, 120, 10);
+				title = Wide(Label(screen, "Title", new Vector3(0, 660), 1600, 120, 10));
 				// Centred, 108 below the virtual screen's top edge (placed with the backgrounds).
 				TCAnchor top = title.gameObject.AddComponent<TCAnchor>();
 				top.side = TCAnchor.Side.TopLeft;
@@ -189,7 +191,7 @@ namespace WelreNia.Start
 				top.pixelOffset = new Vector2(0f, -108f);
 				top.repositionCycle = RepositionCycle.Manually;
 				loader.anchors = Append(loader.anchors, top);
-				text = Label(screen, "Text", new Vector3(0, 280), 1600, 240, 10);
+				text = Wide(Label(screen, "Text", new Vector3(0, 280), 1600, 240, 10));
 				return screen;
 			}
 
@@ -199,7 +201,9 @@ namespace WelreNia.Start
 				points = Label(screen, "Points", new Vector3(0, -100), 600, 160, 10);
 				audio = Audio(screen, "Audio");
 				// Plays the result's sound each time the screen comes up.
-				Toggle(screen, "ReadAloud", new Vector3(-944, -688), new[] { audio }, new[] { text }).playOnEnable = true;
+				AudioToggle toggle = Toggle(screen, "ReadAloud", Vector3.zero, new[] { audio }, new[] { text });
+				toggle.playOnEnable = true;
+				Pin(ref loader.anchors, toggle.button, TCAnchor.Side.BottomLeft, 80, 80);
 				return screen;
 			}
 
@@ -232,7 +236,7 @@ namespace WelreNia.Start
 			// Answer buttons in a grid, their sounds and the toggle that reads question and answers.
 			static void Answers(BaseMinigame game, int count, int perLine, float cellHeight)
 			{
-				game.textures[0].transform.localPosition = new Vector3(-900, 300);
+				Pin(ref loader.anchors, game.textures[0], TCAnchor.Side.Left, 124, 300);
 				game.buttonGrid = Grid(game.gameObject, "Answers", new Vector3(-100, 250), 560f, cellHeight, perLine);
 				game.hotspotParent = game.buttonGrid.gameObject;
 				game.answerAudios = new AudioLoadModule[count];
@@ -247,7 +251,8 @@ namespace WelreNia.Start
 				UILabel[] labels = new UILabel[count + 2];
 				labels[0] = game.description;
 				labels[1] = question;
-				game.audioToggle = Toggle(game.gameObject, "ReadAloud", new Vector3(-900, 420), audios, labels);
+				game.audioToggle = Toggle(game.gameObject, "ReadAloud", Vector3.zero, audios, labels);
+				Pin(ref loader.anchors, game.audioToggle.button, TCAnchor.Side.Left, 124, 420);
 			}
 
 			// The hotspots' parent sits at the picture's top-left corner (kept there by its anchor,
@@ -384,6 +389,17 @@ namespace WelreNia.Start
 				return label;
 			}
 
+			// A label across the screen, 1600 wide on a landscape screen: its width follows the
+			// screen's (the game's unclipped panel spans the screen) when its screen first shows.
+			static UILabel Wide(UILabel label)
+			{
+				TCStretch stretch = label.gameObject.AddComponent<TCStretch>();
+				stretch.style = TCStretch.Style.Horizontal;
+				stretch.relativeSize = new Vector2(1600f / 2048f, 1f);
+				stretch.container = loader.GamePanel.gameObject;
+				return label;
+			}
+
 			static UIGrid Grid(GameObject parent, string name, Vector3 position, float cellWidth, float cellHeight, int perLine)
 			{
 				UIGrid grid = Add<UIGrid>(parent, name);
@@ -393,14 +409,6 @@ namespace WelreNia.Start
 				grid.maxPerLine = perLine;
 				grid.hideInactive = true;
 				return grid;
-			}
-
-			static T[] Append<T>(T[] array, T item)
-			{
-				T[] result = new T[(array == null ? 0 : array.Length) + 1];
-				array?.CopyTo(result, 0);
-				result[result.Length - 1] = item;
-				return result;
 			}
 		}
 	}

@@ -34,7 +34,7 @@ namespace WelreNia.Start
 			{
 				Wire(prefab.gameObject);
 			}
-			foreach (Transform t in uiRoot.GetComponentsInChildren<Transform>(true))
+			foreach (Transform t in uiRoot.GetComponentsInChildren<Transform>(true).Concat(Get<GameSceneCoordinator>().gameRoot.GetComponentsInChildren<Transform>(true)))
 			{
 				if (t.GetComponentInParent<TBSceneCoordinator>(true) == null)
 				{
@@ -73,6 +73,14 @@ namespace WelreNia.Start
 				go.AddComponent(type);
 			}
 			return go;
+		}
+
+		static T[] Append<T>(T[] array, T item)
+		{
+			T[] result = new T[(array == null ? 0 : array.Length) + 1];
+			array?.CopyTo(result, 0);
+			result[result.Length - 1] = item;
+			return result;
 		}
 
 		static List<Component> Components(GameObject root)

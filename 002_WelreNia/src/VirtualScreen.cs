@@ -82,7 +82,9 @@ namespace WelreNia
 			}
 			if (rootCalculator != null)
 			{
-				rootCalculator.manualWidth = Mathf.RoundToInt(visible.x);
+				// The long side, in portrait too: the games' root and the text panel take their
+				// height from it there.
+				rootCalculator.manualWidth = Mathf.RoundToInt(Mathf.Max(visible.x, visible.y));
 				rootCalculator.manualHeight = Mathf.RoundToInt(visible.y);
 			}
 		}

@@ -70,19 +70,34 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
-		public void PortraitBookLaysTheMemoryCardsOutInColumns()
+		public void PortraitBookLaysTheMemoryCardsOutInColumnsAndClosesBackToTheReader()
 		{
-			string book = TestData.CopyBook(Book, "portraitmemory", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
+			// The menus book, portrait, with the games book's games, opened from the navbar.
+			TestData.CopyBook(Book, "portraitmemory", "project.json", text => text);
+			string book = TestData.CopyBook("menus/book", "portraitmemory", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
+			Func<string, string> reader = screen => string.Join("\n", screen.Split('\n').Where(line => line.Contains("Reader/UI Root/")));
+			StringBuilder log = new StringBuilder();
+			using (StartRun run = new StartRun(book, new[] { "--screen", "1536x2048" }))
+			{
+				string before = Look(run, "wait 3;tap 80 1968;wait 0.5", log);
+				string screen = Look(run, "tap 944 1968;wait 0.5;tap 219 1741;wait 2", log);
 
-			string screen = StartRun.Run("wait 3;tap 400 1648;wait 2;screen", book, "--screen", "1536x2048");
+				// Cards 0-3 fill the first column from the top, card 4 starts the next one.
+				Dictionary<string, (int x, int y)> cards = CardLine.Matches(screen).ToDictionary(m => m.Groups[1].Value, m => (int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)));
+				Assert.Equal(16, cards.Count);
+				Assert.Equal(cards["Card_0"].x, cards["Card_3"].x);
+				Assert.True(cards["Card_3"].y < cards["Card_2"].y && cards["Card_2"].y < cards["Card_1"].y && cards["Card_1"].y < cards["Card_0"].y);
+				Assert.Equal(cards["Card_0"].y, cards["Card_4"].y);
+				Assert.True(cards["Card_4"].x > cards["Card_0"].x);
 
-			// Cards 0-3 fill the first column from the top, card 4 starts the next one.
-			Dictionary<string, (int x, int y)> cards = CardLine.Matches(screen).ToDictionary(m => m.Groups[1].Value, m => (int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)));
-			Assert.Equal(16, cards.Count);
-			Assert.Equal(cards["Card_0"].x, cards["Card_3"].x);
-			Assert.True(cards["Card_3"].y < cards["Card_2"].y && cards["Card_2"].y < cards["Card_1"].y && cards["Card_1"].y < cards["Card_0"].y);
-			Assert.Equal(cards["Card_0"].y, cards["Card_4"].y);
-			Assert.True(cards["Card_4"].x > cards["Card_0"].x);
+				// The Close button is drawn as in a landscape book, in the screen's top right corner.
+				Assert.Contains("Memory/Content/Close UISprite \"Button_Close\" [1392,1904 128x128]", screen);
+				string after = Look(run, "tap 1456 1968;wait 2;tap 80 1968;wait 0.5", log);
+				Assert.DoesNotContain("Games/Memory", after);
+				Assert.Equal(reader(before), reader(after));
+				log.Append(run.Finish());
+			}
+			Assert.DoesNotContain("[Exception]", log.ToString());
 		}
 
 		[Fact]

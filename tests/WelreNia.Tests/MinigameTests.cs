@@ -12,7 +12,7 @@ namespace WelreNia.Tests
 	public class MinigameTests
 	{
 		const string Games = "minigames/games";
-		const string Minigame = "Reader/UI Root/Games/Minigame/Content/";
+		const string Minigame = "Reader/Game Root/Games/Minigame/Content/";
 		const string Page = "SceneCoordinator/Scene001_LC_EN_ACTIVE/Root/RootPanel/";
 		const string Popup = "Reader/UI Root/Popups/Popup/";
 		const string Go = "tap 1024 248", Close = "tap 1968 1456";
@@ -35,6 +35,28 @@ namespace WelreNia.Tests
 				r[i] = int.Parse(m.Groups[i + 1].Value, CultureInfo.InvariantCulture);
 			}
 			return "tap " + (r[0] + r[2] / 2) + " " + (r[1] + r[3] / 2);
+		}
+
+		[Fact]
+		public void PortraitBookShowsTheQuizOnTheScreenAndClosesBackToThePage()
+		{
+			string book = TestData.CopyBook(Games, "portraitquiz", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
+			using (StartRun run = new StartRun(book, new[] { "--screen", "1536x2048" }))
+			{
+				string page = Screen(run, "wait 2");
+				string shown = Screen(run, "tap 200 1748;wait 2") + Screen(run, "tap 768 248;wait 1");
+
+				// Every button and label of the intro and the game lies within the screen.
+				MatchCollection parts = Regex.Matches(shown, Regex.Escape(Minigame) + @"[^ ]* (UISprite|UILabel) ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
+				Assert.Contains(parts, m => m.Value.Contains("Quiz/Answers/Hotspot_0 UISprite"));
+				foreach (Match m in parts)
+				{
+					int x = int.Parse(m.Groups[2].Value), y = int.Parse(m.Groups[3].Value);
+					Assert.True(x >= 0 && y >= 0 && x + int.Parse(m.Groups[4].Value) <= 1536 && y + int.Parse(m.Groups[5].Value) <= 2048, m.Value);
+				}
+				Assert.Equal(page, Screen(run, "tap 1456 1968;wait 2"));
+				Assert.DoesNotContain("[Exception]", run.Finish());
+			}
 		}
 
 		[Fact]
