@@ -64,24 +64,22 @@ namespace WelreNia.Start
 
 				GameObject intro = FullScreen(content, "Intro", out loader.helpBackground, out loader.IntroTitle, out loader.IntroDescription);
 				screens.introScreen = intro;
-				screens.goButton = loader.goButton = Pin(ref loader.anchors, Button(intro, "Go", ButtonSprite, Vector3.zero, 480, 120, true), TCAnchor.Side.Bottom, 0, 248);
+				screens.goButton = loader.goButton = Button(intro, "Go", ButtonSprite, TCAnchor.Side.Bottom, 0, 248, 480, 120, true);
 				loader.helpAudio = Audio(intro, "HelpAudio");
-				AudioToggle introToggle = Toggle(intro, "ReadAloud", Vector3.zero, new[] { loader.helpAudio }, new[] { loader.IntroDescription });
-				Pin(ref loader.anchors, introToggle.button, TCAnchor.Side.BottomLeft, 80, 80);
+				AudioToggle introToggle = Toggle(intro, "ReadAloud", TCAnchor.Side.BottomLeft, 80, 80, new[] { loader.helpAudio }, new[] { loader.IntroDescription });
 				loader.helpAudioButton = introToggle.button.gameObject;
 
 				GameObject game = FullScreen(content, "Game", out loader.gameBackground, out loader.GameTitle, out UILabel gameIntro);
 				screens.gameScreen = game;
 				Pin(ref loader.anchors, gameIntro, TCAnchor.Side.Bottom, 0, 108);
 				gameIntro.height = 120;
-				ButtonViewPresenter help = Pin(ref loader.anchors, Button(game, "Help", HelpSprite, Vector3.zero, 128, 128, false), TCAnchor.Side.TopLeft, 80, -80);
+				ButtonViewPresenter help = Button(game, "Help", HelpSprite, TCAnchor.Side.TopLeft, 80, -80, 128, 128, false);
 				screens.helpButton = help;
 				loader.helpIconGameObject = help.gameObject;
 				loader.helpIcon = Add<UITexture>(help.gameObject, "Icon");
 				loader.helpIcon.depth = 31;
 				loader.helpGameAudio = Audio(game, "HelpGameAudio");
-				AudioToggle gameToggle = Toggle(game, "ReadAloud", Vector3.zero, new[] { loader.helpGameAudio }, new[] { gameIntro });
-				Pin(ref loader.anchors, gameToggle.button, TCAnchor.Side.BottomLeft, 80, 80);
+				AudioToggle gameToggle = Toggle(game, "ReadAloud", TCAnchor.Side.BottomLeft, 80, 80, new[] { loader.helpGameAudio }, new[] { gameIntro });
 				loader.helpGameAudioButton = gameToggle.button.gameObject;
 				screens.helpGameAudioButton = gameToggle.button;
 				loader.allAudioToggles = new[] { introToggle, gameToggle };
@@ -149,7 +147,7 @@ namespace WelreNia.Start
 				screens.partScreen = part;
 				GameObject lose = Result(content, "Lose", out loader.loseBackground, out loader.loseTitle, out loader.loseDescription, out screens.lostPoints, out loader.lostAudio);
 				screens.loseScreen = lose;
-				screens.closeButton = Pin(ref loader.anchors, Button(content, "Close", CloseSprite, Vector3.zero, 128, 128, false), TCAnchor.Side.TopRight, -80, -80);
+				screens.closeButton = Button(content, "Close", CloseSprite, TCAnchor.Side.TopRight, -80, -80, 128, 128, false);
 
 				// A portrait book's layout: backgrounds stretched to the screen's height, the titles
 				// lower down, the letters of Spell in a container of their own.
@@ -201,9 +199,7 @@ namespace WelreNia.Start
 				points = Label(screen, "Points", new Vector3(0, -100), 600, 160, 10);
 				audio = Audio(screen, "Audio");
 				// Plays the result's sound each time the screen comes up.
-				AudioToggle toggle = Toggle(screen, "ReadAloud", Vector3.zero, new[] { audio }, new[] { text });
-				toggle.playOnEnable = true;
-				Pin(ref loader.anchors, toggle.button, TCAnchor.Side.BottomLeft, 80, 80);
+				Toggle(screen, "ReadAloud", TCAnchor.Side.BottomLeft, 80, 80, new[] { audio }, new[] { text }).playOnEnable = true;
 				return screen;
 			}
 
@@ -251,8 +247,7 @@ namespace WelreNia.Start
 				UILabel[] labels = new UILabel[count + 2];
 				labels[0] = game.description;
 				labels[1] = question;
-				game.audioToggle = Toggle(game.gameObject, "ReadAloud", Vector3.zero, audios, labels);
-				Pin(ref loader.anchors, game.audioToggle.button, TCAnchor.Side.Left, 124, 420);
+				game.audioToggle = Toggle(game.gameObject, "ReadAloud", TCAnchor.Side.Left, 124, 420, audios, labels);
 			}
 
 			// The hotspots' parent sits at the picture's top-left corner (kept there by its anchor,
@@ -337,11 +332,11 @@ namespace WelreNia.Start
 				return presenter;
 			}
 
-			static ButtonViewPresenter Button(GameObject parent, string name, string sprite, Vector3 position, int width, int height, bool label)
+			// A button pinned to a side or corner of the screen.
+			static ButtonViewPresenter Button(GameObject parent, string name, string sprite, TCAnchor.Side side, float x, float y, int width, int height, bool label)
 			{
 				GameObject go = Child(parent, name);
-				go.transform.localPosition = position;
-				ButtonViewPresenter button = Presenter(go, Sprite(go, sprite, width, height, 30));
+				ButtonViewPresenter button = Pin(ref loader.anchors, Presenter(go, Sprite(go, sprite, width, height, 30)), side, x, y);
 				if (label)
 				{
 					button.ButtonLabel = Label(go, "Label", Vector3.zero, width - 20, height - 20, 31);
@@ -350,10 +345,10 @@ namespace WelreNia.Start
 			}
 
 			// Plays its clips one after another on a tap on its button (or when shown, if asked).
-			static AudioToggle Toggle(GameObject parent, string name, Vector3 position, AudioLoadModule[] audios, UILabel[] labels)
+			static AudioToggle Toggle(GameObject parent, string name, TCAnchor.Side side, float x, float y, AudioLoadModule[] audios, UILabel[] labels)
 			{
 				AudioToggle toggle = Add<AudioToggle>(parent, name);
-				toggle.button = Button(toggle.gameObject, "Button", AudioSprite, position, 128, 128, false);
+				toggle.button = Button(toggle.gameObject, "Button", AudioSprite, side, x, y, 128, 128, false);
 				toggle.audios = System.Array.ConvertAll(audios, a => a.GetComponent<AudioSourceController>());
 				toggle.labels = labels;
 				toggle.highlightColor = new Color(1f, 0.9f, 0.3f, 1f);
