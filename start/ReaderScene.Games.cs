@@ -108,20 +108,18 @@ namespace WelreNia.Start
 		}
 
 		// The score as a number and the time played as mm:ss.
-		static IntVariable GameScore(GameObject parent, float x, float y)
+		static IntVariable GameScore(GameObject parent)
 		{
 			GameObject points = Child(parent, "Points");
-			points.transform.localPosition = new Vector3(x, y, 0);
 			IntVariable variable = points.AddComponent<IntVariable>();
 			points.AddComponent<UILabel>().depth = 50;
 			points.AddComponent<DisplayIntVariable>().Variable = variable;
 			return variable;
 		}
 
-		static TimeCounterManipulator GameClock(GameObject parent, float x, float y)
+		static TimeCounterManipulator GameClock(GameObject parent)
 		{
 			GameObject time = Child(parent, "Time");
-			time.transform.localPosition = new Vector3(x, y, 0);
 			FloatVariable variable = time.AddComponent<FloatVariable>();
 			time.AddComponent<UILabel>().depth = 50;
 			time.AddComponent<DisplayTimeVariable>().Variable = variable;
@@ -198,8 +196,8 @@ namespace WelreNia.Start
 			blocker.depth = 40;
 			state.cardClickBlocker.AddComponent<BoxCollider>().size = new Vector3(2048, 1536, 0);
 			state.cardClickBlocker.SetActive(false);
-			state.PointsVariable = Pin(ref memory.anchors, GameScore(content, 0, 0), TCAnchor.Side.Right, -124, 500);
-			state.Counter = Pin(ref memory.anchors, GameClock(content, 0, 0), TCAnchor.Side.Right, -124, 400);
+			state.PointsVariable = Pin(ref memory.anchors, GameScore(content), TCAnchor.Side.Right, -124, 500);
+			state.Counter = Pin(ref memory.anchors, GameClock(content), TCAnchor.Side.Right, -124, 400);
 
 			AudioLoadModule click = GameSound(content, "ClickSound", "MemoClick.mp3");
 			AudioLoadModule pair = GameSound(content, "PairSound", "MemoPair.mp3");
@@ -318,8 +316,8 @@ namespace WelreNia.Start
 			state.overlay6 = overlay6.gameObject;
 			state.overlay12 = overlay12.gameObject;
 			state.overlay24 = overlay24.gameObject;
-			state.Counter = Pin(ref puzzle.anchors, GameClock(content, 0, 0), TCAnchor.Side.TopLeft, 324, -80);
-			IntVariable points = Pin(ref puzzle.anchors, GameScore(content, 0, 0), TCAnchor.Side.TopLeft, 724, -80);
+			state.Counter = Pin(ref puzzle.anchors, GameClock(content), TCAnchor.Side.TopLeft, 324, -80);
+			IntVariable points = Pin(ref puzzle.anchors, GameScore(content), TCAnchor.Side.TopLeft, 724, -80);
 			// The score runs down from 1000 by 5 a second while the puzzle is being solved.
 			state.PointsCounter = points.gameObject.AddComponent<IntVariableOverTimeManipulator>();
 			state.PointsCounter.OriginalValue = 1000;
