@@ -28,11 +28,13 @@ namespace WelreNia.Start
 				"Button_Delete", "Button_Overlay", "Button_Save", "Button_ColorPicker", "ColorPickerBackground", "ColorSwatch");
 			Reader.atlasLoader.atlases = Reader.atlasLoader.atlases.Concat(new[] { Reader.memoryAtlasReference, Reader.puzzleAtlasReference, Reader.doodleAtlasReference }).ToArray();
 
-			// GamesModel and the coordinator open the games by index: memory, puzzle, doodle.
+			// GamesModel and the coordinator open the games by index: memory, puzzle, doodle; a
+			// portrait book the same memory and puzzle and a doodle of its own.
 			TBGameFactory factory = Get<TBGameFactory>();
 			factory.memoGame = BuildMemory(games, Reader.memoryAtlasReference);
 			factory.puzzleGame = BuildPuzzle(games, factory, Reader.puzzleAtlasReference);
-			BuildDoodle(games, Reader.doodleAtlasReference);
+			games.Games.AddRange(new[] { factory.memoGame, factory.puzzleGame, BuildDoodle(games, Reader.doodleAtlasReference, false) });
+			games.GamesPortrait.AddRange(new[] { factory.memoGame, factory.puzzleGame, BuildDoodle(games, Reader.doodleAtlasReference, true) });
 		}
 
 		// A game: its content (inactive until the game loads) in a panel of its own, its model and
@@ -51,7 +53,6 @@ namespace WelreNia.Start
 			game.baseGameModel.Coordinator = games;
 			game.openTransition = GameFade(game.gameObject, "OpenTransition");
 			game.closeTransition = GameFade(game.gameObject, "CloseTransition");
-			games.Games.Add(game);
 			return game;
 		}
 
@@ -397,10 +398,10 @@ namespace WelreNia.Start
 
 		// Doodle: the book's colouring picture games/doodle/Doodle.png over (or under) a paint layer
 		// of its size; brushes, fill and eraser in a column on the left, the colour picker sliding
-		// in from the right.
-		static void BuildDoodle(GameSceneCoordinator games, UIAtlas ui)
+		// in from the right (a portrait book's from below).
+		static StartGame BuildDoodle(GameSceneCoordinator games, UIAtlas ui, bool portrait)
 		{
-			StartGame doodle = NewGame<DoodleGameModel>(games, "Doodle", GameType.Doodle, "games/doodle/");
+			StartGame doodle = NewGame<DoodleGameModel>(games, portrait ? "DoodlePortrait" : "Doodle", GameType.Doodle, "games/doodle/");
 			GameObject content = doodle.activationHelper;
 			DoodleGameModel model = (DoodleGameModel)doodle.baseGameModel;
 
@@ -458,13 +459,16 @@ namespace WelreNia.Start
 			model.doodleTexture = painter;
 
 			// The colour picker: anchored at the screen's right edge, its tab (the button that opens
-			// it) showing; opened, it slides left by the width of its background.
-			TCAnchor pickerAnchor = GameAnchor(content, "PickerAnchor", TCAnchor.Side.Right, new Vector2(-100, 0));
+			// it) showing; opened, it slides left by the width of its background. A portrait book's
+			// is the same turned a quarter clockwise, its parts upright: at the bottom edge, in a row,
+			// opened upward by its background's height.
+			TCAnchor pickerAnchor = portrait ? GameAnchor(content, "PickerAnchor", TCAnchor.Side.Bottom, new Vector2(0, 100))
+				: GameAnchor(content, "PickerAnchor", TCAnchor.Side.Right, new Vector2(-100, 0));
 			controller.colorPickerAnchor = pickerAnchor;
 			doodle.anchors = Append(doodle.anchors, pickerAnchor);
 			controller.colorPicker = Add<UIWidget>(pickerAnchor.gameObject, "Picker");
-			controller.colorPicker.pivot = UIWidget.Pivot.Left;
-			controller.colorPicker.SetDimensions(400, 1000);
+			controller.colorPicker.pivot = portrait ? UIWidget.Pivot.Top : UIWidget.Pivot.Left;
+			controller.colorPicker.SetDimensions(portrait ? 1000 : 400, portrait ? 400 : 1000);
 			controller.tweenPicker = controller.colorPicker.gameObject.AddComponent<TweenPosition>();
 			controller.tweenPicker.duration = 0.3f;
 			controller.tweenPicker.enabled = false;
@@ -474,9 +478,9 @@ namespace WelreNia.Start
 			UISprite background = Add<UISprite>(picker, "Background");
 			background.atlas = ui;
 			background.spriteName = "ColorPickerBackground";
-			background.pivot = UIWidget.Pivot.Left;
+			background.pivot = portrait ? UIWidget.Pivot.Top : UIWidget.Pivot.Left;
 			background.transform.localPosition = new Vector3(100, 0, 0);
-			background.SetDimensions(300, 1000);
+			background.SetDimensions(portrait ? 1000 : 300, portrait ? 300 : 1000);
 			background.depth = 45;
 			controller.colorPickerBackground = background;
 			ColorPicker swatches = Add<ColorPicker>(picker, "Colors");
@@ -488,12 +492,21 @@ namespace WelreNia.Start
 			{
 				GameButton(swatches.gameObject, "Color" + i, i % 2 == 0 ? -70 : 70, 360 - (i / 2) * 240, ui, "ColorSwatch");
 			}
+			if (portrait)
+			{
+				foreach (Transform part in picker.GetComponentsInChildren<Transform>(true))
+				{
+					part.localPosition = new Vector3(part.localPosition.y, -part.localPosition.x, 0);
+				}
+			}
 			// While the picker is open, a tap anywhere else closes it.
 			controller.closeColorPickerOverlayButton = Button(content, "ClosePicker", Vector3.zero);
-			controller.closeColorPickerOverlayButton.GetComponent<UISprite>().SetDimensions(2048, 1536);
+			Vector3 screenSize = portrait ? new Vector3(1536, 2048, 0) : new Vector3(2048, 1536, 0);
+			controller.closeColorPickerOverlayButton.GetComponent<UISprite>().SetDimensions((int)screenSize.x, (int)screenSize.y);
 			controller.closeColorPickerOverlayButton.GetComponent<UISprite>().depth = 40;
-			controller.closeColorPickerOverlayButton.GetComponent<BoxCollider>().size = new Vector3(2048, 1536, 0);
+			controller.closeColorPickerOverlayButton.GetComponent<BoxCollider>().size = screenSize;
 			controller.closeColorPickerOverlayButton.gameObject.SetActive(false);
+			return doodle;
 		}
 	}
 }

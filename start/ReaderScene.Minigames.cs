@@ -134,6 +134,15 @@ namespace WelreNia.Start
 				spot.wrongIcon = wrong;
 				spot.inputPosition1 = Hotspots(spot, spot.textures[0]);
 				spot.inputPosition2 = Touchable(spot.textures[1]);
+				// The first picture at the screen's left side, the second 600 to the right of it (below
+				// it in a portrait book, where Spot moves its anchor), placed before the hotspots.
+				Pin(ref loader.anchors, spot.textures[0], TCAnchor.Side.Left, 124, 240);
+				spot.secondImageAnchor = spot.textures[1].gameObject.AddComponent<TCAnchor>();
+				spot.secondImageAnchor.container = spot.textures[0].gameObject;
+				spot.secondImageAnchor.side = TCAnchor.Side.TopRight;
+				spot.secondImageAnchor.pixelOffset = new Vector2(600, 0);
+				spot.secondImageAnchor.repositionCycle = RepositionCycle.Manually;
+				spot.anchors.anchors = new TCAnchorBase[] { spot.secondImageAnchor, spot.anchors.anchors[0] };
 
 				Spot spotAR = Game<Spot>(game, MinigameType.SpotAR, hotspot, slots, gameIntro, 1);
 				spotAR.wrongIcon = wrong;
@@ -176,6 +185,8 @@ namespace WelreNia.Start
 				GameObject screen = Child(parent, name);
 				screen.SetActive(false);
 				background = Add<UITexture>(screen, "Background");
+				// The picture's aspect is kept: its height fills the screen, its width follows.
+				background.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
 				TCStretch stretch = background.gameObject.AddComponent<TCStretch>();
 				stretch.style = TCStretch.Style.Both;
 				stretch.repositionCycle = RepositionCycle.Manually;

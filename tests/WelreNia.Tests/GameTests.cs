@@ -21,6 +21,7 @@ namespace WelreNia.Tests
 		const string Close = "tap 1968 1456;wait 2";
 
 		static readonly Regex CardLine = new Regex(@"Grid/(Card_\d+)/Sprite UISprite ""([^""]*)"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
+		static readonly Regex Rect = new Regex(@"(\S+) UISprite ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
 		static readonly Regex PieceLine = new Regex(@"Board/(Piece_(\d+)_(\d+))/Piece/Texture UITexture ""([^""]*)"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
 
 		// Runs the commands and returns what the screen shows afterwards; the log goes to log.
@@ -70,14 +71,15 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
-		public void PortraitBookLaysTheMemoryCardsOutInColumnsAndClosesBackToTheReader()
+		public void PortraitBookLaysOutTheMemoryCardsAndTheDoodlesPickerAndClosesBackToTheReader()
 		{
 			// The menus book, portrait, with the games book's games, opened from the navbar.
 			TestData.CopyBook(Book, "portraitmemory", "project.json", text => text);
 			string book = TestData.CopyBook("menus/book", "portraitmemory", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
 			Func<string, string> reader = screen => string.Join("\n", screen.Split('\n').Where(line => line.Contains("Reader/UI Root/")));
+			string data = StartRun.NewDataFolder();
 			StringBuilder log = new StringBuilder();
-			using (StartRun run = new StartRun(book, new[] { "--screen", "1536x2048" }))
+			using (StartRun run = new StartRun(book, new[] { "--screen", "1536x2048", "--data", data }))
 			{
 				string before = Look(run, "wait 3;tap 80 1968;wait 0.5", log);
 				string screen = Look(run, "tap 944 1968;wait 0.5;tap 219 1741;wait 2", log);
@@ -95,9 +97,24 @@ namespace WelreNia.Tests
 				string after = Look(run, "tap 1456 1968;wait 2;tap 80 1968;wait 0.5", log);
 				Assert.DoesNotContain("Games/Memory", after);
 				Assert.Equal(reader(before), reader(after));
+
+				// The doodle's colour picker, opened with its tab at the screen's bottom edge, lies
+				// wholly on the screen; red picked there paints the stroke, which is saved.
+				screen = Look(run, "tap 944 1968;wait 0.5;tap 779 1741;wait 2;tap 768 50;wait 0.5", log);
+				List<Match> picker = Rect.Matches(screen).Where(m => m.Groups[1].Value.Contains("/PickerAnchor/Picker/")).ToList();
+				Assert.Equal(10, picker.Count);
+				Assert.All(picker, m => Assert.True(int.Parse(m.Groups[2].Value) >= 0 && int.Parse(m.Groups[3].Value) >= 0
+					&& int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) <= 1536 && int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[5].Value) <= 2048, m.Value));
+				Match red = picker.Single(m => m.Groups[1].Value.EndsWith("/Color2"));
+				screen = Look(run, "tap " + (int.Parse(red.Groups[2].Value) + 64) + " " + (int.Parse(red.Groups[3].Value) + 64) + ";wait 0.5;drag 400 1000 700 1000 0.3;tap 80 664;wait 0.5", log);
+				Match confirm = Rect.Matches(screen).Single(m => m.Groups[1].Value.EndsWith("/TwoButtons/Confirm"));
+				Look(run, "tap " + (int.Parse(confirm.Groups[2].Value) + 140) + " " + (int.Parse(confirm.Groups[3].Value) + 48) + ";wait 0.5;tap 1456 1968;wait 2", log);
+				Assert.Contains("[Log] MireVio: doodle finished", log.ToString());
 				log.Append(run.Finish());
 			}
 			Assert.DoesNotContain("[Exception]", log.ToString());
+			ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(Path.Combine(data, "Gallery", "Image_001.png")), ColorComponents.RedGreenBlueAlpha);
+			Assert.Equal("255,0,0,255", string.Join(",", image.Data.Skip(((image.Height - 1 - 93) * image.Width + 100) * 4).Take(4)));
 		}
 
 		[Fact]

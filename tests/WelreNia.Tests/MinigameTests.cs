@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -38,7 +39,7 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
-		public void PortraitBookShowsTheQuizOnTheScreenAndClosesBackToThePage()
+		public void PortraitBookShowsTheQuizAndSpotOnTheScreenAndClosesBackToThePage()
 		{
 			string book = TestData.CopyBook(Games, "portraitquiz", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
 			using (StartRun run = new StartRun(book, new[] { "--screen", "1536x2048" }))
@@ -46,15 +47,29 @@ namespace WelreNia.Tests
 				string page = Screen(run, "wait 2");
 				string shown = Screen(run, "tap 200 1748;wait 2") + Screen(run, "tap 768 248;wait 1");
 
-				// Every button and label of the intro and the game lies within the screen.
-				MatchCollection parts = Regex.Matches(shown, Regex.Escape(Minigame) + @"[^ ]* (UISprite|UILabel) ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
+				// Every button, label and picture of the intro and the game lies within the screen, and
+				// the backgrounds cover it.
+				MatchCollection parts = Regex.Matches(shown, Regex.Escape(Minigame) + @"[^ ]* (UISprite|UILabel|UITexture) ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
 				Assert.Contains(parts, m => m.Value.Contains("Quiz/Answers/Hotspot_0 UISprite"));
+				Assert.Equal(2, parts.Count(m => m.Value.Contains("/Background ")));
 				foreach (Match m in parts)
 				{
-					int x = int.Parse(m.Groups[2].Value), y = int.Parse(m.Groups[3].Value);
-					Assert.True(x >= 0 && y >= 0 && x + int.Parse(m.Groups[4].Value) <= 1536 && y + int.Parse(m.Groups[5].Value) <= 2048, m.Value);
+					int x = int.Parse(m.Groups[2].Value), y = int.Parse(m.Groups[3].Value), right = x + int.Parse(m.Groups[4].Value), top = y + int.Parse(m.Groups[5].Value);
+					Assert.True(m.Value.Contains("/Background ") ? x <= 0 && y <= 0 && right >= 1536 && top >= 2048 : x >= 0 && y >= 0 && right <= 1536 && top <= 2048, m.Value);
 				}
 				Assert.Equal(page, Screen(run, "tap 1456 1968;wait 2"));
+
+				// Spot's pictures are on the screen, the second below the first; a difference found on
+				// the second scores and is marked on both.
+				string spot = Screen(run, "tap 800 1748;wait 2;tap 768 248;wait 1");
+				Match[] images = Regex.Matches(spot, @"Spot/Image\d UITexture ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]").ToArray();
+				int[][] r = images.Select(m => Enumerable.Range(1, 4).Select(i => int.Parse(m.Groups[i].Value)).ToArray()).ToArray();
+				Assert.Equal(2, r.Length);
+				Assert.True(r.All(i => i[0] >= 0 && i[1] >= 0 && i[0] + i[2] <= 1536 && i[1] + i[3] <= 2048) && r[1][1] + r[1][3] < r[0][1], spot);
+				spot = Screen(run, "tap " + (r[1][0] + r[1][2] / 5) + " " + (r[1][1] + r[1][3] * 4 / 5) + ";wait 0.2");
+				Assert.Contains(Minigame + "Game/Slots/Slot0 UISprite \"Minigame_SlotCorrect\"", spot);
+				Assert.Matches("Spot/Hotspots/Hotspot_0/Found UISprite \"Minigame_Found\" \\[" + (r[0][0] + 32) + "," + (r[0][1] + r[0][3] - 108) + " ", spot);
+				Assert.Matches("Spot/HotspotMirror/Hotspot_0/Found UISprite \"Minigame_Found\" \\[" + (r[1][0] + 32) + "," + (r[1][1] + r[1][3] - 108) + " ", spot);
 				Assert.DoesNotContain("[Exception]", run.Finish());
 			}
 		}
