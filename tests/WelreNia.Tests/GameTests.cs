@@ -24,6 +24,12 @@ namespace WelreNia.Tests
 		static readonly Regex Rect = new Regex(@"(\S+) UISprite ""[^""]*"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
 		static readonly Regex PieceLine = new Regex(@"Board/(Piece_(\d+)_(\d+))/Piece/Texture UITexture ""([^""]*)"" \[(-?\d+),(-?\d+) (\d+)x(\d+)\]");
 
+		// Where to tap the middle of a sprite that Rect matched.
+		static string TapOn(Match sprite)
+		{
+			return "tap " + (int.Parse(sprite.Groups[2].Value) + int.Parse(sprite.Groups[4].Value) / 2) + " " + (int.Parse(sprite.Groups[3].Value) + int.Parse(sprite.Groups[5].Value) / 2);
+		}
+
 		// Runs the commands and returns what the screen shows afterwards; the log goes to log.
 		static string Look(StartRun run, string commands, StringBuilder log)
 		{
@@ -106,9 +112,8 @@ namespace WelreNia.Tests
 				Assert.All(picker, m => Assert.True(int.Parse(m.Groups[2].Value) >= 0 && int.Parse(m.Groups[3].Value) >= 0
 					&& int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) <= 1536 && int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[5].Value) <= 2048, m.Value));
 				Match red = picker.Single(m => m.Groups[1].Value.EndsWith("/Color2"));
-				screen = Look(run, "tap " + (int.Parse(red.Groups[2].Value) + 64) + " " + (int.Parse(red.Groups[3].Value) + 64) + ";wait 0.5;drag 400 1000 700 1000 0.3;tap 80 664;wait 0.5", log);
-				Match confirm = Rect.Matches(screen).Single(m => m.Groups[1].Value.EndsWith("/TwoButtons/Confirm"));
-				Look(run, "tap " + (int.Parse(confirm.Groups[2].Value) + 140) + " " + (int.Parse(confirm.Groups[3].Value) + 48) + ";wait 0.5;tap 1456 1968;wait 2", log);
+				screen = Look(run, TapOn(red) + ";wait 0.5;drag 400 1000 700 1000 0.3;tap 80 664;wait 0.5", log);
+				Look(run, TapOn(Rect.Matches(screen).Single(m => m.Groups[1].Value.EndsWith("/TwoButtons/Confirm"))) + ";wait 0.5;tap 1456 1968;wait 2", log);
 				Assert.Contains("[Log] MireVio: doodle finished", log.ToString());
 				log.Append(run.Finish());
 			}
@@ -216,9 +221,9 @@ namespace WelreNia.Tests
 				screen = Look(run, "drag 400 1000 700 1000 0.3;tap 80 888;drag 650 1000 700 1000 0.2;tap 1998 768;wait 0.5", log);
 				Assert.Contains("Picker/Colors/Color2 UISprite \"ColorSwatch\" [1764,824 128x128]", screen);
 				screen = Look(run, "tap 1828 888;wait 0.5;tap 80 1048;tap 1500 500;tap 80 408;wait 0.5", log);
-				Match confirm = Regex.Match(screen, @"/TwoButtons/Confirm UISprite ""[^""]*"" \[(\d+),(\d+) (\d+)x(\d+)\]");
-				Assert.True(confirm.Success);
-				Look(run, "tap " + (int.Parse(confirm.Groups[1].Value) + int.Parse(confirm.Groups[3].Value) / 2) + " " + (int.Parse(confirm.Groups[2].Value) + int.Parse(confirm.Groups[4].Value) / 2) + ";wait 0.5", log);
+				Match confirm = Rect.Matches(screen).FirstOrDefault(m => m.Groups[1].Value.EndsWith("/TwoButtons/Confirm"));
+				Assert.NotNull(confirm);
+				Look(run, TapOn(confirm) + ";wait 0.5", log);
 				Assert.Contains("SaveToGallery: " + Path.Combine(data, "Gallery", "Image_001.png"), log.ToString());
 
 				screen = Look(run, Close, log);
