@@ -42,6 +42,11 @@ namespace WelreNia
 				{
 					TBAnimationController anim = inAnimation.GetAnimation(inAnimationOut);
 					currentAnimation = anim;
+					if(anim == null)
+					{
+						SendError("No animation found (ActionAddTagsOnAnimationScriptObject)");
+						return;
+					}
 					foreach(string tag in tagsToAdd)
 					{
 						// Skips tags already on the animation so none is added twice.

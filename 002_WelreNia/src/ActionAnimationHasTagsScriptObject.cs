@@ -39,6 +39,11 @@ namespace WelreNia
 				{
 					TBAnimationController anim = inAnimation.GetAnimation(inAnimationOut);
 					currentAnimation = anim;
+					if(anim == null)
+					{
+						SendError("No animation found (ActionAnimationHasTagsScriptObject)");
+						return;
+					}
 					// With no tags to check, Any takes the false output and All takes the true
 					// output.
 					if(mode == Has.Any)

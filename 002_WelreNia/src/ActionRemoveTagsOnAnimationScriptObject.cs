@@ -64,6 +64,12 @@ namespace WelreNia
                     // GetAnimation.
                     currentAnimation = animation;
 
+                    if (animation == null)
+                    {
+                        SendError("No Animation found (ActionRemoveTagsOnAnimationScriptObject)");
+                        return;
+                    }
+
                     //remove tag(s) from animation, if animation had tag(s).
                     foreach (string tag in tags)
                     {
