@@ -40,6 +40,11 @@ namespace WelreNia
 				{
 					TBNode node = inNode.GetObject(inNodeOut);
 					currentNode = node;
+					if(node == null)
+					{
+						SendError("No Node found (ActionAddTagsOnObjectScriptObject)");
+						return;
+					}
 					foreach(string tag in tagsToAdd)
 					{
 						// Skips tags the node already has, so repeated runs add no duplicates.

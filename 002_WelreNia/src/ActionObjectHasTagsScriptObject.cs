@@ -82,6 +82,11 @@ namespace WelreNia
                     // Saved before branching so the block run by out_True or out_False can read
                     // the checked node through GetObject.
                     currentNode = node;
+                    if (node == null)
+                    {
+                        SendError("No Node found (ActionObjectHasTagsScriptObject)");
+                        return;
+                    }
 
                     //execute action depending if node has tag(s)
                     if (mode == Has.Any)

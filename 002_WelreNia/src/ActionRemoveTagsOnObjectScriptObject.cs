@@ -63,6 +63,12 @@ namespace WelreNia
                     // Saved so the next block in the chain can read this node through GetObject.
                     currentNode = node;
 
+                    if (node == null)
+                    {
+                        SendError("No Node found (ActionRemoveTagsOnObjectScriptObject)");
+                        return;
+                    }
+
                     //remove tag(s) from node, if node had tag(s).
                     foreach (string tag in tags)
                     {
