@@ -121,10 +121,10 @@ namespace WelreNia
 							{
 								float time = value;
 								// Value counts from the end of the delay. For a looping animation
-								// any result above 1 second is capped at the end of one
-								// repetition.
+								// any result past the end of one repetition is capped at the end
+								// of that repetition.
 								time += animation.delay.delayTime;
-								if(animation.loop && time > 1.0f)
+								if(animation.loop && time > animation.delay.delayTime + animation.repetitionTime)
 								{
 									time = animation.delay.delayTime + animation.repetitionTime;
 								}
@@ -135,10 +135,10 @@ namespace WelreNia
 							case AnimationProgress.LoopUnit:
 							{
 								// Example: delay 0.5s, repetitionTime 2s, value 0.25 gives 1.0s.
-								// For looping animations anything above 1 second is capped at
+								// For looping animations a value above 1 is capped at
 								// delay plus repetitionTime.
 								float time = animation.delay.delayTime + (animation.repetitionTime*value);
-								if(animation.loop && time > 1.0f)
+								if(animation.loop && value > 1.0f)
 								{
 									time = animation.delay.delayTime + animation.repetitionTime;
 								}
