@@ -48,8 +48,13 @@ namespace WelreNia
 			{
                 TBAnimationController animation = inAnimation.GetAnimation(inAnimationOut);
                 // Saved before the mode is applied so later blocks can read this animation. A null
-                // animation here would throw inside the switch below.
+                // animation here is reported as an error before the switch below.
                 animationController = animation;
+                if (animation == null)
+                {
+                    SendError("No Animation found (ActionSetAnimationStateScriptObject)");
+                    return;
+                }
                 switch (mode)
 				{
 					case AnimationMode.Play:
