@@ -18,18 +18,25 @@ namespace WelreNia
 			if(inNode != null)
 			{
 				TBNode node = inNode.GetObject(inNodeOut);
-				string log = "Object " + node.gameObject.name + " has tags: ";
-				foreach(string tag in node.tags)
+				if(node == null)
 				{
-					// Each tag goes on its own line after the object name.
-					log += "\n" + tag;
+					SendError("No Node found (ActionDebugLogObjectTagsScriptObject)");
 				}
-				string prefix = string.Empty;
-				if(inPrefix != null)
+				else
 				{
-					prefix = inPrefix.GetString(inPrefixOut);
+					string log = "Object " + node.gameObject.name + " has tags: ";
+					foreach(string tag in node.tags)
+					{
+						// Each tag goes on its own line after the object name.
+						log += "\n" + tag;
+					}
+					string prefix = string.Empty;
+					if(inPrefix != null)
+					{
+						prefix = inPrefix.GetString(inPrefixOut);
+					}
+					Debug.Log(prefix + log);
 				}
-				Debug.Log(prefix + log);
 			}
 			// Runs the next action even when no node is connected.
 			ExecuteGenericOutAction();

@@ -16,6 +16,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode node = inObject.GetObject(inObjectOut);
+				if(node == null)
+				{
+					SendError("No Node found (ActionDeleteNodeScriptObject)");
+					return;
+				}
 				// Deletion goes through the destroyer, so the node is removed later rather than at
 				// once.
 				destroyer.AddToDelete(node.myTransform);

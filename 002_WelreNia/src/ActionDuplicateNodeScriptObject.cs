@@ -17,6 +17,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				originalNode = inObject.GetObject(inObjectOut);
+				if(originalNode == null)
+				{
+					SendError("No Node found (ActionDuplicateNodeScriptObject)");
+					return;
+				}
 				// The copy is added under the original's parent, so it sits beside the original in
 				// the scene hierarchy.
 				duplicatedNode = originalNode.myTransform.parent.gameObject.AddChild(originalNode.gameObject, originalNode.name, true).GetComponent<TBNode>();

@@ -55,11 +55,15 @@ namespace WelreNia
 				TBNode node = inObject.GetObject(inObjectOut);
 				previousNode = node;
 
-				if(inValue != null)
+				if(node == null)
+				{
+					SendError("No Node found (ActionSetNodeOpacityScriptObject)");
+				}
+				else if(inValue != null)
 				{
 					float value = inValue.GetNumber(inValueOut);
 
-					// The node is not checked for null, so a missing node throws here.
+					// The node was null checked above, so its widget can be read here.
 					if(node.widget != null)
                     {
                         //execute command

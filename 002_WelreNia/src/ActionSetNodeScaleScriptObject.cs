@@ -58,11 +58,14 @@ namespace WelreNia
 			{
 				TBNode node = inObject.GetObject(inObjectOut);
 
-				if(inVec3 != null)
+				if(node == null)
+				{
+					SendError("No Node found (ActionSetNodeScaleScriptObject)");
+				}
+				else if(inVec3 != null)
 				{
 					Vector3 value = inVec3.GetVector(inVec3Out);
-					// The node is not null checked, so a missing node throws when its transform is
-					// read below.
+					// The node was null checked above, so its transform can be read below.
 					previousNode = node;
 
 					if(mode == ScriptLocalWorldMode.Local)
