@@ -12,6 +12,7 @@ namespace WelreNia
 
         private AudioSourceController controller;
         private float volumeDelta = 0f;
+        private float fadeTarget = 0f;
 
         private TimeSlot timeSlot;
 
@@ -36,6 +37,7 @@ namespace WelreNia
             // Volume change per second; for example, going from 1 to 0 in 2 s gives -0.5 per
             // second.
             volumeDelta = (targetVolume - controller.GetVolume()) / time;
+            fadeTarget = targetVolume;
 
             // Playback starts so that a fade-in from silence can be heard.
             controller.Play(false);
@@ -53,8 +55,13 @@ namespace WelreNia
                 controller.SetVolume(controller.GetVolume() + (volumeDelta * timeSlot.deltaTime));
 
                 float currentVolume = controller.GetVolume();
-                // The fade ends when the volume reaches either bound, so targets between 0 and 1
-                // are passed, not held.
+                // The fade ends when the volume reaches the target or either bound.
+                if ((volumeDelta > 0 && currentVolume >= fadeTarget) || (volumeDelta < 0 && currentVolume <= fadeTarget))
+                {
+                    controller.SetVolume(fadeTarget);
+                    currentVolume = controller.GetVolume();
+                    volumeDelta = 0;
+                }
                 if (currentVolume <= 0)
                 {
                     volumeDelta = 0;
