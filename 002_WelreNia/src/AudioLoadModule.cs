@@ -204,9 +204,18 @@ namespace WelreNia
 
 				if (loadFromResources){
 					
-					// A resource load is synchronous and sends no finish notifications to trackers
-					// or animations.
+					// A resource load is synchronous; listeners are told right after it finishes.
 					audioSource.clip = Resources.Load(pathToFile) as AudioClip;
+					for (int i = 0; i < connectedSpeechAnimations.Count; i++)
+					{
+						connectedSpeechAnimations[i].SoundLoaded();
+					}
+					if (recorderModel) {
+						recorderModel.SoundLoaded();
+					}
+					for (int i = 0; i < trackers.Count; i++){
+						trackers[i].AudioLoadDidFinish();
+					}
 				} else {
 					isLoading = true;
 
