@@ -373,7 +373,7 @@ namespace WelreNia
 		{
 			EnsureInitialized();
 			audioSource.mute = mute;
-			if (stopOnMute) {
+			if (stopOnMute && mute) {
 				Stop ();
 			}
 		}
@@ -387,9 +387,9 @@ namespace WelreNia
 
 		void Update(){
 			if (OnFinishedPlaying != null) {
-				// A sound counts as finished when it was started and is no longer playing. This is
-				// only checked when someone listens.
-				if (startedPlaying && !IsPlaying ()) {
+				// A sound counts as finished when it was started, is not paused and is no longer
+				// playing. This is only checked when someone listens.
+				if (startedPlaying && !isPaused && !IsPlaying ()) {
 					AudioFinished ();
 				}
 			}
