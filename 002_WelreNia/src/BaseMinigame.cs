@@ -75,6 +75,11 @@ namespace WelreNia
 				b.UnSelect();
 				b.Clickable();
 			}
+			if (gameType == MinigameType.Spell)
+			{
+				// In Spell the slots show up to three wrong tries, not the correct answers.
+				maximumCorrectAnswers = 3;
+			}
 			if (slots)
 			{
 				slots.Reset(maximumCorrectAnswers);
@@ -101,10 +106,18 @@ namespace WelreNia
 			{
 				correctSFX.gameObject.SetActive(false);
 			}
+			else
+			{
+				correctSFX.gameObject.SetActive(true);
+			}
 			wrongSFX.pathToFile = pathToGame + gameData.wrongSfx;
 			if (string.IsNullOrEmpty(gameData.wrongSfx))
 			{
 				wrongSFX.gameObject.SetActive(false);
+			}
+			else
+			{
+				wrongSFX.gameObject.SetActive(true);
 			}
 			// Setup answer audio files and update the AudioToggle script
 			for (int i = 0; i < hotspotsData.Count; i++)
@@ -254,6 +267,11 @@ namespace WelreNia
 		{
 			Debug.Log(error);
 			texturesLoadedErrorCount++;
+			texturesLoadedCount++;
+			if (texturesLoadedCount >= texturesCount)
+			{
+				AllTexturesFinished();
+			}
 		}
 
 		protected virtual bool CheckIfClickCorrect(ButtonViewPresenter button, int idNumber)
