@@ -145,7 +145,14 @@ namespace WelreNia
 		
 		public void ForceUpdateColor()
 		{
-			this.UpdateColor();
+			if(!this.IsSelected)
+			{
+				this.UpdateColor();
+			}
+			else if(this.button == null)
+			{
+				this.button = GetComponent<UIButton>();
+			}
 			myTransform = transform;
 			// Only the normal sprite is reapplied here. Colours and atlases keep whatever the
 			// button currently has.
