@@ -229,7 +229,7 @@ namespace WelreNia
 		{
 			// Wires the handler only when onClick is empty. Handlers set up elsewhere are kept,
 			// and a repeat call adds no duplicate.
-			if(Button.onClick.Count <= 0)
+			if(Button != null && Button.onClick.Count <= 0)
 			{
 				Button.onClick.Add(new EventDelegate(this, "OnButtonClicked"));
 			}
