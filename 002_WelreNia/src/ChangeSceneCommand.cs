@@ -70,9 +70,9 @@ namespace WelreNia
 					Complete(true);
 					break;
 				case ChangeSceneMode.SpecificAnimatedTransition:
-					// With a delay object that has no delay, the scene loads now. Otherwise the
+					// Without a delay object, or with one that has no delay, the scene loads now. Otherwise the
 					// delay is restarted and the load happens when DelayFinished is called.
-					if(delay!=null && !delay.HasDelay())
+					if(delay==null || !delay.HasDelay())
 					{
 						// While AR is active, the target scene is stored and AR is toggled off
 						// instead of loading directly.
