@@ -35,9 +35,16 @@ namespace WelreNia
             TBScene currentScene = null;
             if (toDestroyObjects.Count > 0) //Do not throw an exception when the list is empty
             {
-                // All queued objects are assumed to belong to the scene of the first entry; one
+                // All queued objects are assumed to belong to the scene of the first live entry; one
                 // outside any TBScene leaves currentScene null and fails below.
-                currentScene = toDestroyObjects[0].GetComponentInParent<TBScene>();
+                foreach (Transform queued in toDestroyObjects)
+                {
+                    if (queued)
+                    {
+                        currentScene = queued.GetComponentInParent<TBScene>();
+                        break;
+                    }
+                }
             }
 
             foreach (Transform toDestroyTransform in toDestroyObjects)
@@ -120,7 +127,7 @@ namespace WelreNia
                 }
 
                 //Is the lists object a child of the given?
-                if (trans.IsChildOf(toDeleteObject))
+                if (trans != toDeleteObject && trans.IsChildOf(toDeleteObject))
                 {
                     //Remove child from list
                     toRemove.Add(trans);
