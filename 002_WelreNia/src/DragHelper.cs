@@ -61,7 +61,7 @@ namespace WelreNia
 
 		void OnPress(bool isDown)
 		{
-			if (!draggingAllowed)
+			if (!draggingAllowed && (isDown || !pressed))
 			{
 				return;
 			}

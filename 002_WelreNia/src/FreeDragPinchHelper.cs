@@ -63,9 +63,9 @@ namespace WelreNia
 
 		void OnPress(bool isPressed)	//If the device is touch based
 		{
-			// The allowed flag gates presses only on touch devices; on other devices a press
-			// always sets over.
-			if (!draggingAllowed && touchBased)
+			// The allowed flag gates presses only on touch devices, where the release of a press
+			// under way still gets through; on other devices a press always sets over.
+			if (!draggingAllowed && touchBased && (isPressed || !over))
 			{
 				return;
 			}
