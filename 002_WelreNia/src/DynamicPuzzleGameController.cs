@@ -64,7 +64,7 @@ namespace WelreNia
             pieces24Button.Clicked += puzzleGameModel.Toggle24Pieces;
             closeButton.Clicked += puzzleGameModel.CloseGame;
             overlayButton.Clicked += puzzleGameModel.ToggleOverlay;
-            // The audio button is optional here, yet later code uses it without a check.
+            // The audio button is optional here.
             if (audioButton)
             {
                 audioButton.Clicked += puzzleGameModel.ToggleSound;
@@ -215,11 +215,13 @@ namespace WelreNia
                 case PuzzleSource.LiveFront:
                     // Live camera has no sound, so audio stays disabled until the source reports
                     // otherwise.
-                    audioButton.Disable();
+                    if (audioButton)
+                        audioButton.Disable();
                     source.LoadLive(true);
                     break;
                 case PuzzleSource.LiveBack:
-                    audioButton.Disable();
+                    if (audioButton)
+                        audioButton.Disable();
                     source.LoadLive(false);
                     break;
             }
@@ -237,16 +239,19 @@ namespace WelreNia
             {
                 if (source.hasSound())
                 {
-                    audioButton.Enable();
+                    if (audioButton)
+                        audioButton.Enable();
                 }
                 else
                 {
-                    audioButton.Disable();
+                    if (audioButton)
+                        audioButton.Disable();
                 }
             }
             else
             {
-                audioButton.Disable();
+                if (audioButton)
+                    audioButton.Disable();
             }
 
             BoardFactor.usesMovie = source.isMoviePlaying();
