@@ -123,9 +123,11 @@ namespace WelreNia
                 }
                 else
                 {
-                    // Unsupported languages are destroyed, so GetSupportedLanguage lists only the
-                    // rest once the destruction takes effect at frame end.
+                    // Unsupported languages are detached and destroyed, so GetSupportedLanguage
+                    // lists only the rest at once.
+                    child.SetParent(null);
                     Object.Destroy(child.gameObject);
+                    i--;
                 }
             }
 
@@ -136,9 +138,8 @@ namespace WelreNia
             {
                 // No system language defaults, switch to saved or default language
                 defaultState = firstState;
-                // Uses the unmapped object name, e.g. "SimplifiedChinese", unlike the spaced name
-                // set in the loop.
-                Localization.language = firstState.gameObject.name;
+                // Uses the spaced name, as set in the loop.
+                Localization.language = SpacedLanguageName(firstState.gameObject.name);
             }
 
             languageMachine.ChangeState(defaultState);
@@ -176,7 +177,7 @@ namespace WelreNia
         /// </summary>
         public void ChangeLanguage(string languageCode)
         {
-            Localization.language = languageCode;
+            Localization.language = SpacedLanguageName(languageCode);
             languageMachine.ChangeState(languageCode);
             PlayerPrefs.SetString(MireVioAPI.lastLanguagePlayerprefKey, languageCode);
 
@@ -185,6 +186,17 @@ namespace WelreNia
             if (OnLanguageChanged != null)
             {
                 OnLanguageChanged(languageCode);
+            }
+        }
+
+        private static String SpacedLanguageName(String name)
+        {
+            switch (name)
+            {
+                case "SimplifiedChinese": return "Simplified Chinese";
+                case "TraditionalChinese": return "Traditional Chinese";
+                case "BrazilianPortuguese": return "Brazilian Portuguese";
+                default: return name;
             }
         }
 

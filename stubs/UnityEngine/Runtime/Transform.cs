@@ -137,6 +137,11 @@ namespace UnityEngine
 			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
 
+		public void SetParent(Transform parent)
+		{
+			SetParent(parent, true);
+		}
+
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == m_Parent) return;
