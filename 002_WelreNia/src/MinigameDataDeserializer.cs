@@ -52,6 +52,9 @@ public class MinigameDataDeserializer : BaseDeserializer {
 					case JsonToken.Float:
 						DeserializeFloats(reader.Value);
 						break;
+					case JsonToken.Integer:
+						DeserializeFloats(Convert.ToSingle(reader.Value));
+						break;
 					case JsonToken.String:
 						DeserializeStrings(reader.Value);
 						break;
