@@ -25,6 +25,7 @@ namespace WelreNia
 			// player and a bound texture.
 			moviePlayer.OpenVideoFromFile(RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.AbsolutePathOrURL, this.path, false);
 			this.tryedLoading = 0;
+			this.sendAlertOnce = false;
 			loadingInProgress = true;
 		}
 		
@@ -47,9 +48,9 @@ namespace WelreNia
 				if(moviePlayer.Control.CanPlay() == false)
 				{
 					// Counts frames in which the player exists but cannot play yet. After 10 such
-					// frames the open is issued again and the count restarts.
+					// frames, if the player reports an error, the open is issued again and the count restarts.
 					tryedLoading ++;
-					if(tryedLoading >= 10)
+					if(tryedLoading >= 10 && moviePlayer.Control.GetLastError() != ErrorCode.None)
 					{
 						tryedLoading = 0;
 						LoadMovie();
@@ -97,8 +98,8 @@ namespace WelreNia
 					else
 					{
 						// Without an animation the trackers are still notified, so the scene is
-						// not left waiting. This happens once per loader, because sendAlertOnce is
-						// never cleared.
+						// not left waiting. This happens once per load, because sendAlertOnce is
+						// cleared only when a load starts.
 						if (!this.sendAlertOnce)
 						{
 							this.sendAlertOnce = true;
@@ -127,13 +128,16 @@ namespace WelreNia
 		
 		public void AddMovieLoader(MovieLoader loader)
 		{
-			// The loader keeps each tracker once, but this list accepts duplicates. Each entry
+			// The loader keeps each tracker once, and this list keeps each loader once. Each entry
 			// raises the number of reports needed.
 			if (!loader.movieTrackers.Contains(this))
 			{
 				loader.movieTrackers.Add(this);
 			}
-			this.loaders.Add(loader);
+			if (!this.loaders.Contains(loader))
+			{
+				this.loaders.Add(loader);
+			}
 		}
 		
 		public void RemoveMovieLoaders(MovieLoader[] movieLoaders)

@@ -23,6 +23,7 @@ namespace RenderHeads.Media.AVProVideo
 		void SetVolume(float volume);
 		float GetVolume();
 		void MuteAudio(bool mute);
+		ErrorCode GetLastError();
 	}
 
 	public interface IMediaInfo
@@ -50,6 +51,7 @@ namespace RenderHeads.Media.AVProVideo
 		float durationMs, currentMs;
 		int frameCount;
 		Texture2D frame;
+		ErrorCode lastError;
 
 		public IMediaControl Control { get { return this; } }
 		public IMediaInfo Info { get { return this; } }
@@ -63,6 +65,7 @@ namespace RenderHeads.Media.AVProVideo
 			if (string.IsNullOrEmpty(file) || !File.Exists(file))
 			{
 				Debug.LogError("[AVProVideo] Failed to open " + path);
+				lastError = ErrorCode.LoadFailed;
 				return false;
 			}
 			MovieHeader header = ReadMovieHeader(file);
@@ -81,6 +84,7 @@ namespace RenderHeads.Media.AVProVideo
 		public void CloseVideo()
 		{
 			open = playing = paused = finished = hasAudio = false;
+			lastError = ErrorCode.None;
 			currentMs = durationMs = 0f;
 			frameCount = 0;
 			frame = null;
@@ -134,6 +138,7 @@ namespace RenderHeads.Media.AVProVideo
 		}
 
 		bool IMediaControl.CanPlay() { return open; }
+		ErrorCode IMediaControl.GetLastError() { return lastError; }
 		bool IMediaControl.IsPlaying() { return playing; }
 		bool IMediaControl.IsPaused() { return paused; }
 		bool IMediaControl.IsFinished() { return finished; }
