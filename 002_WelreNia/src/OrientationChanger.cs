@@ -308,6 +308,7 @@ namespace WelreNia
 		public void ChangeToFullScreen(bool fullscreenOn)
 		{
 			Screen.fullScreen = fullscreenOn;
+			fullScreen = fullscreenOn;
 		}
 
 		private void Update()
