@@ -64,13 +64,16 @@ namespace WelreNia
 
 
         /// <summary>
-        /// Releases the paint texture while disabled. OnEnable rebuilds it only if
-        /// clearCanvasOnEnable is set, so input before that would hit a null paintTexture.
+        /// Releases the paint texture while disabled, but only if clearCanvasOnEnable is set,
+        /// because only then does OnEnable rebuild it.
         /// </summary>
         void OnDisable()
         {
-            CanvasTexture.mainTexture = null;
-            paintTexture = null;
+            if (clearCanvasOnEnable)
+            {
+                CanvasTexture.mainTexture = null;
+                paintTexture = null;
+            }
         }
 
         void OnEnable()
@@ -308,6 +311,7 @@ namespace WelreNia
             // stays at the raw (x, y) value.
             if (colorIndex < colors.Length)
             {
+                minMaxIndex = new IntVector2(colorIndex, colorIndex);
                 Color replaceeColor = colors[colorIndex];
 
                 Queue<IntVector2> queue = new Queue<IntVector2>();
