@@ -110,7 +110,7 @@ namespace WelreNia
 				UITexture ui = overlayGO.GetComponent<UITexture>();
 				ui.depth = 1000;
 				ui.alpha = 0;
-				ui.shader = Shader.Find("Unlit/Solid Colored");
+				ui.shader = Shader.Find("Unlit/Transparent Colored");
 				overlayGO.transform.localPosition = new Vector3(0, 100, 0);
 				overlayGO.transform.SetLocalEulerZ(overlay.transform.localEulerAngles.z);
 				overlayGO.SetActive(true);
