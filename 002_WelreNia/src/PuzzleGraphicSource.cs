@@ -100,6 +100,10 @@ namespace WelreNia
 			{
 				item.UnloadTexture();
 			}
+			foreach (UITexture item in underlays)
+			{
+				item.transform.SetLocalEulerZ(0);
+			}
 			webLoader.UnloadTexture();
 
 			currentLoadIndex = loadIndex;
