@@ -57,7 +57,7 @@ namespace WelreNia {
 
 			if (!arModel.IsARActive())
 			{
-				if (!IsPortrait(sceneSize))
+				if (!IsPortrait(screenSize) && !IsPortrait(sceneSize))
 				{
 					physicChamber.AdjustToScreenRegion(new Vector2(0, PhysicsSceneCoordinator.Instance.ConvertPixelSizeToPhysics(myTransform.localPosition.y)));
 				}
