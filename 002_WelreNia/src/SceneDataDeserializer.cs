@@ -1827,7 +1827,7 @@ namespace WelreNia
                             this.currentAnimation.startFromDefault = value;
                             break;
                         case "orientAlongPath":
-                            this.currentAnimation.orientAlongPath = false;
+                            this.currentAnimation.orientAlongPath = value;
                             break;
                         case "orientAlongPathFlipXAtEnd":
                             this.currentAnimation.orientAlongPathFlipXAtEnd = value;
