@@ -40,7 +40,8 @@ namespace WelreNia
 
 		public float brushWidth
 		{
-			// Example: a 200 pixel wide sprite with brushPercent 10 gives 200 * 10 / 2 = 1000.
+			// brushPercent holds the book's brushSize, the brush's diameter as a fraction of the
+			// sprite width; this is the radius: a 200 pixel wide sprite with 0.2 gives 200 * 0.2 / 2 = 20.
 			get { return scratchSprite.width * brushPercent / 2f; }
 		}
 
@@ -192,6 +193,10 @@ namespace WelreNia
 
 		private float getScratchedPixelsInPercentage()
 		{
+			if(mainTex == null)
+			{
+				return 0f;
+			}
 			Color[] pixels = mainTex.GetPixels();
 			float pixelCount = 0;
 			for(int i = 0; i < pixels.Length; i++)
