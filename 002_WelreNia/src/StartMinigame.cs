@@ -210,6 +210,11 @@ namespace WelreNia
             // Draw calls are built after layout and the screen choice so the first frame shows the
             // final state.
             NGUITools.ImmediatelyCreateDrawCalls(activationHelper);
+
+            if (texturesCount == 0)
+            {
+                CheckTexturesFinished();
+            }
         }
 
 
@@ -288,9 +293,13 @@ namespace WelreNia
 
             texturesLoadedCount++;
 
-            // Counts successes only; a failed texture leaves the count short and loading never
-            // finishes.
-            if (texturesLoadedCount >= texturesCount)
+            CheckTexturesFinished();
+        }
+
+        // Counts successes and failures, so every requested texture moves loading forward.
+        private void CheckTexturesFinished()
+        {
+            if (texturesLoadedCount + texturesLoadedErrorCount >= texturesCount)
             {
                 if (TexturesLoadedFinished != null)
                 {
@@ -344,12 +353,13 @@ namespace WelreNia
         private bool texturesLoaded;
 
         /// <summary>
-        /// Errors are only logged and counted; they do not move loading forward.
+        /// Errors are logged and counted; they count towards the finish check.
         /// </summary>
         private void TextureError(string error)
         {
             Debug.Log(error);
             texturesLoadedErrorCount++;
+            CheckTexturesFinished();
         }
 
 
