@@ -30,10 +30,13 @@ namespace WelreNia {
 			cachedStates = myTransform.GetComponentsInChildren<State>();
 			initialized = true;
 
-			// Entering the start state can already save its name, before LoadState reads the saved
-			// value.
+			// Saving is suspended while entering the start state, so LoadState reads the previous
+			// session's value.
 			if (startState != null){
+				bool saveState = safeState;
+				safeState = false;
 				EnterState(startState);
+				safeState = saveState;
 			}
 
 			LoadState();
