@@ -29,7 +29,10 @@ namespace WelreNia
 		
 		protected virtual void Awake()
 		{
-			Init();
+			if(!initializedBase)
+			{
+				Init();
+			}
 		}
 		
 		public virtual void OnDuplicate()
