@@ -48,7 +48,7 @@ namespace WelreNia
 			base.OnPause(paused);
 			if(paused==true)
 				this.dragHelper.ActivateDragging(false);
-			else OnPlay();
+			else this.dragHelper.ActivateDragging(true);
 		}
 
 		public override void DragStartStopped(bool dragStarted, Vector3 intialClickPosition)
