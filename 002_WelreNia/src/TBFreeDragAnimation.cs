@@ -68,9 +68,11 @@ namespace WelreNia
 			radiusLimit = root.localScale.y * radius;
 			dragHelper.ActivateDragging (true);
 			if (pinchHelper) {
-				// Scale is captured again on each play, so pinch factors always multiply the scale
-				// held at play time.
-				originalLocalScale = pinchHelper.myTransform.localScale;
+				// Scale is captured again on each play, with the current pinch factor taken out, so
+				// pinch factors always multiply the unpinched scale.
+				if (currentPinchFactor != 0f) {
+					originalLocalScale = pinchHelper.myTransform.localScale / currentPinchFactor;
+				}
 				pinchHelper.ActivatePinching (true);
 			}
 		}
@@ -82,6 +84,8 @@ namespace WelreNia
 			if (pinchHelper) {
 				pinchHelper.ActivatePinching (false);
 			}
+			// Stopping puts the node back at its original scale, so no pinch factor is left in it.
+			currentPinchFactor = 1f;
 		}
 
 		public override void OnPause(bool paused)
