@@ -97,14 +97,14 @@ namespace WelreNia
             {
                 // Replace is case-sensitive and changes every occurrence, e.g. "games/memo"
                 // becomes "games/memory".
-                memoGame.folder = memoGame.folder.Replace("memo", "memory");
+                memoGame.folder = memoGame.folder.Replace("memory", "memo").Replace("memo", "memory");
 
                 foreach (AudioLoadModule module in memoGame.AudioLoadModules)
                 {
-                    module.fileName = module.fileName.Replace("Memo", "Memory");
+                    module.fileName = module.fileName.Replace("Memory", "Memo").Replace("Memo", "Memory");
                 }
 
-                memoGame.AtlasName = memoGame.AtlasName.Replace("Memo", "Memory");
+                memoGame.AtlasName = memoGame.AtlasName.Replace("Memory", "Memo").Replace("Memo", "Memory");
             }
         }
         /// <summary>
