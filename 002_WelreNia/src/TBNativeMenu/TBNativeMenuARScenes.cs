@@ -26,7 +26,7 @@ namespace TBNativeMenu
             {
                 // Raw target names are used when there are no scene names or too few for the
                 // targets.
-                if(MireVio.Instance.sceneNames.Count == 0 || targetNames.Count > MireVio.Instance.sceneNames.Count)
+                if(MireVio.Instance.sceneNames.Count == 0 || targetNames.Count + bookModel.normalSceneCount > MireVio.Instance.sceneNames.Count)
                 {
                     for(int i = 0; i < targetNames.Count; i++)
                     {
