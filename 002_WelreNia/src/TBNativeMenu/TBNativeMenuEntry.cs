@@ -54,18 +54,24 @@ namespace TBNativeMenu
             {
                 entryTitle = gameObject.name;
 
-                // Throws when no ancestor has a TBNativeMenuBarRoot and menuRoot is unset, because
+                // Throws when no ancestor has a TBNativeMenuBarRoot, because
                 // the walk runs past the top.
                 GameObject parent = gameObject.transform.parent.gameObject;
+                TBNativeMenuBarRoot foundRoot = null;
 
-                while (menuRoot == null)
+                while (foundRoot == null)
                 {
-                    menuRoot = parent.GetComponent<TBNativeMenuBarRoot> ();
-                    if (menuRoot == null)
+                    foundRoot = parent.GetComponent<TBNativeMenuBarRoot> ();
+                    if (foundRoot == null)
                     {
                         entryTitle = parent.name + "/" + entryTitle;
                         parent = parent.transform.parent.gameObject;
                     }
+                }
+
+                if (menuRoot == null)
+                {
+                    menuRoot = foundRoot;
                 }
             }
             
