@@ -74,16 +74,18 @@ namespace TBNativeMenu
         }
 
         /// <summary>
-        /// Replaces all generated children with new toggles. Destroy runs at frame end, so the old
-        /// ones may still be found in the final lookup.
+        /// Replaces all generated children with new toggles. Destroy runs at frame end, so the final
+        /// array holds only the newly created toggles.
         /// </summary>
         protected void SetupRadioButtons (string[] buttons, string[] ids, string currentButton)
         {
             radioButtons = GetComponentsInChildren<TBNativeMenuToggleEntry> ();
             for (int i = 0; i < radioButtons.Length; i++)
             {
+                radioButtons [i].ClickedWithID -= ButtonClicked;
                 Destroy (radioButtons [i].gameObject);
             }
+            TBNativeMenuToggleEntry[] newRadioButtons = new TBNativeMenuToggleEntry[buttons.Length];
             
             for (int i = 0; i < buttons.Length; i++)
             {
@@ -91,6 +93,7 @@ namespace TBNativeMenu
                 TBNativeMenuToggleEntry newMenuItem = newButton.AddComponent<TBNativeMenuToggleEntry> ();
                 
                 newMenuItem.iD = ids [i];
+                newRadioButtons [i] = newMenuItem;
                 
                 // The start state is matched by button text, so duplicate texts mark the last one.
                 if (buttons [i] == currentButton)
@@ -102,7 +105,7 @@ namespace TBNativeMenu
                 
             }
             
-            radioButtons = GetComponentsInChildren<TBNativeMenuToggleEntry> ();
+            radioButtons = newRadioButtons;
 
         }
 
