@@ -205,6 +205,11 @@ namespace WelreNia
             {
                 // Maps the frame to the key before it. A frame equal to a key index belongs to the
                 // previous segment, because the comparison is strict.
+                if (keyFrames.Count == 1)
+                {
+                    // a single keyframe has no segment, so the path has no direction
+                    return Vector3.zero;
+                }
                 frame = GetIndexToFrame(frame);
                 if (frame >= keyFrames.Count - 1)
                 {
