@@ -354,6 +354,10 @@ namespace WelreNia
                     OnFinishBackgroundTextureLoad(null, null);
                 }
             }
+            else
+            {
+                OnFinishBackgroundTextureLoad(null, null);
+            }
 
             if (arBackgroundTexture != null)
             {
