@@ -440,7 +440,7 @@ namespace WelreNia
 
         private void SetSpeechKeys(SceneData.Animation animData, TBAnimationController anim)
         {
-            if (animData.properties.ContainsKey("Speech") || animData.speechSound != null)
+            if (animData.speechSound != null)
             {
                 SceneData.AnimationSound speechSound = new SceneData.AnimationSound();
                 speechSound.loopDelay = 0;
