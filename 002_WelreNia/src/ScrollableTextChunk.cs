@@ -19,7 +19,8 @@ namespace WelreNia
             }
             // The scrollbar sits 10 units past the right edge of the widget, centred on its own
             // width, at half the widget's height.
-            scrollbar.localPosition = new Vector3(hierarchyWidget.width / 2 + 10 + scrollbarSize / 2f, hierarchyWidget.height / 2, 0);
+            if (scrollbar)
+                scrollbar.localPosition = new Vector3(hierarchyWidget.width / 2 + 10 + scrollbarSize / 2f, hierarchyWidget.height / 2, 0);
         }
     }
 }

@@ -522,7 +522,7 @@ namespace WelreNia
                 tb.sprite.spriteName = block.frameName;
                 tb.originalColor = block.color;
                 tb.sprite.color = block.color;
-                tb.sprite.fixedPanel = parentWidget.fixedPanel;
+                tb.sprite.fixedPanel = parentWidget ? parentWidget.fixedPanel : null;
 
 
                 // All text sprites share the parent's depth so they draw as one layer.
@@ -579,12 +579,12 @@ namespace WelreNia
             Vector3 localColumnDepthLast = new Vector3(0, totalHeight, 0);
             var blockLast = lastTextBlockGO.GetComponent<TextBlock>();
             var spriteLast = blockLast.sprite;
-            spriteLast.fixedPanel = parentWidget.fixedPanel;
+            spriteLast.fixedPanel = parentWidget ? parentWidget.fixedPanel : null;
             spriteLast.depth = depth;
             spriteLast.pivot = UIWidget.Pivot.BottomLeft;
             blockLast.sprite.width = 4;
             blockLast.sprite.height = 4;
-            blockLast.line = blockWidgets[blockWidgets.Count-1].line;
+            blockLast.line = blockWidgets.Count > 0 ? blockWidgets[blockWidgets.Count-1].line : 0;
             spriteLast.Update();
             if (tbNode)
             {
@@ -725,11 +725,12 @@ namespace WelreNia
 
 
                 scrollWrapperChunk.hierarchyWidget = hierarchyRepresentation.GetComponent<UIWidget>();
-                scrollWrapperChunk.scrollbar = scrollbar.transform;
+                scrollWrapperChunk.scrollbar = scrollbar != null ? scrollbar.transform : null;
                 scrollWrapperChunk.scrollbarSize = scrollWidth;
 
                 //Activate the scrollbar so that it can init
-                scrollbar.gameObject.SetActive(true);
+                if (scrollbar != null)
+                    scrollbar.gameObject.SetActive(true);
 
 
                 sv.verticalScrollBar = scrollbar;
