@@ -359,7 +359,8 @@ namespace WelreNia
 					}
 					// The per-sound delay is written onto the shared audio controller, not onto
 					// the command.
-					logic.audioController.delay.delayTime = touchSound.delay;
+					if (logic.audioController != null)
+						logic.audioController.delay.delayTime = touchSound.delay;
 
 					switch (touchInfo.soundMode)
 					{
@@ -389,6 +390,8 @@ namespace WelreNia
 
 		private void CreateNoAudioConditions(GameObject parent, AudioSourceController audioToCheck)
 		{
+			if (audioToCheck == null)
+				return;
 			var playAnim = parent.AddChild(noAudioConditionPrefab, "Invert", true);
 			playAnim.transform.SetSiblingIndex(0);
 			var logic = playAnim.GetComponentInChildren<AudioIsPlayingCondition>();
