@@ -49,7 +49,7 @@ namespace WelreNia
             if (paused)
                 scratchHelper.ActivateScratching(false);
             else
-                OnPlay();
+                scratchHelper.ActivateScratching(true);
         }
     }
 }
