@@ -171,7 +171,7 @@ namespace WelreNia
                 if (autoScroll && keyFrames.Count>0) {
                     autoScroll.StartAutoScrolling(false);
                 }
-                if (playing && soundModel.IsSpeakerSoundOn()) {
+                if (playing && soundModel != null && soundModel.IsSpeakerSoundOn()) {
                     // Lowers other sounds to 0.15 only once speech has actually started and
                     // speaker sound is on.
                     AudioSlotManager.Instance.FadeAllSlotsExcept(speechFadeTime,0.15f, speakerSounds);
@@ -243,7 +243,7 @@ namespace WelreNia
             
             // Ducking happens once per run; playing is cleared again in ResetRepetion.
             if (!playing && AnimController.sounds.Count > 0) {
-                if (soundModel.IsSpeakerSoundOn()) {
+                if (soundModel != null && soundModel.IsSpeakerSoundOn()) {
                     List<string> speakerSounds = new List<string>() {"Speaker", "UserSpeaker"};
                     AudioSlotManager.Instance.FadeAllSlotsExcept(speechFadeTime,0.15f, speakerSounds);    
                 }
@@ -261,7 +261,7 @@ namespace WelreNia
                 }
                 if (keyFrames.Count == 1)
                 {
-                    if (currentkeyFrame == null && currentFrame >= keyFrames[0].index)
+                    if ((currentkeyFrame == null || currentkeyFrame.index < keyFrames[0].index) && currentFrame >= keyFrames[0].index)
                     {
                         currentkeyFrame = keyFrames[0];
                         HighlightWords(0);
