@@ -53,8 +53,7 @@ namespace WelreNia
 		protected override void Init()
 		{
 			base.Init();
-			// The handler is added here and never removed in this class, so it stays subscribed
-			// for the object's lifetime.
+			// The handler is added here and removed in OnDestroy.
 			UICamera.onPress += OnPress;
 
 			// Requires a TBScene on the same object; without one this throws and the touch handler
@@ -63,6 +62,14 @@ namespace WelreNia
 			// Read once at init, so a later resize or rotation leaves the screen position offset
 			// stale.
 			screenHeight = Screen.height;
+		}
+
+		/// <summary>
+		/// Removes the press handler when the object is destroyed.
+		/// </summary>
+		void OnDestroy()
+		{
+			UICamera.onPress -= OnPress;
 		}
 
 		/// <summary>
