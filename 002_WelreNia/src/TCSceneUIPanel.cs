@@ -82,7 +82,6 @@ namespace WelreNia
             else if (mSortWidgets)
             {
                 widgets.Add(w);
-                allWidgets.Add(w);
                 SortWidgets();
             }
             else if (UIWidget.PanelCompareFunc(w, widgets[0]) == -1)
