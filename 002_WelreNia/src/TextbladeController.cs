@@ -318,8 +318,8 @@ namespace WelreNia
                 if (screen.IsLetterBoxTopBottom())
                 {
 					// Letterboxed landscape screens update activeHeight only when narrower than
-					// 4:3; otherwise the previous value is kept.
-					if (screen.smallerThanFourToThree)
+					// 4:3; otherwise the previous value is kept, or the manual height if none is set yet.
+					if (screen.smallerThanFourToThree || activeHeight == 0)
 						activeHeight = root.manualHeight;
 				} 
 				else	
