@@ -134,7 +134,8 @@ namespace WelreNia
 		protected virtual void CountTime()
 		{
 			float time = Time.time;
-			// The first frame measures from 0, so its delta equals the whole Time.time so far.
+			// The first frame measures from the current time, so its delta is 0.
+			if (_unscaledTime == 0f) { _unscaledTime = time; }
 			_unscaledDeltaTime = time - _unscaledTime;
 			_unscaledTime = time;
 			// With timeScale 0.5 and a 0.02 frame, deltaTime is 0.01.
