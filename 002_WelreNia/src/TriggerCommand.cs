@@ -28,6 +28,7 @@ namespace WelreNia
 				{
 					// Subscribed before Ignition, so a trigger that completes synchronously is
 					// still caught.
+					trigger.IsTriggerComplete -= new BaseTrigger.CompleteTriggerDelegate(Complete);
 					trigger.IsTriggerComplete += new BaseTrigger.CompleteTriggerDelegate(Complete);
 					trigger.Ignition(parameter);
 				}
