@@ -38,10 +38,7 @@ namespace WelreNia
 			executor.fill = ExecutionFillMethod.ChildComponent;
 			if(toggle.value)
 			{
-				if(trueCommands)
-				{
-					executor.commandObject = trueCommands;
-				}
+				executor.commandObject = trueCommands;
 				Ignition();
 			}
 			else
