@@ -30,10 +30,14 @@ namespace WelreNia
         ____________________________*/
 		public override Vector3 GetVector (string outValue)
 		{
-			// The node result is cast and used without a null check, so inObject must yield a
-			// node.
+			// The node result is cast and checked before use.
 			if (inObject != null) {
 				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableConvertPositionCoordinateScriptObject)");
+					return base.GetVector (outValue);
+				}
 				Vector3 inPosition = Vector3.zero;
 			
 				// A missing vector reports an error and converts the origin instead.

@@ -33,6 +33,11 @@ namespace WelreNia
 			if (inObject != null) 
 			{
                 TBNode myNode = (TBNode)inObject.GetObject(inObjectOut);
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableConvertRotationCoordinateScriptObject)");
+					return base.GetQuaternion(outValue);
+				}
 				// A missing input rotation reports an error and falls back to identity.
 				Quaternion inRotation = Quaternion.identity;
             

@@ -32,6 +32,11 @@ namespace WelreNia
 		{
 			if (inObject != null) {
 				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableConvertScaleCoordinateScriptObject)");
+					return base.GetVector (outValue);
+				}
 				Vector3 inScale = Vector3.zero;
 
 				if (inValue != null){

@@ -48,8 +48,14 @@ namespace WelreNia
         {
             if (inAnimation != null) 
             {
-                // A null animation from the input is not checked here.
-                return (inAnimation.GetAnimation(inAnimationOut).animationName);
+                // A null animation from the input is reported as an error.
+                TBAnimationController animation = inAnimation.GetAnimation(inAnimationOut);
+                if (animation == null)
+                {
+                    SendError("No Animation found (VariableGetAnimationValuesScriptObject)");
+                    return base.GetString(outValue);
+                }
+                return (animation.animationName);
             }
             else 
             {
@@ -72,6 +78,11 @@ namespace WelreNia
 
             // Goes through this block's own GetAnimation, so numbers follow inAnimation.
             TBAnimationController animation = GetAnimation(string.Empty);
+            if (animation == null)
+            {
+                SendError("No Animation found (VariableGetAnimationValuesScriptObject)");
+                return base.GetNumber(outValue);
+            }
 
             switch (outValue) 
             {

@@ -32,8 +32,14 @@ namespace WelreNia
 		{
 			if (inObject != null)
 			{
-				// The node is cast and used without a null check.
+				// The node is cast and checked before use.
 				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableGetObjectPositionScriptObject)");
+					return base.GetVector (outValue);
+				}
 
 				if (mode == ScriptLocalWorldMode.Local)
 				{

@@ -25,6 +25,11 @@ namespace WelreNia
 					case "out_object":
 						return tbNode;
 					case "out_parent":
+						if(tbNode == null)
+						{
+							SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+							return base.GetObject (outValue);
+						}
 						return tbNode.transform.parent.GetComponentInParent<TBNode>();
 				}
 			}else{
@@ -38,6 +43,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode tbNode = inObject.GetObject (inObjectOut);
+				if(tbNode == null)
+				{
+					SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+					return base.GetString (outValue);
+				}
 				switch(outValue)
 				{
 					case "out_name":
@@ -65,6 +75,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode tbNode = inObject.GetObject (inObjectOut);
+				if(tbNode == null)
+				{
+					SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+					return base.GetNumber (outValue);
+				}
 				switch(outValue)
 				{
 					case "out_localOrder":
@@ -96,6 +111,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode tbNode = inObject.GetObject (inObjectOut);
+				if(tbNode == null)
+				{
+					SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+					return base.GetVector (outValue);
+				}
 				switch(outValue)
 				{
 					case "out_position":
@@ -141,6 +161,11 @@ namespace WelreNia
 			if(inObject != null)
 			{
 				TBNode tbNode = inObject.GetObject (inObjectOut);
+				if(tbNode == null)
+				{
+					SendError ("No Node found (VariableGetObjectValuesScriptObject)");
+					return base.GetQuaternion (outValue);
+				}
 				if(mode == CurrentDefaultMode.Default)
 				{
 					return ReaderUtils.ConvertQuaternionToTC(tbNode.originalLocalRotation);

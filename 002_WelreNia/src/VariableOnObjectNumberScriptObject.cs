@@ -37,11 +37,16 @@ namespace WelreNia
 
 		/// <summary>
 		/// The node is fetched again on every read and write, so it follows changes to the input; a
-		/// missing input or node throws.
+		/// missing input throws and a missing node sends an error.
 		/// </summary>
 		ScriptNumberVariable GetVariable()
 		{
 			TBNode tbNode = inObject.GetObject (inObjectOut);
+			if(tbNode == null)
+			{
+				SendError("No Node found (VariableOnObjectNumberScriptObject)");
+				return null;
+			}
 
 			if(variableUuid.NullOrEmptyOrWhiteSpaceOnly())
 			{

@@ -44,6 +44,11 @@ namespace WelreNia
 		ScriptStringVariable GetVariable()
 		{
 			TBNode tbNode = inObject.GetObject (inObjectOut);
+			if(tbNode == null)
+			{
+				SendError("No Node found (VariableOnObjectStringScriptObject)");
+				return null;
+			}
 
 			if(variableUuid.NullOrEmptyOrWhiteSpaceOnly())
 			{
