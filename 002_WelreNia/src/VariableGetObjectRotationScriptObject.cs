@@ -29,8 +29,13 @@ namespace WelreNia
 		{
 			if (inObject != null) 
 			{
-				// The node is not null-checked.
+				// The node is null-checked.
 				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableGetObjectRotationScriptObject)");
+					return base.GetQuaternion(outValue);
+				}
 
 				if (mode == ScriptLocalWorldMode.Local)
 				{
