@@ -30,6 +30,11 @@ namespace WelreNia
 			if (inObject != null) 
 			{
 				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				if (myNode == null)
+				{
+					SendError("No Node found (VariableGetObjectScaleScriptObject)");
+					return base.GetVector (outValue);
+				}
 
                 if (mode == ScriptLocalWorldMode.Local)
                 {
@@ -41,6 +46,11 @@ namespace WelreNia
                     // UIRoot scaling
                     UIRoot myRoot = myNode.GetComponentInParent<UIRoot>();
                     // World mode requires a UIRoot ancestor.
+                    if (myRoot == null)
+                    {
+                        SendError("No UIRoot found (VariableGetObjectScaleScriptObject)");
+                        return base.GetVector (outValue);
+                    }
                     Transform myRootTransform = myRoot.transform;
 
                     Vector3 globalScale = myRootTransform.lossyScale;
