@@ -37,10 +37,12 @@ namespace WelreNia
 				SendError("No Number B found (VariableModuloScriptObject)");
 			}
 
-			// The integer form throws DivideByZeroException when B rounds to 0; the float form
-			// gives NaN.
+			// Both forms give NaN when B is 0 (for the integer form, when B rounds to 0).
 			if (outValue == "out_value")
-				return Mathf.RoundToInt(inValueA) % Mathf.RoundToInt(inValueB);
+			{
+				int roundedB = Mathf.RoundToInt(inValueB);
+				return roundedB == 0 ? float.NaN : Mathf.RoundToInt(inValueA) % roundedB;
+			}
 			else if (outValue == "out_fvalue")
 				return inValueA % inValueB;
 
