@@ -200,9 +200,9 @@ public static class ReaderUtils
     {
         float number;
 
-        // Parsing uses the current culture, so on some locales "1.5" fails. Input that cannot be
-        // parsed, including null, returns 0 and cannot be told apart from a real 0.
-        if (float.TryParse(strNumber, out number))
+        // Parsing uses the invariant culture, so the point is always the decimal separator. Input
+        // that cannot be parsed, including null, returns 0 and cannot be told apart from a real 0.
+        if (float.TryParse(strNumber, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
         {
             return number;
         }

@@ -2124,10 +2124,10 @@ namespace WelreNia
 				ScriptNumberVariable newNumberVariable = instantiatedNumber.GetComponent<ScriptNumberVariable>();
 				newNumberVariable.variableName = variableData.name;
 				newNumberVariable.uuid = variableData.uuid;
-				// A blank value keeps the prefab's original value. float.Parse uses the current
+				// A blank value keeps the prefab's original value. float.Parse uses the invariant
 				// culture and throws on text it cannot read.
 				if (!variableData.value.NullOrEmptyOrWhiteSpaceOnly()) {
-					newNumberVariable.originalValue = float.Parse(variableData.value);
+					newNumberVariable.originalValue = float.Parse(variableData.value, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				// The live value starts equal to the original value, so a later reset returns to
 				// the same number.
@@ -2163,7 +2163,7 @@ namespace WelreNia
 					newNumberVariable.variableName = variableData.name;
 					newNumberVariable.uuid = variableData.uuid;
 					if (!variableData.value.NullOrEmptyOrWhiteSpaceOnly()) {
-						newNumberVariable.originalValue = float.Parse(variableData.value);
+						newNumberVariable.originalValue = float.Parse(variableData.value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					newNumberVariable.value = newNumberVariable.originalValue;
 					// Names must be unique across the reader's variables, or Add throws.

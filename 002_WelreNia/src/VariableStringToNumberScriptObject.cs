@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace WelreNia
 {
@@ -80,9 +81,9 @@ namespace WelreNia
 			}
 			
 			float number;
-			// Parsing uses the current culture, so under comma-decimal cultures "1.5" may not
-			// parse as 1.5.
-			if(float.TryParse (actualNumber, out number))
+			// Parsing uses the invariant culture, so the point is always read as the decimal
+			// separator.
+			if(float.TryParse (actualNumber, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 				return number;
 			return 0;
 
