@@ -25,20 +25,20 @@ namespace WelreNia
 
     public static bool IsParallel(this Vector3 lhs, Vector3 rhs)
     {
-      // Not normalized, so the tolerance is compared with the raw dot product.
-      float dotValue = Vector3.Dot(lhs, rhs);
+      // Normalized first so the tolerance applies to the cosine of the angle, not to the vector lengths.
+      float dotValue = Vector3.Dot(lhs.normalized, rhs.normalized);
       return IsParallel(dotValue);
     }
 
     public static bool IsParallel(this Vector2 lhs, Vector2 rhs)
     {
-      float dotValue = Vector2.Dot(lhs, rhs);
+      float dotValue = Vector2.Dot(lhs.normalized, rhs.normalized);
       return IsParallel(dotValue);
     }
 
     public static bool IsParallel(float dotValue)
     {
-      return (dotValue < -perpendicularPrecision || dotValue > perpendicularPrecision);
+      return (Mathf.Abs(dotValue) > 1f - perpendicularPrecision);
     }
   }
 }
