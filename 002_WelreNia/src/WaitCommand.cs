@@ -19,7 +19,7 @@ namespace WelreNia
 		}
 
 		/// <summary>
-		/// waiting is never cleared, so Complete is called again on every later frame.
+		/// waiting is cleared before Complete, so Complete is called once per Execute.
 		/// </summary>
 		private void Update()
 		{
@@ -28,6 +28,7 @@ namespace WelreNia
 				waitedTime += Time.deltaTime;
 				if(waitedTime >= WaitTime)
 				{
+					waiting = false;
 					Complete(true);
 				}
 			}
