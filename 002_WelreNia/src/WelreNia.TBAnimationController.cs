@@ -990,6 +990,10 @@ namespace WelreNia
 					{
 						currentTime = (cumulatedTime < repetitionTime) ? 0 : repetitionTime;
 					}
+					if (playBackwards)
+					{
+						currentTime = repetitionTime - currentTime;
+					}
 				}
 				
 				currentFrame = TBAnimationHelper.ConvertTimeToFrame(currentTime, fps);
