@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace WelreNia
@@ -7,14 +8,14 @@ namespace WelreNia
         public static string VERSION_STRING = "3.9";
         /// <summary>
         /// Parsed again on every read. The regex dot matches any character, and float.Parse uses
-        /// the current culture.
+        /// the invariant culture.
         /// </summary>
         public static float VERSION_AS_FLOAT
         {
             get
             {
                 Match match = Regex.Match(VERSION_STRING, @"^([0-9]+.[0-9]+)");
-                return float.Parse(match.Value);
+                return float.Parse(match.Value, CultureInfo.InvariantCulture);
             }
         }
     }
