@@ -80,6 +80,17 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void SetAnimationProgressReachesMidLoopTimesOfALongLoop()
+		{
+			// progress.json: Tree's sway loops with a 2 s repetition; loop unit 0.75 and loop time
+			// 1.5 both put it 1.5 s in.
+			string output = StartRun.Run("wait 1", "scripts");
+
+			Assert.Contains("[Log] sway at loop unit 0.75: 1.5\n", output);
+			Assert.Contains("[Log] sway at loop time 1.5: 1.5\n", output);
+		}
+
+		[Fact]
 		public void SoundStateBlocksSwitchTheSoundsOffAndGoOn()
 		{
 			string output = StartRun.Run("wait 1", "scripts");
