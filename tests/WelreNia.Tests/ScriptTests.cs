@@ -91,6 +91,15 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void WholeModuloByZeroGivesNaN()
+		{
+			// modulo.json logs the whole-number remainder of 7 by 0.
+			string output = StartRun.Run("wait 1", "scripts");
+
+			Assert.Contains("[Log] 7 mod 0: NaN\n", output);
+		}
+
+		[Fact]
 		public void SoundStateBlocksSwitchTheSoundsOffAndGoOn()
 		{
 			string output = StartRun.Run("wait 1", "scripts");
