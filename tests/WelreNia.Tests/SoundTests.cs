@@ -75,6 +75,17 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void NarrationWithOneKeyAfterItsStartHighlightsItsWordWhenTheKeyComes()
+		{
+			string book = TestData.CopyBook("sound", "onekey", "Scene001_LC_EN.json", text => text.Replace("[ { \"index\": 0 }, { \"index\": 15 }, { \"index\": 30 } ]", "[ { \"index\": 15 } ]"));
+
+			string[] screens = Screens(StartRun.Run("wait 1.2;screen;wait 1;screen", book));
+
+			Assert.Equal("", Highlighted(screens[1]));
+			Assert.Equal("once", Highlighted(screens[2]));
+		}
+
+		[Fact]
 		public void NarratorOffHoldsTheNarrationUntilItIsOnAgain()
 		{
 			// The page's NarratorOff and NarratorOn hotspots (UI actions 4 and 3), during the first word.
