@@ -150,6 +150,35 @@ namespace WelreNia.Tests
 			Assert.Contains(Minigame + "Part/Points UILabel \"1 / 2\"", screens[2]);
 		}
 
+		// Hotspots may be placed in whole numbers.
+		[Fact]
+		public void HotspotsWrittenAsWholeNumbersAreFound()
+		{
+			string book = TestData.CopyBook(Games, "wholehotspots", "games/2/data-EN.json", text => text.Replace(".0", ""));
+			string output = StartRun.Run("wait 2;tap 500 1236;wait 2;" + Go + ";wait 1;tap 904 948;wait 0.2;screen", book);
+
+			Assert.Contains(Minigame + "Game/Quest/Hotspots/Hotspot_0/Found UISprite \"Minigame_Found\" [856,900 96x96]", output);
+		}
+
+		// A picture of the game or a screen's background that does not load leaves it blank; the
+		// game still opens and is played.
+		[Theory]
+		[InlineData("\"quiz.png\"")]
+		[InlineData("\"bg.png\"")]
+		public void MinigameOpensThoughOneOfItsPicturesIsMissing(string picture)
+		{
+			string book = TestData.CopyBook(Games, "missing" + picture.Trim('"'), "games/1/data-EN.json", text => new Regex(Regex.Escape(picture)).Replace(text, "\"gone.png\"", 1));
+			using (StartRun run = new StartRun(book, new string[0]))
+			{
+				string game = Screen(run, "wait 2;tap 200 1236;wait 2;" + Go + ";wait 1");
+				Assert.Equal(4, Regex.Matches(game, "Quiz/Answers/Hotspot_\\d/Label UILabel \"(Bird|Fish|Cat|Dog)\"").Count);
+
+				string result = Screen(run, Tap(game, "Quiz/Answers/", "Bird") + ";wait 1");
+				Assert.Contains(Minigame + "Win/Points UILabel \"1 / 1\"", result);
+				Assert.DoesNotContain("[Exception]", run.Finish());
+			}
+		}
+
 		[Fact]
 		public void ARButtonStartsVuforiaWithTheBooksKeyAndShowsTheLicenceError()
 		{
