@@ -76,6 +76,17 @@ namespace WelreNia.Tests
 			Assert.DoesNotContain("[Exception]", log.ToString());
 		}
 
+		// A project naming the memory game twice still opens it from its folder games/memory.
+		[Fact]
+		public void MemoryNamedTwiceInTheProjectStillShowsItsCards()
+		{
+			string book = TestData.CopyBook(Book, "twomemories", "project.json", text => text.Replace("\"secondGameType\": \"Puzzle\"", "\"secondGameType\": \"Memo\""));
+			string output = StartRun.Run(OpenMemory + ";screen", book);
+
+			Assert.Equal(16, CardLine.Matches(output).Count(m => m.Groups[2].Value == "CardBackground"));
+			Assert.DoesNotContain("[Exception]", output);
+		}
+
 		[Fact]
 		public void PortraitBookLaysOutTheMemoryCardsAndTheDoodlesPickerAndClosesBackToTheReader()
 		{
