@@ -100,5 +100,16 @@ namespace WelreNia.Tests
 		{
 			Assert.Contains("[Log] Hello from the page script", StartRun.Run("wait 3"));
 		}
+
+		[Fact]
+		public void TextTallerThanItsBoxScrollsAndThePageOpens()
+		{
+			string book = TestData.CopyBook("book", "longtext", "Scene001_LC_EN.json", text => text.Replace("\"textHeight10\": 32", "\"textHeight10\": 300"));
+
+			string output = StartRun.Run("wait 3;screen", book);
+
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.Contains(Page1 + "Story/StoryPanel/Bottom/Story_Scroll/Block_0 UISprite \"page1_en\"", output);
+		}
 	}
 }
