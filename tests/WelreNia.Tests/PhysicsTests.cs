@@ -96,6 +96,25 @@ namespace WelreNia.Tests
 			Assert.Contains(Page + "Leaf UISprite \"cloud\" [1568,1104 64x64]", output);
 		}
 
+		// A copy of physics/touch where the animations of that name run 10 s and a button at
+		// 1800,136 toggles the pause of the node's one.
+		static string PausableBook(string name, string node, string anim)
+		{
+			return TestData.CopyBook(Touch, name, "Scene001_LC_EN.json", text => text
+				.Replace("\"name\": \"" + anim + "\", \"totalFrames\": 1,", "\"name\": \"" + anim + "\", \"totalFrames\": 301, \"repetitionTime\": 10,")
+				.Replace("\"children\": [", "\"children\": [ { \"name\": \"Pauser\", \"nodeType\": \"LHSprite\", \"frameName\": \"bird\", \"atlas\": \"sprites\", \"position\": { \"x\": 1800, \"y\": 1400, \"z\": 0 }, "
+					+ "\"isTouchable\": true, \"touchInfo\": { \"mode\": 5, \"animations\": [ { \"nodeName\": \"" + node + "\", \"animName\": \"" + anim + "\" } ] } },"));
+		}
+
+		[Fact]
+		public void PinchKeepsItsRangeAfterThePinchIsPausedAndResumed()
+		{
+			string output = StartRun.Run("wait 2;pinch 1600 1136 50 350 1;tap 1800 136;wait 0.2;tap 1800 136;wait 0.2;pinch 1600 1136 50 350 1;screen", PausableBook("pinchpause", "Leaf", "move"));
+
+			// Still at most maxPitch 2 of its 32x32.
+			Assert.Contains(Page + "Leaf UISprite \"cloud\" [1568,1104 64x64]", output);
+		}
+
 		[Fact]
 		public void ScratchingRevealsAllOnceEnoughIsScratchedOff()
 		{
