@@ -116,6 +116,18 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void ScratchingKeepsWhatIsScratchedOffWhenPausedAndResumed()
+		{
+			string[] screens = StartRun.Run("wait 2;drag 300 1136 400 1136 0.5;screen;tap 1800 136;wait 0.2;tap 1800 136;wait 0.2;screen", PausableBook("scratchpause", "Cover", "scratch"))
+				.Split("screen 2048x1536");
+
+			const string cover = Page + "Cover/PivotCenter/CoverPanel/Bottom/Cover UISprite \"bird\" [272,1072 256x128] alpha 1 mask ";
+			int scratched = Mask(screens[1], cover);
+			Assert.InRange(scratched, 41, 99);
+			Assert.Equal(scratched, Mask(screens[2], cover));
+		}
+
+		[Fact]
 		public void ScratchingRevealsAllOnceEnoughIsScratchedOff()
 		{
 			string[] screens = StartRun.Run("wait 2;screen;drag 300 1136 400 1136 0.5;screen;drag 280 1090 520 1090 0.5;screen;drag 280 1180 520 1180 0.5;screen", Touch)
