@@ -44,6 +44,17 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void TextPanelPushesThePageUpOnAScreenJustTallerThanFourToThree()
+		{
+			// 2048x1540 is letterboxed at top and bottom, yet within 4:3's tolerance.
+			string[] screens = StartRun.Run("wait 1;screen;tap 1024 64;wait 1;screen", "sound", "--screen", "2048x1540").Split("screen 2048x1540");
+
+			Assert.Contains("RootPanel/Bird UISprite \"bird\" [567,1023 64x32]", screens[1]);
+			Assert.Contains(Panel + "OpenButton UISprite \"close\"", screens[2]);
+			Assert.Contains("RootPanel/Bird UISprite \"bird\" [567,1085 64x32]", screens[2]);
+		}
+
+		[Fact]
 		public void PortraitBookHasItsOwnTextPanel()
 		{
 			string book = TestData.CopyBook("sound", "portraitsound", "project.json", text => text.Replace("\"landscape\": true", "\"landscape\": false"));
