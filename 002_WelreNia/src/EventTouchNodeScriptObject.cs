@@ -50,7 +50,7 @@ namespace WelreNia
 			{
 				if (inObject != null) 
 				{
-					TBNode myObject = (TBNode) inObject.GetObject(inObjectOut);
+					TBNode myObject = inObject.GetObject(inObjectOut);
 					if (myObject) 
 					{
 						EventTouchNodeScriptInfo touchEvent = (EventTouchNodeScriptInfo) tigerEvent;

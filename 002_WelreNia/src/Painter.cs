@@ -224,7 +224,7 @@ namespace WelreNia
         /// </summary>
         private void StartInput()
         {
-            lastPos = (Vector2)inputPosition.GetTexturePosition();
+            lastPos = inputPosition.GetTexturePosition();
 
             // Draw once! Except in Fill-Mode = Don't draw, just fill!
             if (doodleGameModel.GetCurrentDoodleMode() != DoodleMode.Fill)
@@ -248,7 +248,7 @@ namespace WelreNia
         private void GotInput()
         {
             Vector2 pos;
-            pos = (Vector2)inputPosition.GetTexturePosition();
+            pos = inputPosition.GetTexturePosition();
 
             DoodleMode mode = doodleGameModel.GetCurrentDoodleMode();
             switch (mode)

@@ -183,7 +183,7 @@ namespace WelreNia
             // The click visualizer is added only when running in the simulator.
             if (ReaderUtils.IsTCSimulator())
             {
-                GameObject clickVis = ((Component)tBScene).gameObject.AddChild(clickVisualizarManagerPrefab, "ClickVisualizar", false);
+                GameObject clickVis = tBScene.gameObject.AddChild(clickVisualizarManagerPrefab, "ClickVisualizar", false);
                 tBScene.clickVisualizar = clickVis.GetComponent<ClickAreaVisualizationManager>();
                 clickVis.SetActive(true);
             }
@@ -192,7 +192,7 @@ namespace WelreNia
             // get none.
             if (hintFactory.hintModel.hintsExists)
             {
-                GameObject hintCoord = ((Component)tBScene).gameObject.AddChild(hintSceneCoordinatorPrefab, "HintCoordinator", false);
+                GameObject hintCoord = tBScene.gameObject.AddChild(hintSceneCoordinatorPrefab, "HintCoordinator", false);
                 tBScene.hintCoordinator = hintCoord.GetComponent<HintSceneCoordinator>();
                 hintCoord.SetActive(true);
                 hintFactory.PrepareCoordinator(tBScene.hintCoordinator);
@@ -500,7 +500,7 @@ namespace WelreNia
         /// </summary>
         private TCSceneUIPanel CreateOrthogonalRoot()
         {
-            GameObject orthogonalRootObject = ((Component)tBScene).gameObject.AddChild(orthogonalRoot, "OrthoRoot");
+            GameObject orthogonalRootObject = tBScene.gameObject.AddChild(orthogonalRoot, "OrthoRoot");
             if(!bookModel.IsBookLandscape())
             {
                 ScaleFollower scaler = orthogonalRootObject.GetComponentInChildren<ScaleFollower>();
@@ -553,7 +553,7 @@ namespace WelreNia
         /// </summary>
         public TransitionVariable CreateTransitionVariable(BaseData.Transition transitionData, string name)
         {
-            GameObject transitionObject = ((Component)tBScene).gameObject.AddChild(transitionPrefab, name);
+            GameObject transitionObject = tBScene.gameObject.AddChild(transitionPrefab, name);
             TransitionVariable transition = transitionObject.GetComponent<TransitionVariable>();
             if(transitionData == null)
             {

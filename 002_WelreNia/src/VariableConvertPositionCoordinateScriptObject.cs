@@ -30,9 +30,9 @@ namespace WelreNia
         ____________________________*/
 		public override Vector3 GetVector (string outValue)
 		{
-			// The node result is cast and checked before use.
+			// The node result is checked before use.
 			if (inObject != null) {
-				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				TBNode myNode = inObject.GetObject(inObjectOut);
 				if (myNode == null)
 				{
 					SendError("No Node found (VariableConvertPositionCoordinateScriptObject)");

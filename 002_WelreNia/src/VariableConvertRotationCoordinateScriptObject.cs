@@ -32,7 +32,7 @@ namespace WelreNia
 		{
 			if (inObject != null) 
 			{
-                TBNode myNode = (TBNode)inObject.GetObject(inObjectOut);
+                TBNode myNode = inObject.GetObject(inObjectOut);
 				if (myNode == null)
 				{
 					SendError("No Node found (VariableConvertRotationCoordinateScriptObject)");

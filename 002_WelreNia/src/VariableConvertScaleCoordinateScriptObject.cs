@@ -31,7 +31,7 @@ namespace WelreNia
 		public override Vector3 GetVector (string outValue)
 		{
 			if (inObject != null) {
-				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				TBNode myNode = inObject.GetObject(inObjectOut);
 				if (myNode == null)
 				{
 					SendError("No Node found (VariableConvertScaleCoordinateScriptObject)");

@@ -27,7 +27,7 @@ namespace WelreNia
         {
             if (inObject != null) 
             {
-                TBNode myObject = (TBNode) inObject.GetObject(inObjectOut);
+                TBNode myObject = inObject.GetObject(inObjectOut);
 
                 // No node only warns, without an alert, unlike a missing input.
                 if (myObject == null)

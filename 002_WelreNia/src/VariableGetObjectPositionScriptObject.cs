@@ -32,8 +32,8 @@ namespace WelreNia
 		{
 			if (inObject != null)
 			{
-				// The node is cast and checked before use.
-				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				// The node is checked before use.
+				TBNode myNode = inObject.GetObject(inObjectOut);
 
 				if (myNode == null)
 				{

@@ -30,7 +30,7 @@ namespace WelreNia
 			if (inObject != null) 
 			{
 				// The node is null-checked.
-				TBNode myNode = (TBNode) inObject.GetObject(inObjectOut);
+				TBNode myNode = inObject.GetObject(inObjectOut);
 				if (myNode == null)
 				{
 					SendError("No Node found (VariableGetObjectRotationScriptObject)");

@@ -95,7 +95,7 @@ namespace WelreNia
 					case "out_opacity":
 						if(mode == CurrentDefaultMode.Default)
 						{
-							return (float)tbNode.originalColor.a;
+							return tbNode.originalColor.a;
 						}else{
 							return (float)tbNode.widget.alpha;
 						}

@@ -1080,7 +1080,7 @@ namespace WelreNia
 		{
 			for (int i = 0; i < animatedValues.Count; i++)
 			{
-				TBBaseAnimation animValue = animatedValues[i] as TBBaseAnimation;
+				TBBaseAnimation animValue = animatedValues[i];
 				if (animValue.GetComponent<TBPositionAnimation>() || animValue.GetComponent<TBRotationAnimation>() || animValue.GetComponent<TBPathAnimation>())
 				{
 					if (animValue.KeyFrameCount() > 0)
