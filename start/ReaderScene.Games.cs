@@ -15,8 +15,8 @@ namespace WelreNia.Start
 			// The games' own root, which the coordinator turns to the book's orientation.
 			UIRoot gameRoot = Add<UIRoot>(scene, "Game Root");
 			gameRoot.scalingStyle = UIRoot.Scaling.Constrained;
-			gameRoot.manualWidth = 2048;
-			gameRoot.manualHeight = 1536;
+			gameRoot.manualWidth = ReaderConst.uiRootLandscapeWidth;
+			gameRoot.manualHeight = ReaderConst.uiRootLandscapeHeight;
 			GameSceneCoordinator games = Add<GameSceneCoordinator>(gameRoot.gameObject, "Games");
 			games.gameRoot = gameRoot;
 			games.ReaderUIPanel = uiRoot.GetComponent<UIPanel>();
@@ -193,9 +193,9 @@ namespace WelreNia.Start
 			// While two cards turn, a screen-wide collider above the cards takes the taps.
 			state.cardClickBlocker = Child(content, "ClickBlocker");
 			UIWidget blocker = state.cardClickBlocker.AddComponent<UIWidget>();
-			blocker.SetDimensions(2048, 1536);
+			blocker.SetDimensions(ReaderConst.uiRootLandscapeWidth, ReaderConst.uiRootLandscapeHeight);
 			blocker.depth = 40;
-			state.cardClickBlocker.AddComponent<BoxCollider>().size = new Vector3(2048, 1536, 0);
+			state.cardClickBlocker.AddComponent<BoxCollider>().size = new Vector3(ReaderConst.uiRootLandscapeWidth, ReaderConst.uiRootLandscapeHeight, 0);
 			state.cardClickBlocker.SetActive(false);
 			state.PointsVariable = Pin(ref memory.anchors, GameScore(content), TCAnchor.Side.Right, -124, 500);
 			state.Counter = Pin(ref memory.anchors, GameClock(content), TCAnchor.Side.Right, -124, 400);
@@ -501,7 +501,7 @@ namespace WelreNia.Start
 			}
 			// While the picker is open, a tap anywhere else closes it.
 			controller.closeColorPickerOverlayButton = Button(content, "ClosePicker", Vector3.zero);
-			Vector3 screenSize = portrait ? new Vector3(1536, 2048, 0) : new Vector3(2048, 1536, 0);
+			Vector3 screenSize = portrait ? new Vector3(ReaderConst.uiRootPortraitWidth, ReaderConst.uiRootPortraitHeight, 0) : new Vector3(ReaderConst.uiRootLandscapeWidth, ReaderConst.uiRootLandscapeHeight, 0);
 			controller.closeColorPickerOverlayButton.GetComponent<UISprite>().SetDimensions((int)screenSize.x, (int)screenSize.y);
 			controller.closeColorPickerOverlayButton.GetComponent<UISprite>().depth = 40;
 			controller.closeColorPickerOverlayButton.GetComponent<BoxCollider>().size = screenSize;

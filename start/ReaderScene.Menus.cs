@@ -98,7 +98,7 @@ namespace WelreNia.Start
 			TCAnchor corner = Add<TCAnchor>(navbar.gameObject, "TopLeft");
 			corner.side = TCAnchor.Side.TopLeft;
 			corner.relativeOffsetSource = TCAnchor.RelativeOffsetSource.Height;
-			corner.relativeOffset = new Vector2(80f / 1536, -80f / 1536);
+			corner.relativeOffset = new Vector2(80f / ReaderConst.uiRootLandscapeHeight, -80f / ReaderConst.uiRootLandscapeHeight);
 			corner.repositionCycle = RepositionCycle.EveryFrame;
 			GameObject top = corner.gameObject;
 			navbar.navbarButton = MenuButton(top, "MenuButton", "Button_Navbar", Vector3.zero, 128, 128, 50);

@@ -14,8 +14,8 @@ namespace WelreNia.Start
 		{
 			uiRoot = Add<UIRoot>(scene, "UI Root");
 			uiRoot.scalingStyle = UIRoot.Scaling.Constrained;
-			uiRoot.manualWidth = 2048;
-			uiRoot.manualHeight = 1536;
+			uiRoot.manualWidth = ReaderConst.uiRootLandscapeWidth;
+			uiRoot.manualHeight = ReaderConst.uiRootLandscapeHeight;
 			uiRoot.gameObject.AddComponent<UIPanel>();
 			uiCamera = Add<Camera>(uiRoot.gameObject, "Camera");
 			uiCamera.orthographic = true;
@@ -176,7 +176,7 @@ namespace WelreNia.Start
 			TCAnchor corner = Add<TCAnchor>(parent, side.ToString());
 			corner.side = side;
 			corner.relativeOffsetSource = TCAnchor.RelativeOffsetSource.Height;
-			corner.relativeOffset = new Vector2(x / 1536, y / 1536);
+			corner.relativeOffset = new Vector2(x / ReaderConst.uiRootLandscapeHeight, y / ReaderConst.uiRootLandscapeHeight);
 			corner.repositionCycle = RepositionCycle.EveryFrame;
 			return corner.gameObject;
 		}

@@ -15,8 +15,8 @@ namespace WelreNia.Start
 			// portrait) by GlobalUIController, and stretched over the virtual screen.
 			UIRoot transitionRoot = Add<UIRoot>(scene, "Transition Root");
 			transitionRoot.scalingStyle = UIRoot.Scaling.Constrained;
-			transitionRoot.manualWidth = 2048;
-			transitionRoot.manualHeight = 1536;
+			transitionRoot.manualWidth = ReaderConst.uiRootLandscapeWidth;
+			transitionRoot.manualHeight = ReaderConst.uiRootLandscapeHeight;
 			UIPanel panel = transitionRoot.gameObject.AddComponent<UIPanel>();
 			panel.depth = 10;
 			GameObject root = transitionRoot.gameObject;
@@ -186,8 +186,8 @@ namespace WelreNia.Start
 		static UITexture SceneTexture(GameObject parent, string name, int depth)
 		{
 			UITexture texture = Add<UITexture>(parent, name);
-			texture.width = 2048;
-			texture.height = 1536;
+			texture.width = ReaderConst.uiRootLandscapeWidth;
+			texture.height = ReaderConst.uiRootLandscapeHeight;
 			texture.depth = depth;
 			TCStretch stretch = texture.gameObject.AddComponent<TCStretch>();
 			stretch.style = TCStretch.Style.Both;
