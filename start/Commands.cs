@@ -1,5 +1,5 @@
 // The typed commands of the start: frames, input, pause, the renderer's stand-in (screen) and the
-// inspector's part (attach / inspect) for 001's editor components.
+// inspector's part (attach / inspect) for the editor components.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

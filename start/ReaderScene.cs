@@ -16,7 +16,7 @@ namespace WelreNia.Start
 		public static MireVio Reader { get; private set; }
 
 		// Builds the scene inactive, points every unset reference at the one object of its type,
-		// then activates it and adds 001's TestMireVioController with the book path.
+		// then activates it and adds TestMireVioController with the book path.
 		public static void Build(string bookPath, Texture cover)
 		{
 			prefabs = new GameObject("Prefabs");
