@@ -99,18 +99,7 @@ namespace WelreNia
 					atlas.EndTime = clip.length;
 				}
 
-				for (int i = 0; i < connectedSpeechAnimations.Count; i++)
-				{
-					connectedSpeechAnimations[i].SoundLoaded();
-				}
-
-				if (recorderModel) {
-					recorderModel.SoundLoaded();
-				}
-
-				for (int i = 0; i < trackers.Count; i++){
-					trackers[i].AudioLoadDidFinish();
-				}
+				NotifyLoadFinished();
 			}
 			// isLoading is reset even when the object is inactive, so a later LoadClip can try
 			// again.
@@ -124,6 +113,15 @@ namespace WelreNia
 		void LoadClipError(string error)
 		{
 			failedLoading = true;
+			NotifyLoadFinished();
+			isLoading = false;
+		}
+
+		/// <summary>
+		/// Tells the speech animations, the recorder and the trackers that this sound's load is over.
+		/// </summary>
+		void NotifyLoadFinished()
+		{
 			for (int i = 0; i < connectedSpeechAnimations.Count; i++)
 			{
 				connectedSpeechAnimations[i].SoundLoaded();
@@ -136,7 +134,6 @@ namespace WelreNia
 			for (int i = 0; i < trackers.Count; i++){
 				trackers[i].AudioLoadDidFinish();
 			}
-			isLoading = false;
 		}
 
 		void LoadBytesFinished(byte[] bytes){
@@ -206,16 +203,7 @@ namespace WelreNia
 					
 					// A resource load is synchronous; listeners are told right after it finishes.
 					audioSource.clip = Resources.Load(pathToFile) as AudioClip;
-					for (int i = 0; i < connectedSpeechAnimations.Count; i++)
-					{
-						connectedSpeechAnimations[i].SoundLoaded();
-					}
-					if (recorderModel) {
-						recorderModel.SoundLoaded();
-					}
-					for (int i = 0; i < trackers.Count; i++){
-						trackers[i].AudioLoadDidFinish();
-					}
+					NotifyLoadFinished();
 				} else {
 					isLoading = true;
 
