@@ -71,23 +71,8 @@ namespace WelreNia
             {
                 var child = languageMachine.myTransform.GetChild(i);
                 
-                String childName = child.gameObject.name;
-                switch (childName)
-                {
-                    // Child names are mapped to the dictionary's spaced form before lookup.
-                    case "SimplifiedChinese":
-                        childName = "Simplified Chinese";
-                        break;
-
-                    case "TraditionalChinese":
-                        childName = "Traditional Chinese";
-                        break;
-                    case "BrazilianPortuguese":
-                        childName = "Brazilian Portuguese";
-                        break;
-                    default:
-                        break;
-                }
+                // Child names are mapped to the dictionary's spaced form before lookup.
+                String childName = SpacedLanguageName(child.gameObject.name);
 
                 if (languageDic.ContainsKey(childName))
                 {
