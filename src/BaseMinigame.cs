@@ -102,23 +102,9 @@ namespace WelreNia
 			// below, since both read indecies.
 			ShuffleAnswers(gameData.simplifiedAnswers.Count);
 			correctSFX.pathToFile = pathToGame + gameData.correctSfx;
-			if (string.IsNullOrEmpty(gameData.correctSfx))
-			{
-				correctSFX.gameObject.SetActive(false);
-			}
-			else
-			{
-				correctSFX.gameObject.SetActive(true);
-			}
+			correctSFX.gameObject.SetActive(!string.IsNullOrEmpty(gameData.correctSfx));
 			wrongSFX.pathToFile = pathToGame + gameData.wrongSfx;
-			if (string.IsNullOrEmpty(gameData.wrongSfx))
-			{
-				wrongSFX.gameObject.SetActive(false);
-			}
-			else
-			{
-				wrongSFX.gameObject.SetActive(true);
-			}
+			wrongSFX.gameObject.SetActive(!string.IsNullOrEmpty(gameData.wrongSfx));
 			// Setup answer audio files and update the AudioToggle script
 			for (int i = 0; i < hotspotsData.Count; i++)
 			{
