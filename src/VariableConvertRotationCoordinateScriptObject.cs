@@ -3,7 +3,7 @@ using UnityEngine;
 namespace WelreNia
 {
 	/// <summary>
-	/// Rotates an input rotation by the node's world rotation.
+	/// Turns an input rotation between world space and the node's local space.
 	/// </summary>
 	public class VariableConvertRotationCoordinateScriptObject : VariableScriptObject
 	{
@@ -52,13 +52,13 @@ namespace WelreNia
                 // Convert to UNITY units
                 if (mode == ScriptLocalWorldMode.Local)
                 {
-                    // Local applies the node's rotation on the left. World applies its inverse,
-                    // undoing the node's rotation.
-                    return (myNode.myTransform.rotation * inRotation);
+                    // Local (world to local) applies the inverse of the node's rotation, undoing
+                    // it. World (local to world) applies the node's rotation on the left.
+                    return (Quaternion.Inverse(myNode.myTransform.rotation) * inRotation);
                 }
                 else
                 {
-                    return (Quaternion.Inverse(myNode.myTransform.rotation) * inRotation);
+                    return (myNode.myTransform.rotation * inRotation);
                 }
 			} 
 			else 

@@ -96,9 +96,10 @@ namespace WelreNia
 						if(mode == CurrentDefaultMode.Default)
 						{
 							return tbNode.originalColor.a;
-						}else{
+						}else if(tbNode.widget){
 							return (float)tbNode.widget.alpha;
 						}
+						break;
 				}
 			}else{
 				SendError ("No Node found (VariableGetObjectValuesScriptObject)");
@@ -138,17 +139,19 @@ namespace WelreNia
 						if(mode == CurrentDefaultMode.Default)
 						{
 							return ReaderUtils.ConvertAnchorValueToTC(tbNode.originalAnchor);
-						}else{
+						}else if(tbNode.widget){
 							return ReaderUtils.ConvertAnchorValueToTC(tbNode.widget.customPivotOffset);
 						}
+						break;
 					case "out_dimensions":
 						if(mode == CurrentDefaultMode.Default)
 						{
 							// Dimensions are returned as a Vector3 with z fixed at 0.
 							return new Vector3(tbNode.originalSize.ToVector2().x,tbNode.originalSize.ToVector2().y, 0);
-						}else{
+						}else if(tbNode.widget){
 							return new Vector3(tbNode.widget.localSize.x,tbNode.widget.localSize.y, 0);
 						}
+						break;
 				}
 			}else{
 				SendError ("No Node found (VariableGetObjectValuesScriptObject)");

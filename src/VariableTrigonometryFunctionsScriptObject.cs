@@ -4,8 +4,8 @@ namespace WelreNia
 {
 
     /// <summary>
-    /// Trigonometry on one input in radians; the result is given in radians for out_valueRad and
-    /// converted to degrees for every other output.
+    /// Trigonometry on one input in radians; an angle from ASin, ACos or ATan is given in radians
+    /// for out_valueRad and converted to degrees for every other output.
     /// </summary>
     public class VariableTrigonometryFunctionsScriptObject : VariableScriptObject
 	{
@@ -59,12 +59,11 @@ namespace WelreNia
 					outValueFloat = 1 / Mathf.Sin (inValue);
 					break;
 			}
-			if(outValue == "out_valueRad")
+			if(outValue == "out_valueRad" || (mode != TrigonometryMode.ASin && mode != TrigonometryMode.ACos && mode != TrigonometryMode.ATan))
 			{
 				return outValueFloat;
 			}else{
-				// The degree conversion is applied to every mode, so Sin(π/2)=1 comes back as
-				// about 57.3.
+				// Only the inverse functions give an angle; the other modes give a ratio.
 				return outValueFloat * Mathf.Rad2Deg;
 			}
 		}

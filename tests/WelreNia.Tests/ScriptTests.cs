@@ -49,6 +49,19 @@ namespace WelreNia.Tests
 			string output = StartRun.Run("wait 1", "scripts");
 
 			Assert.Contains("[Log] Leaf out_parent's name: Tree\n", output);
+			// The page's own node has no widget: its current opacity reads as 0, as Get Object
+			// Opacity gives.
+			Assert.Contains("[Log] page node's current opacity: 0\n", output);
+		}
+
+		[Fact]
+		public void TrigonometryAndRotationConversionBlocksGiveTheirUnits()
+		{
+			// convert.json; Tree is turned 30 degrees on the page, which is 330 in the engine.
+			string output = StartRun.Run("wait 1", "scripts");
+
+			Assert.Contains("[Log] sin of pi/6: 0.5\n[Log] asin of 0.5 in degrees: 30\n", output);
+			Assert.Contains("[Log] no turn, Tree to world: 330\n[Log] no turn, world to Tree: 30.000004\n", output);
 		}
 
 		[Fact]
