@@ -45,15 +45,14 @@ namespace WelreNia
 	            int finalIndex=0;
 	            if (bezierCurve)
 	            {
-	                // Takes the first position from the keyframe index firstIndex, while
-	                // GetAnimatedValue returns list positions; the two only agree when the
-	                // keyframes' index values match their positions.
-	                firstPosition = bezierCurve.PointOnCurve(firstIndex, keyFrames[1].index, 0.0f);
+	                // The curve has one point per keyframe, so the first segment runs from point 0
+	                // to point 1.
+	                firstPosition = bezierCurve.PointOnCurve(0, 1, 0.0f);
 
 	                int deltaFrame = TBAnimationHelper.ConvertTimeToFrame(1.0f / AnimController.fps, AnimController.fps);
-	                // Samples one frame in, so the direction from the start point to that sample
-	                // gives the starting heading.
-	                float currentVal = GetAnimatedValue(deltaFrame, 1.0f / AnimController.fps, out currIndex, out finalIndex);
+	                // Samples one frame into the path, which starts at firstIndex, so the direction
+	                // from the start point to that sample gives the starting heading.
+	                float currentVal = GetAnimatedValue(firstIndex + deltaFrame, TBAnimationHelper.ConvertFrameToTime(firstIndex + deltaFrame, AnimController.fps), out currIndex, out finalIndex);
 	                float paramVal = bezierCurve.GetParameterized(currIndex, finalIndex, Mathf.Clamp01(currentVal));
 	                Vector3 addVector = bezierCurve.PointOnCurve(currIndex, finalIndex, Mathf.Clamp01(paramVal));
 					if(bezierCurve.GetIndexedPoint(currIndex) != null && bezierCurve.GetIndexedPoint (finalIndex) != null)
@@ -319,15 +318,17 @@ namespace WelreNia
             {
                 if (currentFrame < firstIndex)
                 {
-                    // Outside the range these outputs are keyframe index values, while inside they
-                    // are list positions; the callers treat both as curve point indices.
-                    currentIndex = firstIndex;
-                    nextIndex = keyFrames[1].index;
+                    // Before the range, as inside it, these outputs are list positions, which
+                    // the callers use as curve point indices.
+                    currentIndex = 0;
+                    nextIndex = 1;
                     return 0;
                 }
                 else if (currentFrame >= lastIndex)
                 {
-                    // Needs at least two keyframes.
+                    // Needs at least two keyframes. After the range these outputs are keyframe
+                    // index values: the curve clamps them to its last point, and a point missing
+                    // there keeps the node's heading once the path has ended.
                     currentIndex = keyFrames[keyFrames.Count - 2].index;
                     nextIndex = lastIndex;
                     return 1;

@@ -60,15 +60,34 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void NodeOrientedOnAPathThatStartsLaterShowsItsOwnRotationAlongIt()
+		{
+			// The run's key frames move to 10 and 60 on the straight Line. Turned along it, the
+			// node shows its own rotation, as when the path starts at frame 0: face on, 32 wide.
+			string book = TestData.CopyBook("pages/paths", "orient", "Scene001_LC_EN.json", text => text
+				.Replace("\"path\": \"Line\",", "\"path\": \"Line\", \"orientAlongPath\": true, \"nodeRotation\": { \"x\": 0, \"y\": 0, \"z\": 0, \"w\": 1 },")
+				.Replace("{ \"index\": 0 }, { \"index\": 60 }", "{ \"index\": 10 }, { \"index\": 60 }"));
+			int[] widths = Regex.Matches(StartRun.Run(string.Concat(Enumerable.Repeat("wait 0.1;screen;", 15)), book), "Runner UISprite \"cloud\" \\[(\\d+),752 (-?\\d+)x32")
+				.Where(m => int.Parse(m.Groups[1].Value) > 240).Select(m => int.Parse(m.Groups[2].Value)).ToArray();
+
+			Assert.True(widths.Length > 3, "runner did not go along its path");
+			Assert.All(widths, w => Assert.Equal(32, w));
+		}
+
+		[Fact]
 		public void PathAnimationEndsAtThePathsEnd()
 		{
 			Assert.Contains(Page1 + "Runner UISprite \"cloud\" [1808,752 32x32]", StartRun.Run("wait 3;screen", "pages/paths"));
 		}
 
-		[Fact]
-		public void DraggingAlongACurveFollowsTheFinger()
+		[Theory]
+		[InlineData(0)]
+		[InlineData(10)]
+		public void DraggingAlongACurveFollowsTheFinger(int firstKey)
 		{
-			string[] screens = StartRun.Run("wait 1;drag 300 1036 300 1136 1;screen;drag 300 1136 300 1086 1;screen", "pages/paths").Split("screen 2048x1536");
+			// The slide's key frames are at 0 and 30, or at 10 and 30.
+			string book = TestData.CopyBook("pages/paths", "drag" + firstKey, "Scene001_LC_EN.json", text => text.Replace("{ \"index\": 0 }, { \"index\": 30 }", "{ \"index\": " + firstKey + " }, { \"index\": 30 }"));
+			string[] screens = StartRun.Run("wait 1;drag 300 1036 300 1136 1;screen;drag 300 1136 300 1086 1;screen", book).Split("screen 2048x1536");
 
 			// The rail runs up from 300,1036 to 300,1336.
 			Assert.Contains(Page1 + "Slider UISprite \"cloud\" [284,1120 32x32]", screens[1]);
