@@ -28,13 +28,22 @@ namespace WelreNia
         private ProjectData.Tag currentTag;
 
         /// <summary>
-        /// Resets the project result, the object stack and the in-progress variable and tag before
-        /// each parse. Returns the filled ProjectData. A missing file throws from the FileStream
-        /// because FileMode.Open does not create it.
+        /// Resets the project result, both stacks, the last property and every in-progress value
+        /// before each parse. Returns the filled ProjectData. A missing file throws from the
+        /// FileStream because FileMode.Open does not create it.
         /// </summary>
         public ProjectData Deserialize(string pathToFile)
         {
             jsonObjectStack = new Stack<string>();
+            jsonArrayStack = new Stack<string>();
+            currentProperty = string.Empty;
+            currentCustomJsonToken = CustomJsonToken.None;
+            deserializeARTargets = false;
+            currentLanguage = new ProjectData.Language();
+            currentARTarget = new ProjectData.ARTarget();
+            puzzleData = new GameData();
+            memoryData = new GameData();
+            doodleData = new GameData();
             projectData = new ProjectData();
             projectData.hints = new ProjectData.Hint();
             projectData.languages = new Dictionary<string, ProjectData.Language>();
@@ -190,11 +199,16 @@ namespace WelreNia
                             {
                                 // Only the outermost object of each array element starts a new
                                 // variable. The null check keeps a second StartObject from
-                                // replacing the one being filled.
+                                // replacing the one being filled; that nested object pushes its
+                                // own name, so its end does not finish the variable.
                                 if (currentVariable == null)
                                 {
                                     jsonObjectStack.Push("variable");
                                     currentVariable = new BaseData.Variable();
+                                }
+                                else
+                                {
+                                    jsonObjectStack.Push(currentProperty);
                                 }
                             }
                             else if (currentJsonArray == "tags")
@@ -203,6 +217,10 @@ namespace WelreNia
                                 {
                                     jsonObjectStack.Push("tag");
                                     currentTag = new ProjectData.Tag();
+                                }
+                                else
+                                {
+                                    jsonObjectStack.Push(currentProperty);
                                 }
                             }
                         }
@@ -247,14 +265,18 @@ namespace WelreNia
                                         // The EndObject of an array element pops the "variable"
                                         // marker and hands the variable to the list. Nulling it
                                         // lets the next element start fresh.
-                                        jsonObjectStack.Pop();
-                                        projectData.variables.Add(currentVariable);
-                                        currentVariable = null;
+                                        if (jsonObjectStack.Pop() == "variable")
+                                        {
+                                            projectData.variables.Add(currentVariable);
+                                            currentVariable = null;
+                                        }
                                         break;
                                     case "tags":
-                                        jsonObjectStack.Pop();
-                                        projectData.tags.Add(currentTag);
-                                        currentTag = null;
+                                        if (jsonObjectStack.Pop() == "tag")
+                                        {
+                                            projectData.tags.Add(currentTag);
+                                            currentTag = null;
+                                        }
                                         break;
                                 }
                             }

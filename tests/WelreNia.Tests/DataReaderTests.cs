@@ -42,6 +42,22 @@ namespace WelreNia.Tests
 		}
 
 		[Fact]
+		public void OneProjectReaderReadsTwoFilesApart()
+		{
+			OptionDataDeserializer reader = new OptionDataDeserializer();
+			ProjectData book = reader.Deserialize(Book("project.json"));
+			ProjectData rules = reader.Deserialize(Path.Combine(TestData.Root, "rules", "project.json"));
+
+			Assert.Equal(1, rules.scenesCount);
+			Assert.Equal(new[] { "Scene001" }, rules.scenes.ToArray());
+			Assert.Equal("Above", rules.games.Single().doodleBackgroundOrder);
+			Assert.Equal("Below", book.games[2].doodleBackgroundOrder);
+			// An object inside a variable or a tag does not end it.
+			Assert.Equal(new[] { "var-a", "var-b" }, rules.variables.Select(v => v.uuid).ToArray());
+			Assert.Equal("tag-a", rules.tags.Single().uuid);
+		}
+
+		[Fact]
 		public void PageFileGivesChildrenAnimationsTouchAndScripts()
 		{
 			SceneData scene = new SceneDataDeserializer().Deserialize(Book("Scene001_LC_EN.json"));
