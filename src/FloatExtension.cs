@@ -6,8 +6,9 @@ namespace WelreNia
   {
     public static bool IsApproximatlyEqual(this float left, float right)
     {
-      // Mathf.Epsilon is the smallest positive float, so only differences below it pass.
-      return Mathf.Abs(left - right) < Mathf.Epsilon;
+      // A difference within a millionth of the larger value passes, so rounding errors do; near
+      // zero the bound is eight times the smallest positive float.
+      return Mathf.Abs(left - right) < Mathf.Max(1E-06f * Mathf.Max(Mathf.Abs(left), Mathf.Abs(right)), Mathf.Epsilon * 8);
     }
 
     public static bool IsApproximatlyEqualIgnoreSign(this float left, float right)

@@ -492,8 +492,9 @@ namespace WelreNia
             }
 
 
-            // Scene names are appended, not replaced; GetSceneNumberFromTCSceneNames relies on
+            // Cleared before filling, as the tags are; GetSceneNumberFromTCSceneNames relies on
             // list index equalling scene number.
+            sceneNames.Clear();
             sceneNames.AddRange(cachedOptionData.scenes);
 
             if (onOptionDataFinished != null)

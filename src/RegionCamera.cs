@@ -287,8 +287,7 @@ namespace WelreNia {
 
 			if (IsPortrait(screenSize))
 			{
-				// The portrait rect swaps region.y and region.x for its x and y.
-				viewPort = new Rect(region.y, region.x, sceneSize.y * curRatio, sceneSize.y);
+				viewPort = new Rect(region.x, region.y, sceneSize.y * curRatio, sceneSize.y);
 			}
 			else
 			{
