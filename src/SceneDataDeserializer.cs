@@ -614,12 +614,16 @@ namespace WelreNia
 
                     break;
                 case "variables":
-                    // Variables are expected to be flat objects; nested objects in a variable
-                    // entry push nothing.
+                    // A nested object in a variable entry pushes its own name, so its end does
+                    // not finish the variable.
                     if (this.currentVariable == null)
                     {
                         this.jsonObjectStack.Push("variable");
                         this.currentVariable = new BaseData.Variable();
+                    }
+                    else
+                    {
+                        this.jsonObjectStack.Push(this.currentProperty);
                     }
 
                     break;
@@ -1269,8 +1273,11 @@ namespace WelreNia
                     break;
                 case "variables":
                     poppedString = this.jsonObjectStack.Pop();
-                    // Variables have no depth check, so every closing brace inside the variables
-                    // array is taken as the end of a variable.
+                    // Only the brace that popped the "variable" marker ends a variable.
+                    if (poppedString != "variable")
+                    {
+                        break;
+                    }
                     if (this.currentChild != null)
                     {
                         this.currentChild.variables.Add(this.currentVariable);

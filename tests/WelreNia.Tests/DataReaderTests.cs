@@ -97,6 +97,8 @@ namespace WelreNia.Tests
 			SceneData.Keyframe last = cloud.animations.Single().properties["Position"][1];
 			Assert.Equal(new Vector3(10, 20, 0), last.position);
 			Assert.Equal(0, last.easeType);
+			// An object inside a page variable does not end it.
+			Assert.Equal(new[] { "sv-a", "sv-b" }, scene.variables.Select(v => v.uuid).ToArray());
 
 			// Atlas frames take integer coordinates only; a float one stays zero.
 			AtlasData atlas = new AtlasDataDeserializer().Deserialize(Path.Combine(TestData.Root, "rules", "atlas_hd.json"));
